@@ -1,0 +1,9 @@
+using UnityEngine;
+
+#if UNITY_IPHONE
+using JsonFx.Json;
+#endif
+
+
+public class StoreKitEventListener : MonoBehaviour {
+}

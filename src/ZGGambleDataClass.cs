@@ -1,0 +1,217 @@
+using Boomlagoon.JSON;
+using CodeStage.AntiCheat.ObscuredTypes;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ZGGambleDataClass
+{
+	private class ZGGambleServerData_Grade
+	{
+		public List<ZGGambleDataClass.ZGGambleServerData_CHAR> _characterList = new List<ZGGambleDataClass.ZGGambleServerData_CHAR>();
+
+		private int _rate;
+
+		public int RATE
+		{
+			get
+			{
+				if (this._rate == 0)
+				{
+					this._rate = ObscuredInt.Encrypt(0);
+				}
+				return ObscuredInt.Decrypt(this._rate);
+			}
+			set
+			{
+				this._rate = ObscuredInt.Encrypt(value);
+			}
+		}
+	}
+
+	private class ZGGambleServerData_CHAR
+	{
+		public string CODE = string.Empty;
+
+		private int _rate;
+
+		public int RATE
+		{
+			get
+			{
+				if (this._rate == 0)
+				{
+					this._rate = ObscuredInt.Encrypt(0);
+				}
+				return ObscuredInt.Decrypt(this._rate);
+			}
+			set
+			{
+				this._rate = ObscuredInt.Encrypt(value);
+			}
+		}
+	}
+
+	public static bool _isLoadServerData;
+
+	private Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> NormalData = new Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade>();
+
+	private Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> PremiumData = new Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade>();
+
+	private List<string> _normalGradeKeyList = new List<string>();
+
+	private List<string> _premiumGradeKeyList = new List<string>();
+
+	public IEnumerator LoadData()
+	{
+		this.NormalData.Clear();
+		this.PremiumData.Clear();
+		this._normalGradeKeyList.Clear();
+		this._premiumGradeKeyList.Clear();
+		WWWForm WF = new WWWForm();
+		WF.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
+		WF.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
+		WF.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
+		WF.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
+		string php = "Gamble/GetGambleData.php";
+		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), php);
+		WWW w = new WWW(url, WF);
+		yield return w;
+		if (string.IsNullOrEmpty(w.error))
+		{
+			ZGGambleDataClass._isLoadServerData = true;
+			JSONObject jsonObj = JSONObject.Parse(w.text);
+			if (jsonObj != null)
+			{
+				this.SetData(ref this.NormalData, ref this._normalGradeKeyList, jsonObj.GetArray("GRADE_N"), jsonObj.GetArray("CHAR_N"));
+				this.SetData(ref this.PremiumData, ref this._premiumGradeKeyList, jsonObj.GetArray("GRADE_P"), jsonObj.GetArray("CHAR_P"));
+			}
+		}
+		else
+		{
+			ZGGambleDataClass._isLoadServerData = false;
+			Debug.LogError(w.error);
+		}
+		yield break;
+	}
+
+	public IEnumerator FeedBackCoin(string type, Action<int> next)
+	{
+		WWWForm WF = new WWWForm();
+		WF.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
+		WF.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
+		WF.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
+		WF.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
+		WF.AddField("type", type);
+		WF.AddField("rate", UnityEngine.Random.Range(0, 100));
+		string php = "Gamble/FeedBackCoin.php";
+		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), php);
+		WWW w = new WWW(url, WF);
+		yield return w;
+		if (string.IsNullOrEmpty(w.error))
+		{
+			JSONObject jsonObj = JSONObject.Parse(w.text);
+			if (next != null)
+			{
+				next((int)jsonObj.GetNumber("feedCoin"));
+			}
+		}
+		else
+		{
+			Debug.LogError(w.error);
+		}
+		yield break;
+	}
+
+	private void SetData(ref Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> target, ref List<string> keyList, JSONArray GRADE, JSONArray CHAR)
+	{
+		for (int i = 0; i < GRADE.Length; i++)
+		{
+			JSONObject GRADE_DATA = GRADE[i].Obj;
+			for (int j = 0; j < CHAR.Length; j++)
+			{
+				JSONObject CHAR_DATA = CHAR[j].Obj;
+				string param_1 = GRADE_DATA.GetString("grade");
+				string param_2 = CHAR_DATA.GetString("grade");
+				if (param_1.Equals(param_2))
+				{
+					ZGGambleDataClass.ZGGambleServerData_CHAR CHAR_INFO = new ZGGambleDataClass.ZGGambleServerData_CHAR();
+					CHAR_INFO.CODE = CHAR_DATA.GetString("character_id");
+					CHAR_INFO.RATE = (int)CHAR_DATA.GetNumber("rate");
+					if (target.ContainsKey(param_1))
+					{
+						target[param_1]._characterList.Add(CHAR_INFO);
+					}
+					else
+					{
+						ZGGambleDataClass.ZGGambleServerData_Grade GRADE_INFO = new ZGGambleDataClass.ZGGambleServerData_Grade();
+						GRADE_INFO._characterList.Add(CHAR_INFO);
+						GRADE_INFO.RATE = (int)GRADE_DATA.GetNumber("rate");
+						target.Add(param_1, GRADE_INFO);
+						keyList.Add(param_1);
+					}
+				}
+			}
+		}
+	}
+
+	public string NomralGamble()
+	{
+		return this.SelectCharacter(this.NormalData, this._normalGradeKeyList);
+	}
+
+	public string PrimiumGamble()
+	{
+		return this.SelectCharacter(this.PremiumData, this._premiumGradeKeyList);
+	}
+
+	private string SelectCharacter(Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> target, List<string> gradeList)
+	{
+		int maxRate = 0;
+		ZGGambleDataClass.ZGGambleServerData_Grade info = null;
+		for (int i = 0; i < gradeList.Count; i++)
+		{
+			string key = gradeList[i];
+			if (target.TryGetValue(key, out info))
+			{
+				maxRate += info.RATE;
+			}
+		}
+		int randomNumber = UnityEngine.Random.Range(0, maxRate);
+		int separator = 0;
+		List<ZGGambleDataClass.ZGGambleServerData_CHAR> characterList = null;
+		for (int j = 0; j < gradeList.Count; j++)
+		{
+			string key2 = gradeList[j];
+			if (target.TryGetValue(key2, out info))
+			{
+				separator += info.RATE;
+				if (separator > randomNumber)
+				{
+					characterList = info._characterList;
+					break;
+				}
+			}
+		}
+		if (characterList != null)
+		{
+			maxRate = 0;
+			for (int l = 0; l < characterList.Count; l++)
+			{
+				maxRate += characterList[l].RATE;
+			}
+			randomNumber = UnityEngine.Random.Range(0, maxRate);
+			separator = 0;
+			for (int m = 0; m < characterList.Count; m++)
+			{
+				separator += characterList[m].RATE;
+				if (separator > randomNumber)
+				{
+					return characterList[m].CODE;
+				}
+			}
+		}
+		return string.Empty;
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class ZGGiftCoinNPCLabel : MonoBehaviour
+{
+	public NGUILabelChange _label;
+	[HideInInspector]public Transform _target;
+	public UnityEngine.Camera _uiCamera;
+	public Vector2 _offset = Vector2.zero;
+	Transform _thisTRS;
+	void Awake()
+	{
+		_thisTRS = transform;
+	}
+
+	void LateUpdate ()
+	{
+		if(_target!=null)
+		{
+			// Uses Camera.main, so the result depends on which camera is tagged main; the offset
+			// is in UI world units.
+			var _point = Camera.main.WorldToViewportPoint(_target.position);
+			var _pos = _uiCamera.ViewportToWorldPoint(_point);
+			_pos.x += _offset.x;
+			_pos.y += _offset.y;
+			_pos.z = 0;
+			_thisTRS.position = _pos;
+		}
+	}
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// A falling missile that stuns the knight when it overlaps the player in the XY plane.
+/// </summary>
+public class ZGMissile: MonoBehaviour
+{
+    public float _minSpd = 0.5f;
+    public float _maxSpd = 1.0f;
+
+    public SphereCollider _spherecollider;
+
+    private float _radius;
+
+    private float _currentSpd;
+
+    private Transform _thisTRS;
+    void Start()
+    {
+        _currentSpd = Random.Range(_minSpd, _maxSpd);
+        _thisTRS = transform;
+        // z is forced to 0 so only x and y matter for the overlap test.
+        _thisTRS.position = new Vector3(_thisTRS.position.x, _thisTRS.position.y, 0);
+
+        _radius = _spherecollider.radius;
+    }
+
+    void LateUpdate()
+    {
+        _thisTRS.Translate(Vector3.down * Time.deltaTime * _currentSpd);
+
+        Vector3 dis = ZGPlayer.player.cachedTransform.position - _thisTRS.position;
+
+        // Squared distances are compared, which avoids a square root.
+        float sum = dis.x * dis.x + dis.y * dis.y;
+        float rad = _radius * _radius;
+
+        // The buff state is set again on every frame of overlap.
+        if (rad >= sum && ZGPlayer.player._charaterType == PLAYER_CHARACTER.KNIGHT && !ZGPlayer.player.TEST_MODE && ZGPlayer.player._buffData[(int)ePLAYER_BUFF_HELP.SHINE].BUFF != PLAYER_BUFF.SHIELD)
+        {
+            ZGPlayer.player.SetState((int)ePLAYER_STATE.BUFF);
+
+        }
+
+
+        // The offset to the player is converted as if it were a world point, not the missile's own
+        // position.
+        Vector3 currentPos = Camera.main.WorldToViewportPoint(dis);
+        if (currentPos.y > 1.0f)
+        {
+            gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ZGNickName : MonoBehaviour 
+{
+	void Start () 
+	{
+		
+	}
+	
+	void Update () 
+	{
+	
+	}
+}

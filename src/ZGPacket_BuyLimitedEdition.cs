@@ -1,0 +1,10 @@
+using UnityEngine;
+using Boomlagoon.JSON;
+public class ZGPacket_BuyLimitedEdition : ZGPacket {
+    public ZGPacket_BuyLimitedEdition() {
+    }
+    protected override void SetField( JSONObject json )
+    {
+        json.Add( "index", (double)ZGPacket_GetLimitedEdition._index );
+    }
+}

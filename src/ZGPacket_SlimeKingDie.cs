@@ -1,0 +1,10 @@
+using UnityEngine;
+using Boomlagoon.JSON;
+
+public class ZGPacket_SlimeKingDie : ZGPacket
+{
+    public ZGPacket_SlimeKingDie()
+    {
+		
+    }
+}

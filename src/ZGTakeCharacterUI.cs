@@ -1,0 +1,50 @@
+using UnityEngine;
+using System.Collections;
+
+public class ZGTakeCharacterUI : MonoBehaviour 
+{
+	public UISprite _knight;
+	public GameObject[] _grade;
+	public UILabel _name;
+	public Transform _gradeGridTRS;
+
+
+	public void Open(string CharacerCode)
+	{
+		ZGSoundMgr.PlaySound("box_open2");
+		
+		ZGExcelData_Knight _excelData = ZGDataContainer.GetKnightData(CharacerCode);
+		
+		if(_excelData != null)
+		{
+			_knight.spriteName = _excelData.NAME;
+			
+			_name.text = ZGLocalize.Text(_excelData.UI_NAME);
+			
+			for(int i=0; i < _grade.Length; i++)
+			{
+				_grade[i].SetActive(i < _excelData.GRADE);
+			}
+			
+			float _gradeGridOffset = ((_excelData.GRADE-1) * 75.0f) * 0.5f + 50.0f;
+			_gradeGridTRS.localPosition = new Vector3(-_gradeGridOffset, -350,0);
+			
+		}
+		
+		gameObject.SetActive(true);
+		
+		StartCoroutine(AutoClose());
+	}
+	
+	IEnumerator AutoClose()
+	{
+		yield return new WaitForSeconds(3);
+		
+		Clk_Close();
+	}
+
+	public void Clk_Close()
+	{
+		gameObject.SetActive(false);
+	}
+}

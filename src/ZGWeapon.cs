@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ZGWeapon : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

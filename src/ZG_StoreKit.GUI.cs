@@ -1,0 +1,11 @@
+using UnityEngine;
+using Prime31;
+
+#if UNITY_IPHONE
+using JsonFx.Json;
+#endif
+
+
+public class StoreKitGUIManager : MonoBehaviourGUI
+{
+}
