@@ -74,3 +74,19 @@ public enum DALILYQUEST_TYPE
 
 
 public enum RANK_IndemnifyMedal { NONE = 0, GOLD, SILVER, BRONZE };
+
+public enum SOUND_TYPE { EFFECT = 0, BGM };   // 사운드 종류 ( 효과음, 배경음 )
+public enum TRAP_TYPE { FIRE = 0, PIKE };     // 함정 종류 ( 불, 가시 )
+/// <summary>
+/// Bit flags: a player holds several at once in ZGPlayer._shopBuff. The names are the daily quest
+/// sheet's Target_Code.
+/// </summary>
+public enum SHOP_BUFF { ATTACK_10 = 1, MOVE_2 = 2, MOVE_3 = 4, MOVE_4 = 8, MOVE_5 = 16, MOVE_6 = 32, MOVE_7 = 64, MOVE_8 = 128 };  // 버프 상점
+public enum enumGoogleAchivement { ach_Slime = 0, ach_Orc, ach_Dknight, ach_Mino,
+    ach_100B, ach_500B, ach_1000B, ach_2500B, ach_TwoHidden, ach_FourHidden };  // 구글 업적
+/// <summary>
+/// The packet's name in the request; the game server answers each by it.
+/// </summary>
+public enum SERVER_PACKET { NONE = 0, GET_USER_INFO, SET_USER_INFO, NOTIFY, SET_NOTIFY, ERROR_LOG,
+    TAKE_TIME_COIN, GET_HIT_MODE, SET_HIT_MODE, SET_LOGIN_REWARD, GET_FB_QUEST, SET_FB_QUEST,
+    GET_FB_FRIEND, GET_LIMITED_EDITION, BUY_LIMITED_EDITION, GET_PRESENT, GET_RANK, GET_HONOR };  // 서버 패킷

@@ -645,9 +645,9 @@ public class ZGBlock : MonoBehaviour
             {
                 if (ZGBlockManager._currentBlock == this)
                 {
-                    if (ZGPlayer.player._charaterType == KNIGHT_TYPE.NORMAL)
+                    if (ZGPlayer.player._charaterType == CHARACTER_STATE_TYPE.LIFE)
                     {
-                        ZGPlayer.player.SetState(ANI_STATE.FALL);
+                        ZGPlayer.player.SetState((int)CHARACTER_STATE_TYPE.DROP_DIE);
                         break;
                     }
                 }

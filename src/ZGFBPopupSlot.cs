@@ -117,7 +117,7 @@ public class ZGFBPopupSlot : MonoBehaviour
             {
                 case -3:
                 case -2:
-                    ZGUIManager.OpenErrorPopup(ZGLocalize.Text("ID_FB_SEND_FULL"));
+                    ZGUIManager.OpenErrorPopup(ZGLocalize.Text("ID_FB_SEND_FULL"), null);
                     yield break;
                 case -4:
                     Debug.LogError("서버에러?");

@@ -118,7 +118,7 @@ public class ZGGambleUI : MonoBehaviour
 			ZGPlayerInfoUi.Refresh();
 			AnalysticInfo.category = AnalysticInfo.Category.Consumption;
             AnalysticInfo.action = AnalysticInfo.Action.Gamble;
-            AnalysticInfo.label = (_isPremium) ? AnalysticInfo.Label.Gamble_Premium : AnalysticInfo.Label.Gamble_Normal;
+            AnalysticInfo.label = (_isPremium) ? AnalysticInfo.Label.Premium : AnalysticInfo.Label.Normal;
 			AnalysticInfo.value = value;
 			FuncManager.Analystic();
 		}

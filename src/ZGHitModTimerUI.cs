@@ -101,7 +101,7 @@ public class ZGHitModTimerUI : MonoBehaviour
 		_instance._timerLabel.text = "00:00";
 		// Stop clears the flag through ZGGamePlay.Player while Clear uses ZGPlayer.player.
 		ZGGamePlay.Player._isHitModePlay = false;
-		ZGPlayer.player.SetState(Actor_Animator_State.Event_END);
+		ZGPlayer.player.SetState((int)CHARACTER_STATE_TYPE.BLOCK_DIE);
 		_instance.gameObject.SetActive(false);
 	}
 
@@ -113,7 +113,7 @@ public class ZGHitModTimerUI : MonoBehaviour
 		_instance._timerLabel.color = Color.white;
 		_instance._timerLabel.text = "00:00";
 		ZGPlayer.player._isHitModePlay = false;
-		ZGPlayer.player.SetState(Actor_Animator_State.NANOON_HIT_Clear);
+		ZGPlayer.player.SetState((int)CHARACTER_STATE_TYPE.HIT_MODE_CLEAR);
 		_instance.gameObject.SetActive(false);
 	}
 }

@@ -36,9 +36,9 @@ public class ZGMissile: MonoBehaviour
         float rad = _radius * _radius;
 
         // The buff state is set again on every frame of overlap.
-        if (rad >= sum && ZGPlayer.player._charaterType == PLAYER_CHARACTER.KNIGHT && !ZGPlayer.player.TEST_MODE && ZGPlayer.player._buffData[(int)ePLAYER_BUFF_HELP.SHINE].BUFF != PLAYER_BUFF.SHIELD)
+        if (rad >= sum && ZGPlayer.player._charaterType == CHARACTER_STATE_TYPE.LIFE && !ZGPlayer.player.TEST_MODE && ZGPlayer.player._buffData[0].BUFF != PLAYER_BUFF.SHIELD)
         {
-            ZGPlayer.player.SetState((int)ePLAYER_STATE.BUFF);
+            ZGPlayer.player.SetState((int)CHARACTER_STATE_TYPE.FIRE_DIE);
 
         }
 

@@ -82,10 +82,9 @@ public class ZGMonster : ZGCharacter
             damage = Mathf.Max(1, _monsterData.HP / 3);
         }
 
-        // Unless the GOD buff is active and auto play is off, the hit becomes lethal: damage is
-        // set to the full remaining HP. Only in the GOD-buff manual case is the damage number
-        // shown and the computed value used.
-        if(ZGPlayer.player._buffData[(int)BUFF_TYPE.GOD].BUFF == false || ZGPlayer.player._isAuto == true)
+        // With the one-punch buff (slot 1) or in auto play the hit is lethal: damage is set to the
+        // full remaining HP. Otherwise the damage number is shown and the computed value used.
+        if(ZGPlayer.player._buffData[1].BUFF == PLAYER_BUFF.ONEPUNCH || ZGPlayer.player._isAuto == true)
         {
             damage = _monsterData.HP;
         }

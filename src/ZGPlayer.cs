@@ -620,7 +620,7 @@ public class ZGPlayer : ZGCharacter
                 this._stateUpdate = null;
                 break;
             case CHARACTER_STATE_TYPE.LIFE:
-                base._thisTRS.localScale = Vector3.one;
+                this._thisTRS.localScale = Vector3.one;
                 this._stateUpdate = null;
                 this._animator.SetInteger("Change", 0);
                 this._animator.speed = 1f;
@@ -749,7 +749,7 @@ public class ZGPlayer : ZGCharacter
     /// </summary>
     public void DropDieUpdate()
     {
-        Vector3 localScale = base._thisTRS.localScale;
+        Vector3 localScale = this._thisTRS.localScale;
         localScale.x -= Time.deltaTime * this._dropDieSpd;
         localScale.y -= Time.deltaTime * this._dropDieSpd;
         localScale.z -= Time.deltaTime * this._dropDieSpd;
@@ -765,7 +765,7 @@ public class ZGPlayer : ZGCharacter
         {
             localScale.z = 0.01f;
         }
-        base._thisTRS.localScale = localScale;
+        this._thisTRS.localScale = localScale;
         if (localScale.x <= 0.01f && localScale.y <= 0.01f && localScale.z <= 0.01f)
         {
             this._stateUpdate = null;
@@ -805,7 +805,7 @@ public class ZGPlayer : ZGCharacter
     /// </summary>
     private void DiePopupTimeChecked()
     {
-        if (ZGGamePlay.GameMode == GAME_MODE.BASIC)
+        if (ZGGamePlay.GameMode == GAME_MODE.NORMAL)
         {
             if (this.HEART_COUNT > 0)
             {
@@ -867,10 +867,7 @@ public class ZGPlayer : ZGCharacter
     {
         if (!this._isAuto)
         {
-            ZGExcelLoader_DailyQuest.QuestPlay(DALILYQUEST_TYPE.BUFF, new object[]
-            {
-                buff
-            });
+            ZGExcelLoader_DailyQuest.QuestPlay(DALILYQUEST_TYPE.BUFF, buff);
             ZGLog.Log(buff.ToString());
             switch (buff)
             {
@@ -1069,10 +1066,7 @@ public class ZGPlayer : ZGCharacter
             }
         }
         ZGPlayerInfoUi.Refresh();
-        ZGExcelLoader_DailyQuest.QuestPlay(DALILYQUEST_TYPE.TAKE_COIN, new object[]
-        {
-            takeCnt
-        });
+        ZGExcelLoader_DailyQuest.QuestPlay(DALILYQUEST_TYPE.TAKE_COIN, takeCnt);
     }
 
     public bool IsInShopBuff(SHOP_BUFF buff)

@@ -32,7 +32,7 @@ public class ZGSoldier : ZGMonster
         ZGBlock block = _thisTRS.parent.GetComponent<ZGBlock>();
         if(block != null)
         {
-            _spriteRender.transform.localRotation = (block._chestDirection == BLOCK_CHEST_DIRECTION.RIGHT) ? ZGCharacter.Left : ZGCharacter.RIght;
+            _spriteRender.transform.localRotation = (block._chestDirection == DIRECTION_TYPE.RIGHT) ? ZGCharacter.Left : ZGCharacter.RIght;
         }
     }
 

@@ -32,14 +32,14 @@ public class ZGTrap : MonoBehaviour {
         if (_isAttack && _thisTRS.position.z == ZGPlayer.player.cachedTransform.position.z)
         {
             if (!ZGPlayer.player._isJump &&
-                ZGPlayer.player._charaterType == PLAYER_CHARACTER.KNIGHT &&
+                ZGPlayer.player._charaterType == CHARACTER_STATE_TYPE.LIFE &&
                 ZGBlockManager._currentBlock._thisTRS == _thisTRS.parent.parent &&
                 !ZGPlayer.player.TEST_MODE &&
-                ZGPlayer.player._buffData[(int)ePLAYER_BUFF_HELP.SHINE].BUFF != PLAYER_BUFF.SHIELD &&
+                ZGPlayer.player._buffData[0].BUFF != PLAYER_BUFF.SHIELD &&
                 ZGPlayer.player._playerData.SKILL != KNIGHT_SKILL.IMMUNITY_TRAP &&
 				!ZGPlayer.player._isAuto)
             {
-                ZGPlayer.player.SetState((int)ePLAYER_STATE.BUFF);
+                ZGPlayer.player.SetState((int)CHARACTER_STATE_TYPE.FIRE_DIE);
 
                 // Each stun frame counts toward every achievement whose target is "Trap".
                 foreach (ZGExcelData_Achivement achivement in ZGDataContainer.GetAchivementsList())

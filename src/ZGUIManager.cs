@@ -1153,7 +1153,7 @@ public class ZGUIManager : MonoBehaviour
 	{
 		if (ZGUIManager._instance != null)
 		{
-			if (ZGGamePlay.GameMode == GAME_MODE.RESULTMODE)
+			if (ZGGamePlay.GameMode == GAME_MODE.NORMAL)
 			{
 				ZGUIManager._instance._fbSwingSlot.OnOpen(score);
 			}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ZGWeekRankPresent : MonoBehaviour
+{
+    public void Open(RANK_IndemnifyMedal medal, int coin)
+    {
+    }
+}

@@ -1,0 +1,294 @@
+// Stand-in for Unity's built-in components and assets: an orthographic Camera with real coordinate
+// conversions, and renderers, Animator, ParticleSystem, rigidbodies (with plain gravity), colliders and
+// audio as state holders. Plain C# written for this project, not Unity's code.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float depth;
+        public Color backgroundColor = Color.black;
+        public int cullingMask = -1;
+        public Rect rect = new Rect(0f, 0f, 1f, 1f);
+
+        public static Camera main
+        {
+            get
+            {
+                var all = allCameras;
+                return all.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? null;
+            }
+        }
+        public static Camera[] allCameras
+        {
+            get { return EngineLoop.AllGameObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray(); }
+        }
+        public float aspect { get { return pixelRect.height == 0f ? 1f : pixelRect.width / pixelRect.height; } }
+        public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
+        public int pixelWidth { get { return (int)pixelRect.width; } }
+        public int pixelHeight { get { return (int)pixelRect.height; } }
+
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            var local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            float h = orthographicSize, w = orthographicSize * aspect;
+            return new Vector3(local.x / (2f * w) + 0.5f, local.y / (2f * h) + 0.5f, local.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            float h = orthographicSize, w = orthographicSize * aspect;
+            var local = new Vector3((v.x - 0.5f) * 2f * w, (v.y - 0.5f) * 2f * h, v.z);
+            return transform.position + transform.rotation * local;
+        }
+        public Vector3 ViewportToScreenPoint(Vector3 v) { var r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
+        public Vector3 ScreenToViewportPoint(Vector3 s) { var r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
+        public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
+        public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
+    }
+
+    public class Texture : Object
+    {
+        [SerializeField] protected int m_Width = 4, m_Height = 4;
+        public virtual int width { get { return m_Width; } set { m_Width = value; } }
+        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+    }
+
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    /// <summary>A blank image of the given size; pixels are kept so that Get/SetPixels round trip.</summary>
+    public class Texture2D : Texture
+    {
+        Color[] _pixels;
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        {
+            m_Width = width;
+            m_Height = height;
+            _pixels = new Color[width * height];
+        }
+        public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
+        public void SetPixels(Color[] colors) { _pixels = (Color[])colors.Clone(); }
+        public Color GetPixel(int x, int y) { return _pixels[y * m_Width + x]; }
+        public void SetPixel(int x, int y, Color c) { _pixels[y * m_Width + x] = c; }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+        public void Apply() { }
+        public bool LoadImage(byte[] data)
+        {
+            // PNG: width and height are big-endian ints at offsets 16 and 20.
+            if (data != null && data.Length > 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            {
+                m_Width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+                m_Height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+                _pixels = new Color[m_Width * m_Height];
+                return true;
+            }
+            return false;
+        }
+        public byte[] EncodeToPNG() { return Png.Blank(m_Width, m_Height); }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f)); } }
+        public Sprite() { }
+        public Sprite(string name) { this.name = name; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? "" : texture.name };
+        }
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center, size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 extents { get { return size * 0.5f; } }
+        public Vector3 min { get { return center - extents; } }
+        public Vector3 max { get { return center + extents; } }
+    }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Material() { }
+        public Material(Material source) { color = source.color; }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        public Material material = new Material();
+        public Material sharedMaterial;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public RuntimeAnimatorController() { }
+        public RuntimeAnimatorController(string name) { this.name = name; }
+    }
+
+    /// <summary>Holds the controller and the parameters that the game sets.</summary>
+    public class Animator : Behaviour
+    {
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public float speed = 1f;
+        readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+        public void SetInteger(string name, int value) { _parameters[name] = value; }
+        public int GetInteger(string name) { return _parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }
+        public void SetBool(string name, bool value) { _parameters[name] = value; }
+        public bool GetBool(string name) { return _parameters.TryGetValue(name, out var v) && v is bool b && b; }
+        public void SetFloat(string name, float value) { _parameters[name] = value; }
+        public float GetFloat(string name) { return _parameters.TryGetValue(name, out var v) && v is float f ? f : 0f; }
+        public void SetTrigger(string name) { _parameters[name] = true; }
+        public void ResetTrigger(string name) { _parameters.Remove(name); }
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+        public void Play(string stateName, int layer, float normalizedTime) { _parameters["state"] = stateName; }
+    }
+
+    public class Animation : Behaviour
+    {
+        public string playing;
+        public bool isPlaying { get { return playing != null; } }
+        public bool Play() { return true; }
+        public bool Play(string animation) { playing = animation; return true; }
+        public void PlayQueued(string animation) { playing = animation; }
+        public void Stop() { playing = null; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public float duration = 1f;
+        public bool loop;
+        public bool isPlaying { get; private set; }
+        public void Play() { Play(true); }
+        public void Play(bool withChildren) { isPlaying = true; }
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren) { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void Clear() { }
+    }
+
+    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
+    public enum ForceMode2D { Force, Impulse }
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity;
+        public float gravityScale = 1f;
+        public float mass = 1f;
+        public bool simulated = true;
+        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
+        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
+        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
+        public void AddForce(Vector2 force, ForceMode2D mode) { velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime; }
+        public void MovePosition(Vector2 p) { transform.position = new Vector3(p.x, p.y, transform.position.z); }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public float mass = 1f;
+        public bool useGravity = true;
+        public bool isKinematic;
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? force / (mode == ForceMode.Impulse ? mass : 1f) : force / mass * Time.fixedDeltaTime;
+        }
+    }
+
+    /// <summary>Moves the dynamic bodies under gravity each fixed step; there are no collisions.</summary>
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0f, -9.81f);
+        internal static void Step(float dt)
+        {
+            foreach (var go in EngineLoop.AllGameObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (var c in go._components.ToArray())
+                {
+                    if (c is Rigidbody2D b && b.simulated && b.bodyType == RigidbodyType2D.Dynamic)
+                    {
+                        b.velocity += gravity * b.gravityScale * dt;
+                        b.transform.position += (Vector3)(b.velocity * dt);
+                    }
+                    else if (c is Rigidbody r && !r.isKinematic)
+                    {
+                        if (r.useGravity) r.velocity += (Vector3)gravity * dt;
+                        r.transform.position += r.velocity * dt;
+                    }
+                }
+            }
+        }
+    }
+
+    public class Collider : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        public bool isTrigger;
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+    }
+    public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
+    public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
+    public class Collider2D : Behaviour { public bool isTrigger; }
+    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one, offset; }
+    public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
+
+    public class AudioClip : Object
+    {
+        public float length;
+        public AudioClip() { }
+        public AudioClip(string name) { this.name = name; }
+    }
+
+    /// <summary>Keeps what it would play; there is no sound device.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop, mute, playOnAwake = true;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = clip != null; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void UnPause() { isPlaying = clip != null; }
+        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+    }
+    public class AudioListener : Behaviour
+    {
+        public static float volume = 1f;
+        public static bool pause;
+    }
+
+    public class GUITexture : Behaviour { public Texture texture; public Color color = Color.white; }
+    public class GUIElement : Behaviour { }
+}
