@@ -64,6 +64,7 @@ namespace UnityEngine
             if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
             Exceptions.Add(e);
             Debug.LogException(e);
+            if (Environment.GetEnvironmentVariable("GAME_TRACE") != null) Console.Error.WriteLine(Environment.StackTrace);
         }
 
         static void Call(MonoBehaviour mb, string name)

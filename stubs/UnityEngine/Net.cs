@@ -33,6 +33,8 @@ namespace UnityEngine
         static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         public static readonly Dictionary<string, string> HostMap = LoadHostMap();
         internal static int _pending;
+        /// <summary>Requests sent and not yet answered.</summary>
+        public static int Pending { get { return _pending; } }
 
         readonly Task _task;
         byte[] _bytes = new byte[0];

@@ -157,13 +157,15 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
-            var list = new List<Component>();
-            Collect(this, type, includeInactive, list);
+            // The object searched from counts whatever its state; below it, objects switched off
+            // themselves (and their children) are passed over unless includeInactive.
+            var list = new List<Component>(GetComponents(type));
+            foreach (var child in _transform._children.ToArray()) Collect(child.gameObject, type, includeInactive, list);
             return list.ToArray();
         }
         static void Collect(GameObject go, Type type, bool includeInactive, List<Component> list)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!includeInactive && !go._activeSelf) return;
             list.AddRange(go.GetComponents(type));
             foreach (var child in go._transform._children.ToArray()) Collect(child.gameObject, type, includeInactive, list);
         }

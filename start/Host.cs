@@ -1,0 +1,176 @@
+// The start: runs the frame loop and takes the player's actions as typed commands, one a line:
+//   send OBJECT METHOD [ARG]   what an NGUI button does: SendMessage to the named active object
+//   type OBJECT TEXT           text into the UIInput on the object
+//   key NAME                   a key press (e.g. Escape)
+//   wait SECONDS               let the game run
+//   screen                     what a player would see: every visible label's text and sprite's name
+//   quit
+// OBJECT is an active object's name or path ("UIManager/errorPopup"). An ARG is converted to the
+// method's parameter type; for an object parameter it names an object.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Host
+{
+    public const float FrameTime = 1f / 30f;
+    public static bool QuitRequested;
+
+    /// <summary>Runs frames for the given game seconds; while requests are out, real time is given to them.</summary>
+    public static void Wait(float seconds)
+    {
+        for (float t = 0f; t < seconds - 1e-4f; t += FrameTime) Frame();
+    }
+
+    /// <summary>Runs a few frames and lets the requests that a command started come back.</summary>
+    public static void Settle()
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(15);
+        int frames = 0;
+        while (frames < 3 || WWWPending() && DateTime.UtcNow < deadline)
+        {
+            Frame();
+            frames++;
+        }
+        Frame();
+    }
+
+    static void Frame()
+    {
+        if (WWWPending()) System.Threading.Thread.Sleep(2);
+        EngineLoop.Tick(FrameTime);
+    }
+
+    static bool WWWPending() { return WWW.Pending > 0; }
+
+    /// <summary>Runs one command and returns what it prints.</summary>
+    public static string Run(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return "";
+        var parts = line.Split(new[] { ' ' }, 2);
+        string rest = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (parts[0].ToLowerInvariant())
+        {
+            case "send":
+            {
+                var p = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                if (p.Length < 2) return "usage: send OBJECT METHOD [ARG]";
+                var go = Find(p[0]);
+                if (go == null) return "no active object " + p[0];
+                string error = Send(go, p[1], p.Length > 2 ? p[2] : null);
+                Settle();
+                return error ?? "";
+            }
+            case "type":
+            {
+                var p = rest.Split(new[] { ' ' }, 2);
+                var go = Find(p[0]);
+                var input = go == null ? null : go.GetComponentInChildren<UIInput>();
+                if (input == null) return "no input " + p[0];
+                input.value = p.Length > 1 ? p[1] : "";
+                Settle();
+                return "";
+            }
+            case "key":
+                if (!Enum.TryParse(rest, true, out KeyCode key)) return "no key " + rest;
+                Input.Press(key);
+                Settle();
+                return "";
+            case "wait":
+                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) return "usage: wait SECONDS";
+                Wait(seconds);
+                Settle();
+                return "";
+            case "screen":
+                return Screen();
+            case "quit":
+                QuitRequested = true;
+                return "";
+            default:
+                return "commands: send OBJECT METHOD [ARG], type OBJECT TEXT, key NAME, wait SECONDS, screen, quit";
+        }
+    }
+
+    /// <summary>An active object by path or name.</summary>
+    public static GameObject Find(string name)
+    {
+        return GameObject.Find(name) ?? EngineLoop.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && Path(g).EndsWith("/" + name));
+    }
+
+    static string Send(GameObject go, string method, string arg)
+    {
+        object value = null;
+        if (arg != null)
+        {
+            var m = go.GetComponents<MonoBehaviour>()
+                .SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
+            if (m == null) return "no method " + method + " with an argument on " + go.name;
+            value = Convert(arg, m.GetParameters()[0].ParameterType);
+            if (value == null) return "cannot read " + arg + " as " + m.GetParameters()[0].ParameterType.Name;
+        }
+        int errors = Debug.Errors.Count;
+        go.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
+        bool found = go.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(x => x.Name == method));
+        return found ? null : "no method " + method + " on " + go.name;
+    }
+
+    static object Convert(string arg, Type type)
+    {
+        if (type == typeof(string)) return arg;
+        if (type == typeof(int) && int.TryParse(arg, out int i)) return i;
+        if (type == typeof(float) && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
+        if (type == typeof(bool) && bool.TryParse(arg, out bool b)) return b;
+        if (type.IsEnum && Enum.TryParse(type, arg, true, out object e)) return e;
+        var go = Find(arg);
+        if (go == null) return null;
+        if (type == typeof(GameObject)) return go;
+        if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
+        return null;
+    }
+
+    public static string Path(GameObject go)
+    {
+        var names = new List<string>();
+        for (var t = go.transform; t != null; t = t.parent) names.Add(t.name);
+        names.Reverse();
+        return string.Join("/", names);
+    }
+
+    static float Alpha(UIWidget w)
+    {
+        float a = w.alpha;
+        for (var t = w.transform.parent; t != null; t = t.parent)
+        {
+            var panel = t.GetComponent<UIPanel>();
+            if (panel != null) a *= panel.alpha;
+            var widget = t.GetComponent<UIWidget>();
+            if (widget != null) a *= widget.alpha;
+        }
+        return a;
+    }
+
+    /// <summary>The path and text of every visible label, and the sprite of every visible sprite.</summary>
+    public static string Screen()
+    {
+        var sb = new StringBuilder();
+        foreach (var go in EngineLoop.AllGameObjects())
+        {
+            if (!go.activeInHierarchy) continue;
+            foreach (var w in go.GetComponents<UIWidget>())
+            {
+                if (!w.enabled || Alpha(w) < 0.01f) continue;
+                if (w is UILabel label && !string.IsNullOrEmpty(label.text))
+                    sb.Append(Path(go)).Append(": ").AppendLine(label.text.Replace("\n", " / "));
+                else if (w is UISprite sprite && !string.IsNullOrEmpty(sprite.spriteName))
+                    sb.Append(Path(go)).Append(" [").Append(sprite.spriteName).AppendLine("]");
+            }
+        }
+        return sb.ToString();
+    }
+}
