@@ -126,6 +126,7 @@ public static partial class Scene
         foreach (var npc in town)
         {
             var c = Character<ZGTownNPC>(npc.Key);
+            Child(c._animator, "mark").AddComponent<Animator>();
             c._objectTYpe = npc.Value;
             c.NPC_ID = TownNpcId(npc.Value);
         }
@@ -139,7 +140,7 @@ public static partial class Scene
 
         foreach (var flag in new[] { "Pennant", "Pennant_BOSS", "Pennant_START", "go image" }) Asset("Prefab/" + flag).AddComponent<SpriteRenderer>();
         P<ZGWWWFriendSprite>("FriendAlbum");
-        P<ZGWWWImage>("WWWImage");
+        P<ZGWWWImage>("WWWImage").gameObject.AddComponent<UIDragScrollView>();
         P<ZGDamageItem>("Damage");
         Asset("Prefab/Change").AddComponent<SpriteRenderer>();
         Asset("Prefab/HeartDropObject").AddComponent<Rigidbody>().useGravity = true;
@@ -155,6 +156,13 @@ public static partial class Scene
         P<ZGCharacterSlot>("Character Slot");
         P<ZGCharacterSlot>("Character Slot_BUFF");
         foreach (var coin in new[] { 900, 4500, 9800, 15000, 30000, 50700, 101000 }) P<ZGCharacterSlot>("Character quadarex Slot_COIN" + coin);
+        P<ZGRankSlot>("Rank Slot");
+        P<ZGRankSlot_Honor>("Rank Slot_Honor");
+        var achive = P<ZGAchivementSlot>("Achivement Slot");
+        achive._tropi = Enumerable.Range(1, 3).Select(i => Child(achive, "trophy" + i).AddComponent<UISprite>()).ToArray();
+        var buffSlot = P<ZGShopBuffSlot>("BuffShop Slot");
+        buffSlot._buttonCollider = buffSlot.gameObject.AddComponent<BoxCollider>();
+        P<ZGLanguageSlot>("Language Slot");
     }
 
     /// <summary>The NPC id of a town NPC, as the talk sheet names it.</summary>

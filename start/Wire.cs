@@ -92,8 +92,8 @@ public static class Wire
         if (typeof(Component).IsAssignableFrom(type))
         {
             if (Shared.TryGetValue(type, out var shared)) return shared;
-            // characters and blocks are made by the game's code, not placed under a panel
-            if (type.IsAbstract || type == typeof(Camera) || typeof(ZGCharacter).IsAssignableFrom(type) || typeof(ZGBlock).IsAssignableFrom(type)) return null;
+            // characters, blocks and gauges are made by the game's code, not placed under a panel
+            if (type.IsAbstract || type == typeof(Camera) || typeof(ZGCharacter).IsAssignableFrom(type) || typeof(ZGBlock).IsAssignableFrom(type) || type == typeof(ZGMonsterHpGauge)) return null;
             return Add(Child(host, NameOf(field)), type, depth + 1);
         }
         if (!type.IsValueType && !type.IsAbstract && type.IsSerializable && !typeof(Object).IsAssignableFrom(type)
