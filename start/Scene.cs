@@ -29,7 +29,15 @@ public static partial class Scene
         _roots.Clear();
 
         Resources.BuildingAssets = true;
-        try { BuildPrefabs(); }
+        try
+        {
+            BuildPrefabs();
+            PrefabsMenus();
+            PrefabsAccount();
+            PrefabsRun();
+            PrefabsTown();
+            PrefabsServices();
+        }
         finally { Resources.BuildingAssets = false; }
 
         BuildManagers();
@@ -37,9 +45,26 @@ public static partial class Scene
         BuildGamePlay();
         BuildUI();
         BuildLogin();
+        BuildMenus();
+        BuildAccount();
+        BuildRun();
+        BuildTown();
+        BuildServices();
 
         foreach (var root in _roots) root.SetActive(true);
     }
+
+    // Each area of the game adds its prefabs and scene objects in its own file.
+    static partial void PrefabsMenus();
+    static partial void PrefabsAccount();
+    static partial void PrefabsRun();
+    static partial void PrefabsTown();
+    static partial void PrefabsServices();
+    static partial void BuildMenus();
+    static partial void BuildAccount();
+    static partial void BuildRun();
+    static partial void BuildTown();
+    static partial void BuildServices();
 
     static void ReadSettings()
     {

@@ -73,7 +73,7 @@ public static partial class Scene
 
     static void BuildBlockPrefabs()
     {
-        BuildTown();
+        BuildTownPattern();
 
         var run = Weights((BLOCK_OBJECT.NONE, 55), (BLOCK_OBJECT.MONSTER, 15), (BLOCK_OBJECT.COIN, 12), (BLOCK_OBJECT.CHEST, 6),
             (BLOCK_OBJECT.TRAP, 6), (BLOCK_OBJECT.ANGEL, 6));
@@ -115,7 +115,7 @@ public static partial class Scene
     }
 
     /// <summary>The town: a path up to the castle and the run's start, with an NPC on the other side of each step.</summary>
-    static void BuildTown()
+    static void BuildTownPattern()
     {
         var town = new PatternBuilder("StartPattern");
         var npcs = new[]
