@@ -54,7 +54,7 @@ public class ZGBuffShopUI : MonoBehaviour
     {
         _shopData.Clear();
 
-        _shopData.Add(MakeData(SHOP_BUFF.ATTACK_10, 500, "ID_BUFF_ATTACK_10"));
+        _shopData.Add(MakeData(SHOP_BUFF.ATTACK_10, 500, "ID_BUFF_ATK"));
         _shopData.Add(MakeData(SHOP_BUFF.MOVE_2, 1000, "ID_BUFF_MOVE_2"));
         _shopData.Add(MakeData(SHOP_BUFF.MOVE_3, 2000, "ID_BUFF_MOVE_3"));
         _shopData.Add(MakeData(SHOP_BUFF.MOVE_4, 3000, "ID_BUFF_MOVE_4"));

@@ -61,6 +61,7 @@ public class ZGCountryCodeUI : MonoBehaviour {
 	}
 	//----------------------------------------------------------------
 	public void Clk_Exit() {
+		ZGUIManager.PopEscapeObject( Clk_Exit );
 		this.gameObject.SetActive( false );
 		ZGWWW.Connect( ZGWWW._getPresentData );
 		PlayerPrefs.SetString( "ZGCountryCodeUI", "Y" );

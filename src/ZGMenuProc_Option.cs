@@ -2,9 +2,9 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// The option screen: sound, country flag, language, credits and help. It opens from the main
-/// menu (Open), over the pause menu (OpenInGameOption) or over the end popup
-/// (OpenDiePopupOption); _openType keeps which, so the screen's one close button
+/// The option screen: sound, country flag, language, credits and help. It opens over the pause
+/// menu (OpenInGameOption) or over the end popup (OpenDiePopupOption); the main menu's Open is
+/// kept, though nothing in the game calls it. _openType keeps which, so the screen's one close button
 /// (ZGUIManager.Clk_ClosePauseOption) goes back to where it came from. The language list is the
 /// ZGLanguageUI object, opened by the screen's language button (ZGLanguageUI.OnOpen).
 /// </summary>

@@ -245,8 +245,8 @@ public class ZGMenuProc_RePlay : ZGMenuProc
     }
 
     /// <summary>
-    /// The present NPC's label: empty before the server answered, "ID_READY" when the coin can be
-    /// taken, else the time left as "HH:MM" (minutes rounded up).
+    /// The present NPC's label: empty before the server answered, "ID_FREECOIN_GET" when the coin
+    /// can be taken, else ID_FREECOIN_TIME with the time left as "HH:MM" (minutes rounded up).
     /// </summary>
     public string GetFreeCoinText
     {
@@ -259,12 +259,12 @@ public class ZGMenuProc_RePlay : ZGMenuProc
 
             if (this.CheckedGetCoin)
             {
-                return "ID_READY";
+                return "ID_FREECOIN_GET";
             }
 
             TimeSpan span = this._freeCoinTime - ServerNow;
             int minutes = (int)Math.Ceiling(span.TotalMinutes);
-            return string.Format("{0}:{1}", (minutes / 60).ToString("D2"), (minutes % 60).ToString("D2"));
+            return string.Format(ZGLocalize.Text("ID_FREECOIN_TIME"), string.Format("{0}:{1}", (minutes / 60).ToString("D2"), (minutes % 60).ToString("D2")));
         }
     }
 

@@ -20,7 +20,7 @@ public static class Host
     public const float FrameTime = 1f / 30f;
     public static bool QuitRequested;
 
-    /// <summary>Runs frames for the given game seconds; while requests are out, real time is given to them.</summary>
+    /// <summary>Runs frames for the given game seconds.</summary>
     public static void Wait(float seconds)
     {
         for (float t = 0f; t < seconds - 1e-4f; t += FrameTime) Frame();
@@ -39,9 +39,14 @@ public static class Host
         Frame();
     }
 
+    /// <summary>
+    /// One frame, after the requests that are out have come back: the network takes no game time, so a
+    /// run of commands plays the same way however fast the server answers.
+    /// </summary>
     static void Frame()
     {
-        if (WWWPending()) System.Threading.Thread.Sleep(2);
+        var deadline = DateTime.UtcNow.AddSeconds(15);
+        while (WWWPending() && DateTime.UtcNow < deadline) System.Threading.Thread.Sleep(1);
         EngineLoop.Tick(FrameTime);
     }
 

@@ -101,7 +101,8 @@ public static partial class Scene
         MainCamera.orthographicSize = 1f;
         main.transform.position = new Vector3(0f, 0.3f, -10f);
         var follow = main.AddComponent<FollowCamera>();
-        follow.offset = new Vector3(0f, 0.3f, -10f);
+        // FollowCamera adds a quarter of offset each fixed step: it settles at the knight plus offset / (5 * 0.02), 0.3 above him
+        follow.offset = new Vector3(0f, 0.03f, 0f);
 
         // The NGUI camera looks at the UI, far from the play field.
         var ui = Root("UI Root");

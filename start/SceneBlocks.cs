@@ -84,12 +84,13 @@ public static partial class Scene
             var a = new PatternBuilder("Pattern" + stage + "A");
             var first = a.Row(null, "L", BLOCK_TYPE.NORMAL, none);
             var mid = a.Row(first, "RL", BLOCK_TYPE.NORMAL, run);
-            a.Block(mid, true, BLOCK_TYPE.WALL);
+            var aLast = a.Row(mid, "RRL", BLOCK_TYPE.NORMAL, run);
+            a.Block(mid, true, BLOCK_TYPE.WALL); // after the way on, as FindBlock takes the first child at a depth
             var b = new PatternBuilder("Pattern" + stage + "B");
             var weak = b.Row(b.Row(null, "L", BLOCK_TYPE.NORMAL, none), "L", BLOCK_TYPE.WEAK, none);
             StagePatterns[stage - 1] = new ZGBlockPatternContainer
             {
-                _blockPattern = new[] { a.Done(a.Row(mid, "RRL", BLOCK_TYPE.NORMAL, run)), b.Done(b.Row(weak, "RLR", BLOCK_TYPE.NORMAL, run)) },
+                _blockPattern = new[] { a.Done(aLast), b.Done(b.Row(weak, "RLR", BLOCK_TYPE.NORMAL, run)) },
             };
         }
 
@@ -100,7 +101,10 @@ public static partial class Scene
         boss.Done(boss.Row(bossBlock, "L", BLOCK_TYPE.STRONG, none));
 
         var safe = new PatternBuilder("SafePattern");
-        var safeLast = safe.Row(safe.Row(null, "L", BLOCK_TYPE.STRONG, none), "RL", BLOCK_TYPE.STRONG, none);
+        var safeRest = safe.Row(safe.Row(null, "L", BLOCK_TYPE.STRONG, none), "R", BLOCK_TYPE.STRONG, none);
+        // The heart angel waits beside the rest after a boss: hearts are sold per stage (ZGHeartShopUI, ZGGamePlay.Stage).
+        safe.Block(safeRest, false, BLOCK_TYPE.STRONG, BLOCK_OBJECT.HEART_ANGEL);
+        var safeLast = safe.Row(safeRest, "L", BLOCK_TYPE.STRONG, none);
         safeLast._isMake = true;
         safe.Done(safeLast);
 
@@ -128,11 +132,14 @@ public static partial class Scene
         for (int i = 0; i < npcs.Length; i++)
         {
             bool pathLeft = i % 2 == 1;
-            town.Block(path, !pathLeft, BLOCK_TYPE.TOWN, npcs[i]);
-            path = town.Block(path, pathLeft, BLOCK_TYPE.TOWN, BLOCK_OBJECT.NONE);
+            // the path block comes first: ZGBlockManager.FindBlock takes the first child at a depth
+            var from = path;
+            path = town.Block(from, pathLeft, BLOCK_TYPE.TOWN, BLOCK_OBJECT.NONE);
+            town.Block(from, !pathLeft, BLOCK_TYPE.TOWN, npcs[i]);
             if (npcs[i] == BLOCK_OBJECT.MANAGER) path.name = "Castle1";
         }
         path.name = "Out";
+        path._isMake = true;
 
         // The castle rock that fades at the castle, two levels down as ZGBlockManager.Init expects.
         var rock = Child(town.Root, "Castle0-1(_0087)");

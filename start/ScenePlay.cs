@@ -105,10 +105,10 @@ public static partial class Scene
             }
             foreach (var name in new[] { "_buffFontEffect", "_buffFontEffect_powerUP", "_buffFontEffect_powerDown" })
             {
-                var font = Child(go, Wire.NameOf(name), false);
+                var font = Child(go, Wire.NameOf(name));
                 var c = name == "_buffFontEffect_powerUP" ? font.AddComponent<ZGBuffFontEffect_PowerUp>()
                     : name == "_buffFontEffect_powerDown" ? font.AddComponent<ZGBuffFontEffect_PowerDown>() : (ZGBuffFontEffect)font.AddComponent<ZGBuffFontEffect>();
-                c._fontpSprite = font.AddComponent<SpriteRenderer>();
+                c._fontpSprite = Child(font, "sprite", false).AddComponent<SpriteRenderer>();
                 Wire.Set(p, name, c);
             }
         }));

@@ -20,7 +20,9 @@ public static partial class Scene
     /// <summary>A labelled child whose text is a localize id (NGUILabelChange), as a static caption.</summary>
     static NGUILabelChange Caption(GameObject parent, string name, string id)
     {
-        var caption = Add<NGUILabelChange>(Child(parent, name));
+        // Not Add: a caption is not the one that the NGUILabelChange fields of other objects point at.
+        var caption = Child(parent, name).AddComponent<NGUILabelChange>();
+        caption._item.Label = caption.gameObject.AddComponent<UILabel>();
         caption._item.LocalID = id;
         return caption;
     }

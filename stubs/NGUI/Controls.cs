@@ -26,7 +26,8 @@ public class UIInput : MonoBehaviour
         if (string.IsNullOrEmpty(defaultText)) defaultText = label.text;
     }
 
-    protected virtual void Awake() { Init(); UpdateLabel(); }
+    // as NGUI's Start, the label keeps what it shows until the value changes
+    protected virtual void Awake() { Init(); }
 
     public string value
     {

@@ -97,7 +97,8 @@ namespace Prime31
             var purchase = new GooglePurchase
             {
                 packageName = Application.bundleIdentifier,
-                orderId = "GPA.STANDIN-" + (++_orders).ToString("D4"),
+                // unique beyond this launch, as the server keeps the orders it has seen
+                orderId = "GPA.STANDIN-" + (++_orders).ToString("D4") + "-" + Guid.NewGuid().ToString("N").Substring(0, 8),
                 productId = sku,
                 developerPayload = developerPayload ?? "",
                 type = "inapp",

@@ -64,7 +64,6 @@ namespace UnityEngine
             if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
             Exceptions.Add(e);
             Debug.LogException(e);
-            if (Environment.GetEnvironmentVariable("GAME_TRACE") != null) Console.Error.WriteLine(Environment.StackTrace);
         }
 
         static void Call(MonoBehaviour mb, string name)
@@ -204,7 +203,8 @@ namespace UnityEngine
                     continue;
                 }
                 var y = top.Current;
-                if (y is IEnumerator nested) { co._stack.Push(nested); continue; }
+                // a CustomYieldInstruction (WWW) is waited on from the next frame, as Unity does, not run as a nested routine
+                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co._stack.Push(nested); continue; }
                 co._wait = y;
                 co._waitStart = Time._time;
                 co._waitStartUnscaled = Time._unscaledTime;
@@ -225,7 +225,7 @@ namespace UnityEngine
                 case WaitForSeconds s: return !fixedPhase && Time._time >= co._waitStart + s.m_Seconds;
                 case WaitForSecondsRealtime r: return !fixedPhase && Time._unscaledTime >= co._waitStartUnscaled + r.waitTime;
                 case Coroutine other: return !fixedPhase && other._done;
-                case CustomYieldInstruction c: return !fixedPhase && !c.keepWaiting;
+                case CustomYieldInstruction c: return !fixedPhase && Time.frameCount > co._waitFrame && !c.keepWaiting;
                 case AsyncOperation a: return !fixedPhase && a.isDone;
                 default: return !fixedPhase && Time.frameCount > co._waitFrame;
             }
