@@ -25,20 +25,19 @@ public static partial class Scene
         var buff = Prefab("Character Slot_BUFF").GetComponent<ZGCharacterSlot>();
         buff._knightData = new ZGExcelData_Knight { CODE = "BUFF", NAME = "UI_Shop_Buff", UI_NAME = "ID_SHOP_BUFF", OPTION_1 = "ID_SHOP_BUFF_OPT",
             BOX = "box1", ATTRIBUTE = KNIGHT_ATTRIBUTE.BUFF, CASH = "doublecoinbuff" };
-        foreach (var (coin, attribute, product) in CoinPacks)
+        foreach (var (coin, attribute) in CoinPacks)
             Prefab("Character quadarex Slot_COIN" + coin).GetComponent<ZGCharacterSlot>()._knightData = new ZGExcelData_Knight
             {
                 CODE = "COIN" + coin, NAME = "UI_Shop_Coin" + coin, UI_NAME = "ID_SHOP_COIN", OPTION_1 = coin.ToString("n0") + " coins",
-                BOX = "box1", ATTRIBUTE = attribute, CASH = product,
+                BOX = "box1", ATTRIBUTE = attribute,
             };
     }
 
-    static readonly (int coin, KNIGHT_ATTRIBUTE attribute, string product)[] CoinPacks =
+    static readonly (int coin, KNIGHT_ATTRIBUTE attribute)[] CoinPacks =
     {
-        (900, KNIGHT_ATTRIBUTE.COIN1758_900, "com.ixdeza.rol.30"), (4500, KNIGHT_ATTRIBUTE.COIN1758_4500, "com.ixdeza.rol.150"),
-        (9800, KNIGHT_ATTRIBUTE.COIN1758_9800, "com.ixdeza.rol.300"), (15000, KNIGHT_ATTRIBUTE.COIN1758_15000, "com.ixdeza.rol.450"),
-        (30000, KNIGHT_ATTRIBUTE.COIN1758_30000, "com.ixdeza.rol.890"), (50700, KNIGHT_ATTRIBUTE.COIN1758_50700, "com.ixdeza.rol.1490"),
-        (101000, KNIGHT_ATTRIBUTE.COIN1758_101000, "com.ixdeza.rol.2990"),
+        (900, KNIGHT_ATTRIBUTE.COIN1758_900), (4500, KNIGHT_ATTRIBUTE.COIN1758_4500), (9800, KNIGHT_ATTRIBUTE.COIN1758_9800),
+        (15000, KNIGHT_ATTRIBUTE.COIN1758_15000), (30000, KNIGHT_ATTRIBUTE.COIN1758_30000), (50700, KNIGHT_ATTRIBUTE.COIN1758_50700),
+        (101000, KNIGHT_ATTRIBUTE.COIN1758_101000),
     };
 
     static partial void BuildTown()

@@ -75,7 +75,7 @@ public class BootTests
         Game.Register(Game.NewId(), "secret1");
         Game.CloseBootPopups();
         Game.Run("send packageUI OnClick", "send largePopup/Buy OnClick", "wait 1");
-        Assert.Contains("com.ixdeza.rol.120", Prime31.GoogleIAB.PurchaseRequests);
+        Assert.Contains(ZGGoogleIAB.purchaseID_120, Prime31.GoogleIAB.PurchaseRequests);
         Assert.Contains("largePopup/Buy/label", Game.Screen);
         Assert.Contains("packageUI/timeLabel", Game.Screen);
         Assert.False(UIManagerPanel("loading").activeSelf);
@@ -89,8 +89,8 @@ public class BootTests
         Assert.DoesNotContain("largePopup", Game.Screen);
         Assert.DoesNotContain("packageUI", Game.Screen);
         Assert.Contains(Game.Server.Users[Game.LoginId].Mails, m => m.Category == "P");
-        Assert.Contains(GoogleAnalyticsV3.Hits, h => h.ToString() == "event InApp/com_ixdeza_rol_120//7200");
-        Assert.Equal(new[] { "com_ixdeza_rol_120 {[af_quantity, 1]}", "The First Payment {[af_quantity, 1]}" }, AppsFlyer.Events.Select(e => e.ToString()));
+        Assert.Contains(GoogleAnalyticsV3.Hits, h => h.ToString() == "event InApp/" + ZGGoogleIAB.purchaseID_120.Replace('.', '_') + "//7200");
+        Assert.Equal(new[] { ZGGoogleIAB.purchaseID_120.Replace('.', '_') + " {[af_quantity, 1]}", "The First Payment {[af_quantity, 1]}" }, AppsFlyer.Events.Select(e => e.ToString()));
         // Nothing in the game sets ZGPacket_EVENT_2.EventPlay, so the new-user coin stays hidden.
         Assert.False(UIManagerPanel("newUserCoin").activeSelf);
     }

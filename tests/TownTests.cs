@@ -156,7 +156,7 @@ public class TownTests
         Assert.Contains(Game.Server.Users[Game.LoginId].Mails, mail => mail.Code == "COIN" && mail.Cnt == 900);
 
         Game.Run("send mailBox/Close OnClick", "send packageUI OnClick", "send largePopup/Buy OnClick", "wait 1");
-        Assert.Equal(new[] { "com.ixdeza.rol.90", "com.ixdeza.rol.30", "com.ixdeza.rol.120" }, Prime31.GoogleIAB.PurchaseRequests);
+        Assert.Equal(new[] { ZGGoogleIAB.purchaseID_90, ZGGoogleIAB.purchaseID_30, ZGGoogleIAB.purchaseID_120 }, Prime31.GoogleIAB.PurchaseRequests);
         Assert.Contains("largePopup/Buy", Game.Screen);
         Assert.False(ZGPlayerData.IsinCharacter("K056"));
         Assert.False(ZGUIManager._instance._loadingObject.activeSelf);
