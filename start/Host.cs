@@ -119,7 +119,6 @@ public static class Host
             value = Convert(arg, m.GetParameters()[0].ParameterType);
             if (value == null) return "cannot read " + arg + " as " + m.GetParameters()[0].ParameterType.Name;
         }
-        int errors = Debug.Errors.Count;
         go.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
         bool found = go.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(x => x.Name == method));
         return found ? null : "no method " + method + " on " + go.name;

@@ -312,27 +312,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs frames of dt until the given (unscaled) seconds have passed.</summary>
-        public static void Run(float seconds, float dt = 1f / 30f)
-        {
-            for (float t = 0f; t < seconds - 1e-4f; t += dt) Tick(dt);
-        }
-
-        /// <summary>Runs frames until the condition holds or the (unscaled) timeout passes; true if it held.</summary>
-        public static bool RunUntil(Func<bool> condition, float timeoutSeconds, float dt = 1f / 30f)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(Math.Max(timeoutSeconds, 5f));
-            for (float t = 0f; t < timeoutSeconds || DateTime.UtcNow < deadline && PendingRequests() > 0; t += dt)
-            {
-                if (condition()) return true;
-                Tick(dt);
-                if (PendingRequests() > 0) System.Threading.Thread.Sleep(1);
-            }
-            return condition();
-        }
-
-        static int PendingRequests() { return WWW._pending; }
-
         /// <summary>Sends OnApplicationPause/OnApplicationQuit to every live behaviour, as the device does.</summary>
         public static void SendApplicationMessage(string message, object value = null)
         {
