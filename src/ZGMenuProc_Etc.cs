@@ -165,6 +165,25 @@ public abstract class ZGMenuProc
         }
     }
 
+    /// <summary>
+    /// Switches every object of a proc's list, as Open and Close do; a menu opened over another
+    /// proc's popup hides and shows that popup's list with it.
+    /// </summary>
+    protected static void SetActiveList(GameObject[] list, bool isActive)
+    {
+        if (list == null)
+        {
+            return;
+        }
+        for (int i = 0; i < list.Length; i++)
+        {
+            if (list[i] != null)
+            {
+                list[i].SetActive(isActive);
+            }
+        }
+    }
+
     public void Close ()
     {
         // This removes the escape handler that subclasses register in OpenProcess, so Escape does

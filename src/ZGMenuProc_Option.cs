@@ -175,19 +175,4 @@ public class ZGMenuProc_Option : ZGMenuProc
     }
 
     #endregion
-
-    private static void SetActiveList(GameObject[] list, bool isActive)
-    {
-        if (list == null)
-        {
-            return;
-        }
-        for (int i = 0; i < list.Length; i++)
-        {
-            if (list[i] != null)
-            {
-                list[i].SetActive(isActive);
-            }
-        }
-    }
 }

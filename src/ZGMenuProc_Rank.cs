@@ -242,21 +242,6 @@ public class ZGMenuProc_Rank : ZGMenuProc
 
     #region Static Function
 
-    private static void SetActiveList(GameObject[] list, bool isActive)
-    {
-        if (list == null)
-        {
-            return;
-        }
-        for (int i = 0; i < list.Length; i++)
-        {
-            if (list[i] != null)
-            {
-                list[i].SetActive(isActive);
-            }
-        }
-    }
-
     /// <summary>
     /// The text after the week number of an honor row: the ordinal ending in English ("1st",
     /// "2nd", "3rd", "11th"), then the localized week word.
