@@ -50,6 +50,15 @@ public class ZGPacket_GetUserInfo : ZGPacket
         ZGWWW.newMailCnt = (int)json.GetNumber("mail_cnt");
 
         _serverDataLoad = true;
+
+        // The account's last knight comes into play as the shop's Ready puts one in
+        // (ZGUIManager.Clk_ReadyCharacter), and the HUD shows the account's values.
+        ZGExcelData_Knight knight = ZGDataContainer.GetKnightData(ZGPlayerData._last_knight);
+        if (knight != null)
+        {
+            ZGPlayer.player.Init(knight, ZGPlayer.player._playerWeaponData, ZGPlayer.player.cachedTransform.position);
+        }
+        ZGPlayerInfoUi.Refresh();
     }
 
     /// <summary>

@@ -142,10 +142,16 @@ public class BootTests
         Game.Run("send countryUI/OKButton OnClick");
         Assert.DoesNotContain("countryUI", Game.Screen);
 
-        // The next start on this device logs in with the saved login, and does not ask again.
+        // The next start on this device logs in with the saved login, shows the account's coins and
+        // knight, and does not ask again.
+        var user = Game.Server.Users[Game.LoginId];
+        user.Coin = 700;
+        user.Knights.Add("K002");
+        user.LastKnight = "K002";
         Game.Launch(device);
         Game.Run("wait 1.5", "send Login Clk_TouchScreen", "wait 1");
-        Assert.Contains("PlayerInfo/scroeLabel", Game.Screen);
+        Assert.Contains("PlayerInfo/coinLabel: 700", Game.Screen);
+        Assert.Contains("PlayerInfo/characterSprite [knight_squire]", Game.Screen);
         Assert.DoesNotContain("loginType", Game.Screen);
         Assert.DoesNotContain("countryUI", Game.Screen);
         Assert.Equal(Game.Server.SocialToLogin[Game.Server.Accounts[id].Uid], Game.LoginId);
