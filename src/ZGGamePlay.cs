@@ -180,6 +180,10 @@ public class ZGGamePlay : MonoBehaviour
             if (aArr[i].TYPE == ACHIVEMENT_TYPE.LOGIN)
                 ZGPlayerData.AddQuestCnt(aArr[i]);
         }
+
+        // The login is complete: FuncManager's hook sends its analytics events.
+        if (CompleteLogin != null)
+            CompleteLogin(EncryptedPlayerPrefs.GetString("LOGIN_ID"));
     }
 
     public static void OnChangeButtonState(bool isFlag)

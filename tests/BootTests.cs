@@ -90,7 +90,7 @@ public class BootTests
         Assert.DoesNotContain("packageUI", Game.Screen);
         Assert.Contains(Game.Server.Users[Game.LoginId].Mails, m => m.Category == "P");
         Assert.Contains(GoogleAnalyticsV3.Hits, h => h.ToString() == "event InApp/" + ZGGoogleIAB.purchaseID_120.Replace('.', '_') + "//7200");
-        Assert.Equal(new[] { ZGGoogleIAB.purchaseID_120.Replace('.', '_') + " {[af_quantity, 1]}", "The First Payment {[af_quantity, 1]}" }, AppsFlyer.Events.Select(e => e.ToString()));
+        Assert.Equal(new[] { "The First Step {[af_quantity, 1]}", ZGGoogleIAB.purchaseID_120.Replace('.', '_') + " {[af_quantity, 1]}", "The First Payment {[af_quantity, 1]}" }, AppsFlyer.Events.Select(e => e.ToString()));
         // Nothing in the game sets ZGPacket_EVENT_2.EventPlay, so the new-user coin stays hidden.
         Assert.False(UIManagerPanel("newUserCoin").activeSelf);
     }
