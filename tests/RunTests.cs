@@ -3,7 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 7, jobs 1 and 2: the run and hit mode, played from the town through the start's scene.
+// Issue 7, jobs 1 and 2: the run and hit mode, played from the town through the start's scene; issue 11: a
+// new run without the last run's fire.
 public class RunTests
 {
     static ZGPlayer Knight { get { return ZGPlayer.player; } }
@@ -198,6 +199,11 @@ public class RunTests
         Assert.Equal(CHARACTER_STATE_TYPE.FIRE_DIE, Knight._charaterType);
         Game.Run("wait 2");
         Assert.Contains("UIManager/revivePopup/text", Game.Screen);
+
+        // A fire still falling when the run ends is gone from the next run.
+        missiles.OnFire();
+        Game.Run("send revivePopup/NO OnClick", "send UIManager Clk_ReStart", "wait 0.1");
+        Assert.DoesNotContain(missiles.GetComponentsInChildren<ZGMissile>(true), m => m.gameObject.activeSelf);
     }
 
     static string ScarecrowSide()
