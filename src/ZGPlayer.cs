@@ -296,6 +296,33 @@ public class ZGPlayer : ZGCharacter
         return block != null && block._blockObjectType != BLOCK_OBJECT.SOLDIER && block._blockObjectType != BLOCK_OBJECT.SOLDIER_STOP && block._blockObjectType != BLOCK_OBJECT.BUFF_SHOP && block._blockType != BLOCK_TYPE.WALL;
     }
 
+    /// <summary>
+    /// Auto play of a move buff (ZGShopBuffSlot.Apply sets _autoStage): until the stage reaches
+    /// _autoStage the knight hops by himself onto the next block that isAutoBlock allows, left
+    /// first; then the play buttons come back.
+    /// </summary>
+    private void AutoJump()
+    {
+        // Every shop buff but ATTACK_10 is a move buff.
+        bool isAuto = (this._shopBuff & ~(int)SHOP_BUFF.ATTACK_10) != 0 && ZGGamePlay.Stage < this._autoStage;
+        if (this._isAuto && !isAuto)
+        {
+            ZGGamePlay.OnChangeButtonState(true);
+        }
+        this._isAuto = isAuto;
+        if (this._isAuto && !this._isJump && this._charaterType == CHARACTER_STATE_TYPE.LIFE)
+        {
+            if (this.isAutoBlock(ZGBlockManager._currentBlock._leftScript))
+            {
+                this.Clk_Left();
+            }
+            else if (this.isAutoBlock(ZGBlockManager._currentBlock._rightScript))
+            {
+                this.Clk_RIght();
+            }
+        }
+    }
+
     private void Update()
     {
         // Every 15 seconds of play time counts one WAIT daily quest step; the timer is reset, not
@@ -313,6 +340,7 @@ public class ZGPlayer : ZGCharacter
         // The landing check runs after the state update, so a death state set by that update stops
         // this frame's landing.
         this.JumpCheck();
+        this.AutoJump();
         for (int i = 0; i < this._buffData.Length; i++)
         {
             if (this._buffData[i].BUFF == PLAYER_BUFF.ONEPUNCH)

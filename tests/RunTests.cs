@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 7, jobs 1 and 2: the run and hit mode, played from the town through the start's scene; issue 11: a
-// new run without the last run's fire.
+// Issue 7, jobs 1 and 2: the run and hit mode, played from the town through the start's scene; issue 11: the
+// move buffs' auto play and a new run without the last run's fire.
 public class RunTests
 {
     static ZGPlayer Knight { get { return ZGPlayer.player; } }
@@ -204,6 +204,30 @@ public class RunTests
         missiles.OnFire();
         Game.Run("send revivePopup/NO OnClick", "send UIManager Clk_ReStart", "wait 0.1");
         Assert.DoesNotContain(missiles.GetComponentsInChildren<ZGMissile>(true), m => m.gameObject.activeSelf);
+    }
+
+    /// <summary>The buff shop's button that buys the buff.</summary>
+    static string BuffButton(SHOP_BUFF buff) { return buff.ToString(); }
+
+    [Fact]
+    public void AMoveBuffCarriesTheKnightToItsStageAndThenThePlayButtonsComeBack()
+    {
+        NewPlayer();
+        ZGPlayerData._coin = 1000;
+        ZGPlayerData._best = ZGDataContainer.GetMonsterBoss(1).APPEAR;
+        // Up the town to the buff shop NPC (the 13th), on the left.
+        for (int i = 0; i < 12; i++) Hop();
+        Hop("Left");
+        Game.Run("wait 3", "send " + BuffButton(SHOP_BUFF.MOVE_2) + " OnClick", "send buffShopUI/shop/Close OnClick");
+        Assert.Equal(0, ZGPlayerData._coin);
+        Assert.DoesNotContain("UI Root/Town/", Game.Screen);
+
+        // He hops by himself to the stage of the buff, a few seconds away.
+        for (int i = 0; i < 40 && Knight._isAuto; i++) Game.Run("wait 0.25");
+        Assert.Equal(2, ZGGamePlay.Stage);
+        Assert.False(Knight._isAuto);
+        Assert.Equal(CHARACTER_STATE_TYPE.LIFE, Knight._charaterType);
+        Assert.Contains("UI Root/Town/ShopButton", Game.Screen);
     }
 
     static string ScarecrowSide()
