@@ -125,7 +125,6 @@ public class ZGMenuProc_RePlay : ZGMenuProc
 
     private void SetFirstButton()
     {
-        // WACH_AD is not offered: the ad service never pays a reward in this build.
         if (ZGPlayerData._coin >= _gambleNormalPrice)
         {
             this._firstBtnType = RESTART_FIRST_BTN_TYPE.GAMBLE;

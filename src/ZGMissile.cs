@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A falling missile that stuns the knight when it overlaps the player in the XY plane.
+/// A falling missile that burns the knight (FIRE_DIE) when it overlaps the player in the XY plane.
 /// </summary>
 public class ZGMissile: MonoBehaviour
 {
@@ -35,7 +35,7 @@ public class ZGMissile: MonoBehaviour
         float sum = dis.x * dis.x + dis.y * dis.y;
         float rad = _radius * _radius;
 
-        // The buff state is set again on every frame of overlap.
+        // An overlap with a live, unshielded knight ends the run with FIRE_DIE.
         if (rad >= sum && ZGPlayer.player._charaterType == CHARACTER_STATE_TYPE.LIFE && !ZGPlayer.player.TEST_MODE && ZGPlayer.player._buffData[0].BUFF != PLAYER_BUFF.SHIELD)
         {
             ZGPlayer.player.SetState((int)CHARACTER_STATE_TYPE.FIRE_DIE);

@@ -69,8 +69,7 @@ public class ZGMonster : ZGCharacter
         {
             if (_monsterData.TYPE == OBJECT_TYPE.BOSS)
             {
-                // Setting damage to the full HP only decides the outcome if the GOD check below
-                // leaves it unchanged.
+                // The full HP as damage: one hit kills the boss.
                 damage = _monsterData.HP;
             }
         }

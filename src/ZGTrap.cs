@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The base trap stuns the knight while _isAttack is true and the player shares the trap's z.
+/// The base trap burns the knight (FIRE_DIE) while _isAttack is true and the player shares the trap's z.
 /// </summary>
 public class ZGTrap : MonoBehaviour {
 
@@ -41,7 +41,7 @@ public class ZGTrap : MonoBehaviour {
             {
                 ZGPlayer.player.SetState((int)CHARACTER_STATE_TYPE.FIRE_DIE);
 
-                // Each stun frame counts toward every achievement whose target is "Trap".
+                // Each trap death counts toward every achievement whose target is "Trap".
                 foreach (ZGExcelData_Achivement achivement in ZGDataContainer.GetAchivementsList())
                 {
                     if (achivement.TARGET_ID.Equals("Trap"))
