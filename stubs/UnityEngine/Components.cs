@@ -8,13 +8,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public float depth;
-        public Color backgroundColor = Color.black;
-        public int cullingMask = -1;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
         public static Camera main
@@ -31,8 +25,6 @@ namespace UnityEngine
         }
         public float aspect { get { return pixelRect.height == 0f ? 1f : pixelRect.width / pixelRect.height; } }
         public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
 
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
@@ -55,11 +47,11 @@ namespace UnityEngine
     public class Texture : Object
     {
         [SerializeField] protected int m_Width = 4, m_Height = 4;
-        public virtual int width { get { return m_Width; } set { m_Width = value; } }
-        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+        public virtual int width { get { return m_Width; } }
+        public virtual int height { get { return m_Height; } }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     /// <summary>A blank image of the given size; pixels are kept so that Get/SetPixels round trip.</summary>
     public class Texture2D : Texture
@@ -74,9 +66,6 @@ namespace UnityEngine
         }
         public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
         public void SetPixels(Color[] colors) { _pixels = (Color[])colors.Clone(); }
-        public Color GetPixel(int x, int y) { return _pixels[y * m_Width + x]; }
-        public void SetPixel(int x, int y, Color c) { _pixels[y * m_Width + x] = c; }
-        public void ReadPixels(Rect source, int destX, int destY) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void Apply() { }
         public bool LoadImage(byte[] data)
@@ -96,16 +85,12 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f)); } }
         public Sprite() { }
         public Sprite(string name) { this.name = name; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? "" : texture.name };
+            return new Sprite { name = texture == null ? "" : texture.name };
         }
     }
 
@@ -118,36 +103,20 @@ namespace UnityEngine
         public Vector3 max { get { return center + extents; } }
     }
 
-    public class Material : Object
-    {
-        public Color color = Color.white;
-        public Material() { }
-        public Material(Material source) { color = source.color; }
-    }
-
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
-        public Material material = new Material();
-        public Material sharedMaterial;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
-
-    public class MeshRenderer : Renderer { }
 
     public class RuntimeAnimatorController : Object
     {
-        public RuntimeAnimatorController() { }
         public RuntimeAnimatorController(string name) { this.name = name; }
     }
 
@@ -160,54 +129,30 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { _parameters[name] = value; }
         public int GetInteger(string name) { return _parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }
         public void SetBool(string name, bool value) { _parameters[name] = value; }
-        public bool GetBool(string name) { return _parameters.TryGetValue(name, out var v) && v is bool b && b; }
-        public void SetFloat(string name, float value) { _parameters[name] = value; }
-        public float GetFloat(string name) { return _parameters.TryGetValue(name, out var v) && v is float f ? f : 0f; }
-        public void SetTrigger(string name) { _parameters[name] = true; }
-        public void ResetTrigger(string name) { _parameters.Remove(name); }
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { _parameters["state"] = stateName; }
     }
 
     public class Animation : Behaviour
     {
-        public string playing;
-        public bool isPlaying { get { return playing != null; } }
-        public bool Play() { return true; }
-        public bool Play(string animation) { playing = animation; return true; }
-        public void PlayQueued(string animation) { playing = animation; }
-        public void Stop() { playing = null; }
+        public bool Play(string animation) { return true; }
+        public void PlayQueued(string animation) { }
     }
 
     public class ParticleSystem : Component
     {
         public float duration = 1f;
-        public bool loop;
-        public bool isPlaying { get; private set; }
         public void Play() { Play(true); }
-        public void Play(bool withChildren) { isPlaying = true; }
+        public void Play(bool withChildren) { }
         public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void Clear() { }
+        public void Stop(bool withChildren) { }
     }
 
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
-    public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum ForceMode { Force, Impulse, VelocityChange }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public bool simulated = true;
-        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-        public void AddForce(Vector2 force, ForceMode2D mode) { velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime; }
-        public void MovePosition(Vector2 p) { transform.position = new Vector3(p.x, p.y, transform.position.z); }
     }
 
     public class Rigidbody : Component
@@ -234,7 +179,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 foreach (var c in go._components.ToArray())
                 {
-                    if (c is Rigidbody2D b && b.simulated && b.bodyType == RigidbodyType2D.Dynamic)
+                    if (c is Rigidbody2D b && b.simulated)
                     {
                         b.velocity += gravity * b.gravityScale * dt;
                         b.transform.position += (Vector3)(b.velocity * dt);
@@ -252,19 +197,15 @@ namespace UnityEngine
     public class Collider : Component
     {
         [SerializeField] bool m_Enabled = true;
-        public bool isTrigger;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
     }
-    public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-    public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
-    public class Collider2D : Behaviour { public bool isTrigger; }
-    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one, offset; }
-    public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
+    public class BoxCollider : Collider { }
+    public class SphereCollider : Collider { public float radius = 0.5f; }
+    public class Collider2D : Behaviour { }
+    public class BoxCollider2D : Collider2D { }
 
     public class AudioClip : Object
     {
-        public float length;
-        public AudioClip() { }
         public AudioClip(string name) { this.name = name; }
     }
 
@@ -273,22 +214,10 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = clip != null; }
-        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
-    }
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
+        public bool loop;
+        public void Play() { }
+        public void Stop() { }
     }
 
-    public class GUITexture : Behaviour { public Texture texture; public Color color = Color.white; }
-    public class GUIElement : Behaviour { }
+    public class GUITexture : Behaviour { }
 }

@@ -17,13 +17,10 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get { return _inFixed ? fixedDeltaTime : _deltaTime; } }
         public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
-        public static float smoothDeltaTime { get { return _deltaTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get { return _inFixed ? _fixedTime : _time; } }
-        public static float fixedTime { get { return _fixedTime; } }
         public static float unscaledTime { get { return _unscaledTime; } }
         public static float realtimeSinceStartup { get { return _unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return _time; } }
         public static int frameCount { get; internal set; }
     }
 
@@ -32,7 +29,7 @@ namespace UnityEngine
         public sealed class Invocation
         {
             internal string method;
-            internal float due, repeat;
+            internal float due;
         }
 
         static readonly List<GameObject> _objects = new List<GameObject>();
@@ -40,9 +37,6 @@ namespace UnityEngine
         static readonly List<(Object obj, float due)> _pendingDestroy = new List<(Object, float)>();
         static readonly List<Coroutine> _endOfFrame = new List<Coroutine>();
         static float _fixedAccumulator;
-
-        /// <summary>Exceptions thrown by game code inside engine callbacks (Unity logs them and goes on).</summary>
-        public static readonly List<Exception> Exceptions = new List<Exception>();
 
         internal static IEnumerable<GameObject> SceneObjects() { return _objects.Where(g => !g._destroyed).ToArray(); }
         /// <summary>Every live GameObject of the scene, in creation order (for the host's screen dump).</summary>
@@ -62,7 +56,6 @@ namespace UnityEngine
         static void Report(Exception e)
         {
             if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
-            Exceptions.Add(e);
             Debug.LogException(e);
         }
 
@@ -79,7 +72,6 @@ namespace UnityEngine
                 return;
             }
         }
-        static bool Has(MonoBehaviour mb, string name) { return Messages.All(mb.GetType(), name).Any(m => m.GetParameters().Length == 0); }
 
         // ---- activation ----
         internal static void Added(Component c)
@@ -207,7 +199,6 @@ namespace UnityEngine
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co._stack.Push(nested); continue; }
                 co._wait = y;
                 co._waitStart = Time._time;
-                co._waitStartUnscaled = Time._unscaledTime;
                 co._waitFrame = Time.frameCount;
                 if (y is WaitForEndOfFrame) _endOfFrame.Add(co);
                 return;
@@ -223,7 +214,6 @@ namespace UnityEngine
                 case WaitForFixedUpdate _: return fixedPhase;
                 case WaitForEndOfFrame _: return false;
                 case WaitForSeconds s: return !fixedPhase && Time._time >= co._waitStart + s.m_Seconds;
-                case WaitForSecondsRealtime r: return !fixedPhase && Time._unscaledTime >= co._waitStartUnscaled + r.waitTime;
                 case Coroutine other: return !fixedPhase && other._done;
                 case CustomYieldInstruction c: return !fixedPhase && Time.frameCount > co._waitFrame && !c.keepWaiting;
                 case AsyncOperation a: return !fixedPhase && a.isDone;
@@ -239,9 +229,9 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float time)
         {
-            mb._invokes.Add(new Invocation { method = method, due = Time._time + time, repeat = repeat });
+            mb._invokes.Add(new Invocation { method = method, due = Time._time + time });
         }
         static void RunInvokes()
         {
@@ -250,7 +240,7 @@ namespace UnityEngine
                 foreach (var inv in mb._invokes.ToArray())
                 {
                     if (mb._destroyed || Time._time < inv.due || !mb._invokes.Contains(inv)) continue;
-                    if (inv.repeat > 0f) inv.due += inv.repeat; else mb._invokes.Remove(inv);
+                    mb._invokes.Remove(inv);
                     if (!Messages.Invoke(mb, inv.method, null, false))
                         Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + inv.method + " couldn't be called.");
                 }
@@ -326,7 +316,6 @@ namespace UnityEngine
             _behaviours.Clear();
             _pendingDestroy.Clear();
             _endOfFrame.Clear();
-            Exceptions.Clear();
             _fixedAccumulator = 0f;
             Time._time = Time._unscaledTime = Time._fixedTime = 0f;
             Time.frameCount = 0;
@@ -341,12 +330,6 @@ namespace UnityEngine
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting { get { return false; } }
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
@@ -359,24 +342,21 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour _owner;
-        internal readonly IEnumerator _root;
         internal readonly string _name;
         internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal object _wait;
-        internal float _waitStart, _waitStartUnscaled;
+        internal float _waitStart;
         internal int _waitFrame;
         internal bool _done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
             _owner = owner;
-            _root = routine;
             _name = name;
             _stack.Push(routine);
         }

@@ -19,8 +19,6 @@ namespace UnityEngine
         public Dictionary<string, string> headers { get; } = new Dictionary<string, string>();
         public void AddField(string fieldName, string value) { _fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) { AddField(fieldName, Convert.ToBase64String(contents)); }
-        public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", _fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); } }
     }
 
     /// <summary>
@@ -36,7 +34,6 @@ namespace UnityEngine
         /// <summary>Requests sent and not yet answered.</summary>
         public static int Pending { get { return _pending; } }
 
-        readonly Task _task;
         byte[] _bytes = new byte[0];
         string _error;
         volatile bool _done;
@@ -54,7 +51,7 @@ namespace UnityEngine
                 foreach (var h in form.headers) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
             }
             System.Threading.Interlocked.Increment(ref _pending);
-            _task = Send(request);
+            _ = Send(request);
         }
 
         static Dictionary<string, string> LoadHostMap()
@@ -98,10 +95,8 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone { get { return _done; } }
-        public float progress { get { return _done ? 1f : 0f; } }
         public override bool keepWaiting { get { return !_done; } }
         public string error { get { return _done ? _error : null; } }
-        public byte[] bytes { get { return _bytes; } }
         public string text { get { return _done ? Encoding.UTF8.GetString(_bytes).TrimStart('\uFEFF') : ""; } }
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public Texture2D texture
@@ -114,8 +109,6 @@ namespace UnityEngine
             }
         }
         public void Dispose() { }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
     }
 
     /// <summary>Writes a blank RGB PNG of a size (zlib from the framework, CRC-32 here).</summary>

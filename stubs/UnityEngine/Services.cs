@@ -10,8 +10,8 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxEditor = 16 }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
     public enum SystemLanguage
     {
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
@@ -37,19 +37,10 @@ namespace UnityEngine
             }
             set { _persistent = value; Directory.CreateDirectory(value); PlayerPrefs.Reload(); }
         }
-        public static string dataPath { get { return persistentDataPath; } }
-        public static string temporaryCachePath { get { return persistentDataPath; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static string version { get; set; } = "1.0";
         public static string bundleIdentifier { get; set; } = "com.example.game";
-        public static string identifier { get { return bundleIdentifier; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         /// <summary>URLs the game asked the device to open, in order.</summary>
         public static readonly List<string> OpenedURLs = new List<string>();
@@ -65,24 +56,15 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
     public static class Screen
     {
         public static int width { get; set; } = 720;
         public static int height { get; set; } = 1280;
-        public static float dpi { get; set; } = 320f;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static int sleepTimeout { get; set; }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323
+        Escape = 27
     }
 
     /// <summary>Keys come from the host: Press(key) makes GetKeyDown true during the next frame.</summary>
@@ -101,14 +83,6 @@ namespace UnityEngine
             _queued.Clear();
         }
         public static bool GetKeyDown(KeyCode key) { Sync(); return _down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { Sync(); return _down.Contains(key); }
-        public static bool GetKey(KeyCode key) { Sync(); return _down.Contains(key); }
-        public static bool anyKeyDown { get { Sync(); return _down.Count > 0; } }
-        public static Vector3 mousePosition { get; set; }
-        public static int touchCount { get { return 0; } }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
     }
 
     /// <summary>Preferences kept in persistentDataPath/PlayerPrefs.json, written on every change.</summary>
@@ -133,33 +107,23 @@ namespace UnityEngine
         static void Set(string key, object value) { Data[key] = JsonSerializer.SerializeToElement(value); Save(); }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Data)); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             return Data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : defaultValue;
         }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
-        }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue)
         {
             return Data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         }
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
         public static void DeleteAll() { Data.Clear(); Save(); }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         /// <summary>Whether Log lines are written (errors always are). From the setting GAME_LOG=quiet.</summary>
         public static bool verbose = Environment.GetEnvironmentVariable("GAME_LOG") != "quiet";
         /// <summary>Every error logged, for the host and the tests to read.</summary>
@@ -169,34 +133,21 @@ namespace UnityEngine
             Console.Error.WriteLine("[" + level + "] " + message);
         }
         public static void Log(object message) { if (verbose) Write("log", message); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { if (verbose) Write("warning", message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Errors.Add(Convert.ToString(message)); Write("error", message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception e) { Errors.Add(e.ToString()); Write("exception", e); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public class TextAsset : Object
     {
         readonly string _text;
-        readonly byte[] _bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { _text = text; _bytes = System.Text.Encoding.UTF8.GetBytes(text); }
+        public TextAsset(string text) { _text = text; }
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
-            _bytes = bytes;
             _text = System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
         }
         public string text { get { return _text; } }
-        public byte[] bytes { get { return _bytes; } }
         public override string ToString() { return _text; }
     }
 
@@ -226,7 +177,6 @@ namespace UnityEngine
                 }
                 return _root;
             }
-            set { _root = value; }
         }
 
         /// <summary>Registers an asset (a prefab's root GameObject, a sprite...) under a Resources path such as "Prefab/Coin".</summary>
@@ -241,8 +191,6 @@ namespace UnityEngine
             return FromFile(path, type);
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
         public static Object[] LoadAll(string path, Type type)
         {
             string prefix = path.TrimEnd('/') + "/";
@@ -282,14 +230,6 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-        public static void UnloadAsset(Object asset) { }
-    }
-
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier { get; set; } = "device-0001";
-        public static string deviceModel { get; set; } = "stand-in device";
-        public static string operatingSystem { get; set; } = "Android OS 9";
     }
 
     public struct NetworkPlayer
@@ -310,12 +250,8 @@ namespace UnityEngine
         static string Args(object[] args) { return string.Join(", ", (args ?? new object[0]).Select(a => a is AndroidJavaObject j ? j._className : Convert.ToString(a))); }
         public void Call(string methodName, params object[] args) { Calls.Add(_className + "." + methodName + "(" + Args(args) + ")"); }
         public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return Answer<T>(methodName); }
-        public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { Call(methodName, args); return Answer<T>(methodName); }
-        public T Get<T>(string fieldName) { return Answer<T>(fieldName); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
-        public void Set<T>(string fieldName, T value) { }
-        public void SetStatic<T>(string fieldName, T value) { }
         T Answer<T>(string name)
         {
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(_className + "." + name);
@@ -332,20 +268,13 @@ namespace UnityEngine
     // ---- attributes ----
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 }
