@@ -33,12 +33,12 @@ public static partial class Scene
         for (int i = 0; i < tabs.Length; i++) box._menuSprite[i].gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(box, tabs[i]));
         Caption(Button(box.gameObject, "Close", box, "Clk_Close").gameObject, "label", "ID_Close");
 
-        // The coupon input's label is the one the UI greys and reads; typing (or the keyboard's done) stores the code.
+        // The coupon input's label is the one the UI greys and reads; typing stores the code.
         var coupon = m._couponUIObj.GetComponent<ZGCouponUI>();
         Object.DestroyImmediate(coupon._input.label.gameObject);
         coupon._inputLabel.transform.SetParent(coupon._input.transform, false);
         coupon._input.label = coupon._inputLabel;
-        foreach (var list in new[] { coupon._input.onSubmit, coupon._input.onChange }) list.Add(new EventDelegate(coupon, "InputSubmit"));
+        coupon._input.onChange.Add(new EventDelegate(coupon, "InputSubmit"));
         Caption(Button(coupon.gameObject, "OK", coupon, "Clk_OK").gameObject, "label", "ID_OK");
         Caption(Button(coupon.gameObject, "Close", coupon, "Clk_Close").gameObject, "label", "ID_Close");
 

@@ -1,18 +1,17 @@
 // Stand-in for NGUI's UIInput, UIButton, UIToggle and UISlider: plain C# written for this project from
 // the game's calls and the host's needs, not NGUI's code. There is no touch or keyboard: the host sets
-// UIInput.value (and may call Submit), and sends "OnClick" to buttons and toggles.
+// UIInput.value, and sends "OnClick" to buttons and toggles.
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>A text field: its label shows the value, or the default text while the value is empty and
-/// the field is not selected. Changing the value runs onChange; Submit runs onSubmit.</summary>
+/// the field is not selected. Changing the value runs onChange.</summary>
 public class UIInput : MonoBehaviour
 {
     static UIInput mSelection;
 
     public UILabel label;
     public string defaultText;
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] protected string mValue = "";
 
@@ -61,12 +60,6 @@ public class UIInput : MonoBehaviour
         label.text = string.IsNullOrEmpty(mValue) && !isSelected ? defaultText ?? "" : mValue;
     }
 
-    /// <summary>What the Return key does: runs onSubmit.</summary>
-    public void Submit()
-    {
-        if (NGUITools.GetActive(this)) EventDelegate.Execute(onSubmit);
-    }
-
     protected virtual void OnDisable() { if (mSelection == this) mSelection = null; }
 }
 
@@ -110,14 +103,6 @@ public class UIButton : MonoBehaviour
             if (col != null) return col.enabled;
             var col2 = GetComponent<Collider2D>();
             return col2 == null || col2.enabled;
-        }
-        set
-        {
-            var col = GetComponent<Collider>();
-            var col2 = GetComponent<Collider2D>();
-            if (col != null) col.enabled = value;
-            else if (col2 != null) col2.enabled = value;
-            else enabled = value;
         }
     }
 

@@ -6,15 +6,13 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>Lays out its children in cells of cellWidth x cellHeight, in rows (Horizontal) or columns
-/// (Vertical) of at most maxPerLine (0 = one line), placed around the pivot. It lays out at Start, and in
-/// the next Update after it is enabled again or repositionNow is set, then switches itself off.</summary>
+/// <summary>Lays out its children in cells of cellWidth x cellHeight, in rows of at most maxPerLine
+/// (0 = one line), placed around the pivot. It lays out at Start, and in the next Update after it is
+/// enabled again, then switches itself off.</summary>
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
     public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
 
-    public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
     public int maxPerLine;
@@ -22,11 +20,6 @@ public class UIGrid : MonoBehaviour
     public float cellHeight = 200f;
     public bool hideInactive;
     public System.Comparison<Transform> onCustomSort;
-
-    protected bool mReposition;
-
-    /// <summary>Set to lay the children out in the next Update.</summary>
-    public bool repositionNow { get { return mReposition; } set { mReposition = value; if (value) enabled = true; } }
 
     protected virtual void Start()
     {
@@ -81,7 +74,6 @@ public class UIGrid : MonoBehaviour
 
     public virtual void Reposition()
     {
-        mReposition = false;
         var list = GetChildList();
         var pos = new Vector3[list.Count];
         int x = 0, y = 0;
@@ -89,9 +81,7 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < list.Count; i++)
         {
             float z = list[i].localPosition.z;
-            pos[i] = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
+            pos[i] = new Vector3(cellWidth * x, -cellHeight * y, z);
             maxX = Mathf.Max(maxX, pos[i].x);
             minY = Mathf.Min(minY, pos[i].y);
             if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
@@ -107,7 +97,7 @@ public class UIGrid : MonoBehaviour
 [RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Horizontal, Vertical, Unrestricted }
+    public enum Movement { Horizontal, Vertical }
 
     public Movement movement = Movement.Horizontal;
 

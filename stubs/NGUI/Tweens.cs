@@ -1,15 +1,10 @@
-// Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenScale, TweenAlpha, TweenColor) and
-// AnimationOrTween.Direction: plain C# written for this project from the game's calls, not NGUI's code.
+// Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenScale, TweenAlpha, TweenColor): plain C#
+// written for this project from the game's calls, not NGUI's code.
 // An enabled tween advances its factor in Update (scaled or unscaled time), applies from..to through the
 // easing method, and when a Once tween passes its end it applies the end value, disables itself, then
 // runs onFinished and sends callWhenFinished (with the tween as argument) to eventReceiver.
 using System.Collections.Generic;
 using UnityEngine;
-
-namespace AnimationOrTween
-{
-    public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
-}
 
 public abstract class UITweener : MonoBehaviour
 {
@@ -44,13 +39,6 @@ public abstract class UITweener : MonoBehaviour
             }
             return mAmountPerDelta;
         }
-    }
-
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
-    public AnimationOrTween.Direction direction
-    {
-        get { return amountPerDelta < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; }
     }
 
     static float Now(bool unscaled) { return unscaled ? Time.unscaledTime : Time.time; }
@@ -105,12 +93,6 @@ public abstract class UITweener : MonoBehaviour
             eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
     }
 
-    public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-    public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-    public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-    public void RemoveOnFinished(EventDelegate del) { EventDelegate.Remove(onFinished, del); }
-
     /// <summary>Applies the value for the factor (0 = from, 1 = to) through the easing method.</summary>
     public void Sample(float factor, bool isFinished)
     {
@@ -158,14 +140,6 @@ public abstract class UITweener : MonoBehaviour
         mStarted = false;
         mFactor = amountPerDelta < 0f ? 1f : 0f;
         Sample(mFactor, false);
-    }
-
-    /// <summary>Reverses the direction and runs.</summary>
-    public void Toggle()
-    {
-        if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-        else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-        enabled = true;
     }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
@@ -296,13 +270,4 @@ public class TweenColor : UITweener
     }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Color.Lerp(from, to, factor); }
-
-    public static TweenColor Begin(GameObject go, float duration, Color color)
-    {
-        var comp = Begin<TweenColor>(go, duration);
-        comp.from = comp.value;
-        comp.to = color;
-        EndIfInstant(comp, duration);
-        return comp;
-    }
 }

@@ -20,16 +20,12 @@ public class UIWidget : UIRect
     [SerializeField] protected Pivot mPivot = Pivot.Center;
     [SerializeField] protected int mWidth = 100;
     [SerializeField] protected int mHeight = 100;
-    [SerializeField] protected int mDepth;
 
     public Color color { get { return mColor; } set { mColor = value; } }
     public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
-    public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
     public int width { get { return mWidth; } set { mWidth = value; } }
     public int height { get { return mHeight; } set { mHeight = value; } }
-    public int depth { get { return mDepth; } set { mDepth = value; } }
     public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
-    public Vector2 pivotOffset { get { return PivotOffset(mPivot); } }
 
     /// <summary>Where the pivot sits within the rectangle: x 0 left .. 1 right, y 0 bottom .. 1 top.</summary>
     public static Vector2 PivotOffset(Pivot p)
@@ -99,30 +95,20 @@ public class UITexture : UIWidget
     }
 }
 
-public class UIDrawCall
-{
-    public enum Clipping { None, TextureMask, SoftClip, ConstrainButDontClip }
-}
-
-/// <summary>A panel: its own alpha (separate from its widgets'), and an optional clip region that
+/// <summary>A panel: its own alpha (separate from its widgets'), and a view of the screen's size that
 /// the scroll views move by changing clipOffset.</summary>
 public class UIPanel : UIRect
 {
     [SerializeField] float mAlpha = 1f;
-    public int depth;
-    public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
-    public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);   // centre x, y and size w, h
     public Vector2 clipOffset;
-    public Vector2 clipSoftness = new Vector2(4f, 4f);
 
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
     public float width { get { return GetViewSize().x; } }
     public float height { get { return GetViewSize().y; } }
 
-    /// <summary>The clip region's size, or the screen's when the panel does not clip.</summary>
+    /// <summary>The view's size: the screen's, as the panel does not clip.</summary>
     public Vector2 GetViewSize()
     {
-        if (clipping != UIDrawCall.Clipping.None) return new Vector2(baseClipRegion.z, baseClipRegion.w);
         return new Vector2(Screen.width, Screen.height);
     }
 
@@ -131,8 +117,7 @@ public class UIPanel : UIRect
     {
         get
         {
-            if (clipping == UIDrawCall.Clipping.None) return new Vector3(clipOffset.x, clipOffset.y, 0f);
-            return new Vector3(baseClipRegion.x + clipOffset.x, baseClipRegion.y + clipOffset.y, 0f);
+            return new Vector3(clipOffset.x, clipOffset.y, 0f);
         }
     }
 }
@@ -157,7 +142,6 @@ public class UISpriteAnimation : MonoBehaviour
     public string namePrefix { get { return mPrefix; } set { if (mPrefix != value) { mPrefix = value ?? ""; mSpriteNames = null; } } }
     public bool loop { get { return mLoop; } set { mLoop = value; } }
     public bool isPlaying { get { return mActive; } }
-    public int frames { get { return Frames().Count; } }
 
     List<string> Frames()
     {
