@@ -34,7 +34,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         int Value { get { return _hidden ^ _key; } }
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
-        public static implicit operator int(ObscuredInt value) { return value.Value; }
         public override bool Equals(object obj) { return obj is ObscuredInt o && Value == o.Value; }
         public override int GetHashCode() { return Value.GetHashCode(); }
         public override string ToString() { return Value.ToString(); }

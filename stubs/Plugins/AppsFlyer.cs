@@ -1,6 +1,6 @@
-// Stand-in for the AppsFlyer SDK's static AppsFlyer class: no network; the dev key and every rich event
-// (name and a copy of its values) are recorded for the host and tests to read. Written for this project,
-// not the plug-in's code.
+// Stand-in for the AppsFlyer SDK's static AppsFlyer class: no network; every rich event (name and a copy
+// of its values) is recorded for the host and tests to read. Written for this project, not the plug-in's
+// code.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,10 +13,9 @@ public static class AppsFlyer
         public override string ToString() { return Name + " {" + string.Join(", ", Values) + "}"; }
     }
 
-    public static string DevKey { get; private set; }
     public static readonly List<Event> Events = new List<Event>();
 
-    public static void setAppsFlyerKey(string key) { DevKey = key; }
+    public static void setAppsFlyerKey(string key) { }
 
     public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues)
     {

@@ -1,7 +1,6 @@
 // Stand-in for Area730's Android local notifications plug-in (namespaces Area730, Area730.Notifications):
 // NotificationBuilder makes a Notification; AndroidNotifications.scheduleNotification records it (id,
-// title, body, delay, when it is due) in AndroidNotifications.Scheduled instead of posting it to a
-// device. Written for this project, not the plug-in's code.
+// title, body, delay) in AndroidNotifications.Scheduled instead of posting it to a device. Written for this project, not the plug-in's code.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,8 +20,6 @@ namespace Area730.Notifications
         public string Body { get; internal set; }
         public TimeSpan Delay { get; internal set; }
         public int Defaults { get; internal set; }
-        /// <summary>When it is due, set when it is scheduled.</summary>
-        public DateTime FireTime { get; internal set; }
         public override string ToString() { return "#" + Id + " \"" + Title + "\" \"" + Body + "\" in " + Delay; }
     }
 
@@ -45,7 +42,6 @@ namespace Area730.Notifications
 
         public static void scheduleNotification(Notification notification)
         {
-            notification.FireTime = DateTime.Now + notification.Delay;
             Scheduled.RemoveAll(n => n.Id == notification.Id);
             Scheduled.Add(notification);
             Debug.Log("[notifications] scheduled " + notification);

@@ -5,7 +5,6 @@
 // with IsNullOrEmpty, and read server numbers that a php page may send as text):
 //   GetString: a string as is; a number or a boolean as its JSON text; missing, null, object or array: null.
 //   GetNumber: a number; a string holding a number ("12", " 3.5 "); anything else or missing: 0.
-//   GetBoolean: a boolean; "true"/"false" in a string; a number other than 0; anything else or missing: false.
 //   GetObject / GetArray / GetValue: the value of that kind, else null.
 using System;
 using System.Collections;
@@ -35,19 +34,9 @@ namespace Boomlagoon.JSON
         public JSONValue(JSONObject obj) { if (obj == null) Type = JSONValueType.Null; else { Type = JSONValueType.Object; Obj = obj; } }
         public JSONValue(JSONArray array) { if (array == null) Type = JSONValueType.Null; else { Type = JSONValueType.Array; Array = array; } }
         public JSONValue(bool boolean) { Type = JSONValueType.Boolean; Boolean = boolean; }
-        /// <summary>A deep copy.</summary>
-        public JSONValue(JSONValue other)
-        {
-            Type = other.Type; Str = other.Str; Number = other.Number; Boolean = other.Boolean;
-            if (other.Obj != null) Obj = new JSONObject(other.Obj);
-            if (other.Array != null) Array = new JSONArray(other.Array);
-        }
 
         public static implicit operator JSONValue(string str) { return new JSONValue(str); }
-        public static implicit operator JSONValue(double number) { return new JSONValue(number); }
         public static implicit operator JSONValue(JSONObject obj) { return new JSONValue(obj); }
-        public static implicit operator JSONValue(JSONArray array) { return new JSONValue(array); }
-        public static implicit operator JSONValue(bool boolean) { return new JSONValue(boolean); }
 
         /// <summary>The value written as JSON text.</summary>
         public override string ToString() { return Json.Write(w => Json.WriteValue(w, this)); }
@@ -58,14 +47,10 @@ namespace Boomlagoon.JSON
         readonly List<JSONValue> _values = new List<JSONValue>();
 
         public JSONArray() { }
-        /// <summary>A deep copy.</summary>
-        public JSONArray(JSONArray other) { foreach (var v in other._values) _values.Add(v == null ? null : new JSONValue(v)); }
 
         public void Add(JSONValue value) { _values.Add(value ?? new JSONValue(JSONValueType.Null)); }
-        public void Remove(int index) { if (index >= 0 && index < _values.Count) _values.RemoveAt(index); }
-        public void Clear() { _values.Clear(); }
         public int Length { get { return _values.Count; } }
-        public JSONValue this[int index] { get { return _values[index]; } set { _values[index] = value; } }
+        public JSONValue this[int index] { get { return _values[index]; } }
 
         /// <summary>The array in the text, or null if the text is not a JSON array.</summary>
         public static JSONArray Parse(string text)
@@ -84,8 +69,6 @@ namespace Boomlagoon.JSON
         readonly OrderedDictionary<string, JSONValue> _values = new OrderedDictionary<string, JSONValue>();
 
         public JSONObject() { }
-        /// <summary>A deep copy.</summary>
-        public JSONObject(JSONObject other) { foreach (var p in other._values) _values[p.Key] = p.Value == null ? null : new JSONValue(p.Value); }
 
         /// <summary>The object in the text, or null if the text is not a JSON object.</summary>
         public static JSONObject Parse(string text)
@@ -96,7 +79,6 @@ namespace Boomlagoon.JSON
 
         public bool ContainsKey(string key) { return key != null && _values.ContainsKey(key); }
         public JSONValue GetValue(string key) { return key != null && _values.TryGetValue(key, out var v) ? v : null; }
-        public JSONValue this[string key] { get { return GetValue(key); } set { Add(key, value); } }
 
         public string GetString(string key)
         {
@@ -120,15 +102,6 @@ namespace Boomlagoon.JSON
             return 0;
         }
 
-        public bool GetBoolean(string key)
-        {
-            var v = GetValue(key);
-            if (v == null) return false;
-            if (v.Type == JSONValueType.Boolean) return v.Boolean;
-            if (v.Type == JSONValueType.String) return bool.TryParse(v.Str, out bool b) && b;
-            return v.Type == JSONValueType.Number && v.Number != 0;
-        }
-
         public JSONObject GetObject(string key) { var v = GetValue(key); return v != null && v.Type == JSONValueType.Object ? v.Obj : null; }
         public JSONArray GetArray(string key) { var v = GetValue(key); return v != null && v.Type == JSONValueType.Array ? v.Array : null; }
 
@@ -140,13 +113,7 @@ namespace Boomlagoon.JSON
         }
         public void Add(string key, string value) { Add(key, new JSONValue(value)); }
         public void Add(string key, double value) { Add(key, new JSONValue(value)); }
-        public void Add(string key, bool value) { Add(key, new JSONValue(value)); }
-        public void Add(string key, JSONObject value) { Add(key, new JSONValue(value)); }
         public void Add(string key, JSONArray value) { Add(key, new JSONValue(value)); }
-        public void Add(KeyValuePair<string, JSONValue> pair) { Add(pair.Key, pair.Value); }
-        public void Remove(string key) { if (key != null) _values.Remove(key); }
-        public void Clear() { _values.Clear(); }
-        public int Count { get { return _values.Count; } }
 
         public override string ToString() { return Json.Write(w => Json.WriteObject(w, this)); }
         public IEnumerator<KeyValuePair<string, JSONValue>> GetEnumerator() { return _values.GetEnumerator(); }

@@ -21,19 +21,18 @@ namespace Facebook.Unity
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 
     public interface IResult
     {
         string Error { get; }
-        IDictionary<string, object> ResultDictionary { get; }
         string RawResult { get; }
         bool Cancelled { get; }
     }
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+    public interface ILoginResult : IResult { }
     public interface IGraphResult : IResult { }
-    public interface IAppRequestResult : IResult { string RequestID { get; } IEnumerable<string> To { get; } }
-    public interface IShareResult : IResult { string PostId { get; } }
+    public interface IAppRequestResult : IResult { }
+    public interface IShareResult : IResult { }
 
     public class AccessToken
     {
@@ -41,10 +40,9 @@ namespace Facebook.Unity
         public string TokenString { get; }
         public string UserId { get; }
         public DateTime ExpirationTime { get; }
-        public IEnumerable<string> Permissions { get; }
-        internal AccessToken(string tokenString, string userId, DateTime expirationTime, IEnumerable<string> permissions)
+        internal AccessToken(string tokenString, string userId, DateTime expirationTime)
         {
-            TokenString = tokenString; UserId = userId; ExpirationTime = expirationTime; Permissions = permissions.ToList();
+            TokenString = tokenString; UserId = userId; ExpirationTime = expirationTime;
         }
     }
 
@@ -54,11 +52,6 @@ namespace Facebook.Unity
         public string Error { get; set; }
         public string RawResult { get; set; }
         public bool Cancelled { get; set; }
-        public AccessToken AccessToken { get; set; }
-        public string RequestID { get; set; }
-        public IEnumerable<string> To { get; set; }
-        public string PostId { get; set; }
-        public IDictionary<string, object> ResultDictionary { get { return global::MiniJSON.Json.Deserialize(RawResult) as Dictionary<string, object>; } }
         public override string ToString() { return "Result: " + (Error ?? (Cancelled ? "cancelled" : RawResult)); }
 
         internal static Result Of(object json) { return new Result { RawResult = FB.ToJson(json) }; }
@@ -75,15 +68,14 @@ namespace Facebook.Unity
         }
         public sealed class AppRequestCall
         {
-            public string Message, Data, Title, RequestId;
-            public List<string> To, ExcludeIds;
+            public string RequestId;
+            public List<string> To;
             public List<object> Filters;
-            public int? MaxRecipients;
         }
         public sealed class FeedShareCall
         {
-            public string ToId, LinkName, LinkCaption, LinkDescription, MediaSource, PostId;
-            public Uri Link, Picture;
+            public string LinkCaption, PostId;
+            public Uri Link;
         }
 
         /// <summary>The logged-in user's friends, as the Graph API lists them.</summary>
@@ -92,8 +84,6 @@ namespace Facebook.Unity
         public static readonly List<string> LikedPageIds = new List<string>();
         public static readonly List<AppRequestCall> Requests = new List<AppRequestCall>();
         public static readonly List<FeedShareCall> Shares = new List<FeedShareCall>();
-        /// <summary>Graph paths asked for, in order.</summary>
-        public static readonly List<string> ApiCalls = new List<string>();
         public static int ActivateAppCount { get; private set; }
 
         static string _userName;
@@ -121,14 +111,13 @@ namespace Facebook.Unity
                 string name = Environment.GetEnvironmentVariable("FB_USER_NAME");
                 _userName = string.IsNullOrEmpty(name) ? "User " + userId : name;
                 var perms = (permissions ?? Enumerable.Empty<string>()).ToList();
-                var token = new AccessToken(Guid.NewGuid().ToString("N"), userId, DateTime.UtcNow.AddDays(60), perms);
+                var token = new AccessToken(Guid.NewGuid().ToString("N"), userId, DateTime.UtcNow.AddDays(60));
                 AccessToken.CurrentAccessToken = token;
                 result = Result.Of(new Dictionary<string, object>
                 {
                     ["user_id"] = userId, ["access_token"] = token.TokenString, ["permissions"] = string.Join(",", perms),
                     ["expiration_timestamp"] = new DateTimeOffset(token.ExpirationTime).ToUnixTimeSeconds(),
                 });
-                result.AccessToken = token;
             }
             callback?.Invoke(result);
         }
@@ -137,7 +126,6 @@ namespace Facebook.Unity
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
-            ApiCalls.Add(query);
             callback?.Invoke(Graph(query, method));
         }
 
@@ -201,14 +189,11 @@ namespace Facebook.Unity
         {
             var call = new AppRequestCall
             {
-                Message = message, To = to?.ToList() ?? new List<string>(), Filters = filters?.ToList() ?? new List<object>(),
-                ExcludeIds = excludeIds?.ToList() ?? new List<string>(), MaxRecipients = maxRecipients, Data = data, Title = title,
+                To = to?.ToList() ?? new List<string>(), Filters = filters?.ToList() ?? new List<object>(),
                 RequestId = (++_nextId).ToString(),
             };
             Requests.Add(call);
             var result = Result.Of(new Dictionary<string, object> { ["request"] = call.RequestId, ["to"] = call.To.Cast<object>().ToList() });
-            result.RequestID = call.RequestId;
-            result.To = call.To;
             callback?.Invoke(result);
         }
 
@@ -217,12 +202,10 @@ namespace Facebook.Unity
         {
             var call = new FeedShareCall
             {
-                ToId = toId, Link = link, LinkName = linkName, LinkCaption = linkCaption, LinkDescription = linkDescription,
-                Picture = picture, MediaSource = mediaSource, PostId = (AccessToken.CurrentAccessToken?.UserId ?? "0") + "_" + (++_nextId),
+                Link = link, LinkCaption = linkCaption, PostId = (AccessToken.CurrentAccessToken?.UserId ?? "0") + "_" + (++_nextId),
             };
             Shares.Add(call);
             var result = Result.Of(new Dictionary<string, object> { ["id"] = call.PostId });
-            result.PostId = call.PostId;
             callback?.Invoke(result);
         }
 

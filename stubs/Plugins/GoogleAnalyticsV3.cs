@@ -1,7 +1,6 @@
 // Stand-in for Google Analytics for Unity v3 (GoogleAnalyticsV3, a MonoBehaviour the game instantiates
 // from a prefab and sends "Init"): no network; every hit (session start/stop, screen, event) is recorded
-// in GoogleAnalyticsV3.Hits, and DispatchHits marks the waiting ones as sent. Written for this project,
-// not the plug-in's code.
+// in GoogleAnalyticsV3.Hits. Written for this project, not the plug-in's code.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,11 +9,9 @@ public class GoogleAnalyticsV3 : MonoBehaviour
     public sealed class Hit
     {
         public string Kind;            // "session start", "session end", "screen" or "event"
-        public string TrackingCode;
         public string Screen;
         public string Category, Action, Label;
         public long Value;
-        public bool Dispatched;
         public override string ToString() { return Kind + " " + (Kind == "event" ? Category + "/" + Action + "/" + Label + "/" + Value : Screen); }
     }
 
@@ -22,11 +19,9 @@ public class GoogleAnalyticsV3 : MonoBehaviour
     public static readonly List<Hit> Hits = new List<Hit>();
 
     public string androidTrackingCode;
-    public bool initialized { get; private set; }
 
     public void Init()
     {
-        initialized = true;
         Debug.Log("[analytics] tracker " + androidTrackingCode + " initialised");
     }
 
@@ -38,11 +33,10 @@ public class GoogleAnalyticsV3 : MonoBehaviour
         Record(new Hit { Kind = "event", Category = eventCategory, Action = eventAction, Label = eventLabel, Value = value });
     }
 
-    public void DispatchHits() { foreach (var h in Hits) h.Dispatched = true; }
+    public void DispatchHits() { }
 
     void Record(Hit hit)
     {
-        hit.TrackingCode = androidTrackingCode;
         Hits.Add(hit);
         Debug.Log("[analytics] " + hit);
     }

@@ -22,9 +22,9 @@ namespace Prime31
 
     public class GooglePurchase
     {
-        public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+        public enum GooglePurchaseState { Purchased }
 
-        public string packageName, orderId, productId, developerPayload, type, purchaseToken, signature, originalJson;
+        public string packageName, orderId, productId, developerPayload, purchaseToken, signature, originalJson;
         public long purchaseTime;
         public GooglePurchaseState purchaseState;
 
@@ -33,7 +33,7 @@ namespace Prime31
 
     public class GoogleSkuInfo
     {
-        public string productId, type;
+        public string productId;
         public override string ToString() { return "<GoogleSkuInfo> " + productId; }
     }
 
@@ -50,7 +50,6 @@ namespace Prime31
         public static event Action<string> consumePurchaseFailedEvent;
 
         internal static void BillingSupported() { billingSupportedEvent?.Invoke(); }
-        internal static void BillingNotSupported(string error) { billingNotSupportedEvent?.Invoke(error); }
         internal static void InventorySucceeded(List<GooglePurchase> p, List<GoogleSkuInfo> s) { queryInventorySucceededEvent?.Invoke(p, s); }
         internal static void InventoryFailed(string error) { queryInventoryFailedEvent?.Invoke(error); }
         internal static void PurchaseSucceeded(GooglePurchase p)
@@ -75,8 +74,6 @@ namespace Prime31
 
         /// <summary>Every purchase made, approved or not, by product id, in order.</summary>
         public static readonly List<string> PurchaseRequests = new List<string>();
-        /// <summary>Purchases consumed, in order.</summary>
-        public static readonly List<GooglePurchase> Consumed = new List<GooglePurchase>();
 
         /// <summary>For tests only: whether purchases are paid from now on (false at start).</summary>
         public static void TestApprovePurchases(bool approve) { _approve = approve; }
@@ -101,7 +98,6 @@ namespace Prime31
                 orderId = "GPA.STANDIN-" + (++_orders).ToString("D4") + "-" + Guid.NewGuid().ToString("N").Substring(0, 8),
                 productId = sku,
                 developerPayload = developerPayload ?? "",
-                type = "inapp",
                 purchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
                 purchaseState = GooglePurchase.GooglePurchaseState.Purchased,
                 purchaseToken = Guid.NewGuid().ToString("N"),
@@ -126,7 +122,7 @@ namespace Prime31
             var wanted = new HashSet<string>(skus ?? new string[0]);
             GoogleIABManager.InventorySucceeded(
                 _owned.Where(p => wanted.Contains(p.productId)).ToList(),
-                wanted.Select(s => new GoogleSkuInfo { productId = s, type = "inapp" }).ToList());
+                wanted.Select(s => new GoogleSkuInfo { productId = s }).ToList());
         }
 
         public static void consumeProduct(string sku)
@@ -134,7 +130,6 @@ namespace Prime31
             var purchase = _owned.FirstOrDefault(p => p.productId == sku);
             if (purchase == null) { GoogleIABManager.ConsumeFailed("Item not owned: " + sku); return; }
             _owned.Remove(purchase);
-            Consumed.Add(purchase);
             GoogleIABManager.ConsumeSucceeded(purchase);
         }
     }

@@ -1,15 +1,12 @@
 // Stand-in for the ScreenshotManager plug-in (saves a screenshot into the device's photo album): there is
 // no renderer, so it writes a blank PNG of the area (the whole screen for an empty Rect) to
-// Application.persistentDataPath/<album>/<fileName>.<fileType> at once, and records the path in Saved.
+// Application.persistentDataPath/<album>/<fileName>.<fileType> at once.
 // Written for this project, not the plug-in's code.
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
 public static class ScreenshotManager
 {
-    public static readonly List<string> Saved = new List<string>();
-
     public static void SaveScreenshot(string fileName, string albumName, string fileType, Rect screenArea)
     {
         int width = screenArea.width > 0 ? (int)screenArea.width : Screen.width;
@@ -18,7 +15,6 @@ public static class ScreenshotManager
         Directory.CreateDirectory(dir);
         string path = Path.Combine(dir, fileName + "." + fileType);
         File.WriteAllBytes(path, new Texture2D(width, height).EncodeToPNG());
-        Saved.Add(path);
         Debug.Log("[screenshot] saved " + path);
     }
 }
