@@ -135,8 +135,6 @@ public static partial class Scene
         var iab = Add<ZG1758IAB>(Child(managers, "IAB"));
         iab._initialize1758_URL = Settings["purchase_init"];
         iab._confirm1758_URL = Settings["purchase_confirm"];
-        iab._initialize1758_iOS_URL = Settings["purchase_init_ios"];
-        iab._confirm1758_iOS_URL = Settings["purchase_confirm_ios"];
         iab._googleIAB._1758IAB = iab;
     }
 

@@ -31,7 +31,7 @@ public partial class Server
                 case "SET_USER_INFO": result = SetUserInfo(u, data, reply); break;
                 case "NOTIFY": result = Notify(u, data, reply); break;
                 case "SET_NOTIFY": u.SeenNotices.Add(Str(data["NOTICE_ID"])); result = 0; break;
-                case "ERROR_LOG": u.ErrorLog.Add(Time(Now) + " " + Str(data["error_id"]) + " " + Str(data["error_text"])); result = 0; break;
+                case "ERROR_LOG": result = 0; break;
                 case "TAKE_TIME_COIN": result = TakeTimeCoin(u, data, reply); break;
                 case "GET_HIT_MODE": result = HitMode(u, reply); break;
                 case "SET_HIT_MODE": result = SetHitMode(u, data, reply); break;
