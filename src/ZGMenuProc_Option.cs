@@ -1,12 +1,11 @@
 using UnityEngine;
-using System;
 
 /// <summary>
 /// The option screen: sound, country flag, language, credits and help. It opens over the pause
-/// menu (OpenInGameOption) or over the end popup (OpenDiePopupOption); the main menu's Open is
-/// kept, though nothing in the game calls it. _openType keeps which, so the screen's one close button
-/// (ZGUIManager.Clk_ClosePauseOption) goes back to where it came from. The language list is the
-/// ZGLanguageUI object, opened by the screen's language button (ZGLanguageUI.OnOpen).
+/// menu (OpenInGameOption) or over the end popup (OpenDiePopupOption). _openType keeps which, so the
+/// screen's one close button (ZGUIManager.Clk_ClosePauseOption) goes back to where it came from.
+/// The language list is the ZGLanguageUI object, opened by the screen's language button
+/// (ZGLanguageUI.OnOpen).
 /// </summary>
 [System.Serializable]
 public class ZGMenuProc_Option : ZGMenuProc
@@ -29,7 +28,7 @@ public class ZGMenuProc_Option : ZGMenuProc
 
     /// <summary>
     /// Shows the current settings. ZGUIManager.Clk_ChangeSound calls it again after each sound
-    /// toggle, so it only refreshes and registers the main menu back key once.
+    /// toggle.
     /// </summary>
     public override void OpenProcess()
     {
@@ -48,28 +47,6 @@ public class ZGMenuProc_Option : ZGMenuProc
         {
             this._helpIndex = 0;
             ShowHelpPage();
-        }
-
-        // In game and over the end popup the opener (ZGUIManager) registers the back key; from
-        // the main menu it is registered here, once, while the screen is on.
-        if (this._openType == OPTION_IN_TYPE.MAINMENU && IsOpen && ZGUIManager._escapeObjectFunction.Contains(new Action(Close)) == false)
-        {
-            ZGUIManager.SetEscapeObject(Close);
-        }
-    }
-
-    private bool IsOpen
-    {
-        get
-        {
-            for (int i = 0; i < this._openObjectList.Length; i++)
-            {
-                if (this._openObjectList[i] != null && this._openObjectList[i].activeSelf)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
     }
 
@@ -130,10 +107,6 @@ public class ZGMenuProc_Option : ZGMenuProc
         {
             case OPTION_IN_TYPE.DIEPOPUP:
                 CloseDiepopupOption();
-                return;
-            case OPTION_IN_TYPE.MAINMENU:
-                ZGSoundMgr.PlaySound("click_2");
-                this.Close();
                 return;
         }
 
