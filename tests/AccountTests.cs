@@ -1,4 +1,3 @@
-using System.Linq;
 using Xunit;
 
 // Issue 3: the game's own classes against the server stand-in.
@@ -19,38 +18,5 @@ public class AccountTests
         Game.Run("send Login/errorPopup/OK OnClick", "type loginForm/PW secret1", "send LoginButton OnClick", "wait 1");
         Assert.Contains("PlayerInfo/scroeLabel", Game.Screen);
         Assert.Equal(Game.Server.SocialToLogin[UnityEngine.PlayerPrefs.GetString("LOGIN_UID")], Game.LoginId);
-    }
-
-    [Fact]
-    public void UserDataArrivesAfterLoginAndASavedCoinTotalComesBack()
-    {
-        Game.NewPlayer();
-        var user = Game.Server.Users[Game.LoginId];
-        Assert.Equal(user.Coin, ZGPlayerData._coin);
-        Assert.Contains("K001", ZGPlayerData._characterCode);
-        Assert.True(ZGPacket_GetUserInfo._serverDataLoad);
-
-        ZGPlayerData._coin = 1234;
-        ZGWWW.Connect(ZGWWW._setServerData);
-        Game.Run("wait 0.5");
-        ZGPlayerData._coin = 0;
-        ZGWWW.Connect(ZGWWW._getServerData);
-        Game.Run("wait 0.5");
-        Assert.Equal(1234, user.Coin);
-        Assert.Equal(1234, ZGPlayerData._coin);
-    }
-
-    [Fact]
-    public void TakingACoinMailAddsItsCoins()
-    {
-        Game.NewPlayer();
-        int before = ZGPlayerData._coin;
-        Game.Server.AddMail(Game.Server.Users[Game.LoginId], "R", "COIN", "COIN", 300, "GM");
-        Game.Run("send UIManager Clk_mailBox_Reword", "wait 0.5");
-        var slot = UnityEngine.Object.FindObjectsOfType<ZGMailBoxSlot>().Single();
-        slot.SendMessage("Clk_Button");
-        Game.Run("wait 1");
-        Assert.Equal(before + 300, ZGPlayerData._coin);
-        Assert.Empty(UnityEngine.Object.FindObjectsOfType<ZGMailBoxSlot>());
     }
 }

@@ -88,6 +88,7 @@ public class BootTests
         finally { Prime31.GoogleIAB.TestApprovePurchases(false); }
         Assert.DoesNotContain("largePopup", Game.Screen);
         Assert.DoesNotContain("packageUI", Game.Screen);
+        Assert.Contains("mailBox/tabP [tabP_on]", Game.Screen);
         Assert.Contains(Game.Server.Users[Game.LoginId].Mails, m => m.Category == "P");
         Assert.Contains(GoogleAnalyticsV3.Hits, h => h.ToString() == "event InApp/" + ZGGoogleIAB.purchaseID_120.Replace('.', '_') + "//7200");
         Assert.Equal(new[] { ZGGoogleIAB.purchaseID_120.Replace('.', '_') + " {[af_quantity, 1]}", "The First Payment {[af_quantity, 1]}" }, AppsFlyer.Events.Select(e => e.ToString()));

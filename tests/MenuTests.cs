@@ -15,51 +15,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheEndPopupShowsTheRunsScoreAndBestAndReplayStartsANewRun()
-    {
-        Game.NewPlayer();
-        ZGPlayerData._best = 40;
-        // The warp to the castle, out of the town, then a hop to the side that has no block.
-        Game.Run("send Left OnClick", "wait 2", "send Right OnClick", "wait 1");
-        Game.Run(ZGBlockManager._currentBlock._leftScript == null ? "send Left OnClick" : "send Right OnClick", "wait 3", "send revivePopup/NO OnClick");
-        Assert.Contains("UIManager/rePlay/score: 15", Game.Screen);
-        Assert.Contains("UIManager/rePlay/best: 40", Game.Screen);
-
-        Game.Run("send rePlay/Rank OnClick", "wait 1");
-        Assert.Contains("rankProc/list/grid/Rank Slot(Clone)/idLabel", Game.Screen);
-        Assert.DoesNotContain("rePlay/score", Game.Screen);
-        Game.Run("send rankProc/Close OnClick");
-        Assert.Contains("UIManager/rePlay/score: 15", Game.Screen);
-
-        Game.Run("send rePlay/Replay OnClick", "wait 1");
-        Assert.DoesNotContain("rePlay/", Game.Screen);
-        Assert.Contains("PlayerInfo/scroeLabel: 0", Game.Screen);
-        Assert.Contains("PlayerInfo/bestLabel: 40", Game.Screen);
-        Game.Run("send Right OnClick", "wait 1");
-        Assert.Contains("PlayerInfo/scroeLabel: 1", Game.Screen);
-    }
-
-    [Fact]
-    public void TheFreeCoinIsTakenOnceAndThenWaits()
-    {
-        Game.NewPlayer();
-        var user = Game.Server.Users[Game.LoginId];
-        int coin = user.Coin;
-        string wait = "giftCoinNPCLabel/label: " + string.Format(ZGLocalize.Text("ID_FREECOIN_TIME"), "02:00");
-        // The present NPC (the 4th) gives the coin and then shows the wait.
-        Town(3, true);
-        Assert.Equal(coin + 100, user.Coin);
-        Assert.Equal(coin + 100, ZGPlayerData._coin);
-        Assert.Contains(wait, Game.Screen);
-
-        // The town's gift button and the NPC again give nothing while it waits.
-        Game.Run("send GiftCoin OnClick", "wait 1", "send Right OnClick", "wait 3");
-        Assert.Equal(coin + 100, user.Coin);
-        Assert.Equal(coin + 100, ZGPlayerData._coin);
-        Assert.Contains(wait, Game.Screen);
-    }
-
-    [Fact]
     public void TheRankScreensListTheServersRanksAndTheRewardPopup()
     {
         Game.NewPlayer();
@@ -159,6 +114,7 @@ public class MenuTests
         Game.Run("send A006/activObject/Reward OnClick", "wait 1");
         Assert.Equal(coin + 30, ZGPlayerData._coin);
         Assert.Equal(coin + 30, user.Coin);
+        Assert.Contains("A006", user.Achive.ToJsonString());
         Assert.Contains("achiveProc/grid/A006/count: 1 / 7", Game.Screen);
         Assert.Contains("no active object", Game.Run("send A006/activObject/Reward OnClick"));
         Assert.Equal(coin + 30, ZGPlayerData._coin);

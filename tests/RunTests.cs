@@ -87,8 +87,15 @@ public class RunTests
         Assert.Contains("UIManager/rePlay/best: " + score, Game.Screen);
         Assert.Equal(score, ZGPlayerData._best);
         Assert.Equal(score, Game.Server.Users[Game.LoginId].Best);
+        Assert.Equal(2, ZGPlayerData.GetQuestCNT("A009"));   // both falls count towards the fallen achievement
 
-        Game.Run("send UIManager Clk_ReStart");
+        // The end popup's ranking shows over it and closes back to it; Replay starts a new run.
+        Game.Run("send rePlay/Rank OnClick", "wait 1");
+        Assert.Contains("rankProc/list/grid/Rank Slot(Clone)/idLabel", Game.Screen);
+        Assert.DoesNotContain("rePlay/score", Game.Screen);
+        Game.Run("send rankProc/Close OnClick");
+        Assert.Contains("UIManager/rePlay/score: " + score, Game.Screen);
+        Game.Run("send rePlay/Replay OnClick", "wait 1");
         Assert.Contains("PlayerInfo/scroeLabel: 0", Game.Screen);
         Assert.Contains("PlayerInfo/bestLabel: " + score, Game.Screen);
         Assert.Equal(3, Knight.HEART_COUNT);

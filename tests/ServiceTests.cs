@@ -30,6 +30,9 @@ public class ServiceTests
         Assert.Contains("mailBox/tabF [tabF_on]", screen);
         Assert.Contains("mailBox/fbCntlabel: 1/50", screen);
         Assert.Contains("Mail Item Slot(Clone)/text: " + string.Format(ZGLocalize.Text("ID_REWORD_MSG_F"), "Bob"), screen);
+        int coin = ZGPlayerData._coin;
+        Game.Run("send GetButton OnClick", "wait 1");
+        Assert.Equal(coin + 10, ZGPlayerData._coin);
 
         Game.Run("send tabR OnClick");
         screen = Game.Screen;
@@ -38,7 +41,7 @@ public class ServiceTests
         Game.Run("send GetButton OnClick", "wait 1");
         Assert.True(ZGPlayerData.IsinCharacter("K005"));
         Assert.Contains("K005", user.Knights);
-        Assert.Single(user.Mails);
+        Assert.Empty(user.Mails);
     }
 
     [Fact]

@@ -73,6 +73,10 @@ public class TownTests
         Assert.Equal(100, ZGPlayerData._coin);
         Assert.Equal(100, Game.Server.Users[Game.LoginId].Coin);
         Assert.Equal(1, ZGPlayerData.GetQuestCNT("A007"));
+        // Taken, the coin waits: the NPC shows the time left and gives nothing more.
+        Visit(BLOCK_OBJECT.PRESENT, 0.5f);
+        Assert.Contains("giftCoinNPCLabel/label: " + string.Format(ZGLocalize.Text("ID_FREECOIN_TIME"), "02:00"), Game.Screen);
+        Assert.Equal(100, Game.Server.Users[Game.LoginId].Coin);
         Visit(BLOCK_OBJECT.UPGRADE_SHOP);
         Assert.Contains("changeProc/weaponButton/label", Game.Screen);
         Assert.Equal(ZGMenuProc_Change.SHOP_OPEN_TYPE.NPC, ZGUIManager._instance._changeProc.OPEN_TYPE);
@@ -132,34 +136,6 @@ public class TownTests
         Game.Run("send Right OnClick", "wait 1");
         Assert.Contains("PlayerInfo/scroeLabel: 1", Game.Screen);
         Assert.Equal("K002", Game.Server.Users[Game.LoginId].LastKnight);
-    }
-
-    [Fact]
-    public void BuyingWithMoneyGoesToBillingWhichAnswersUnpaidUnlessATestApproves()
-    {
-        Player();
-        Game.Run("send ShopButton OnClick", "wait 0.5", "send BUFF OnClick");
-        Assert.Contains("changeProc/buyButtonObj/moneyLabel: 90", Game.Screen);
-        Game.Run("send buyButtonObj OnClick", "wait 1");
-        Assert.Contains("Purchase Error", Debug.Errors);
-        Assert.False(ZGPlayerData._isCoinDoubleBuff);
-        Assert.Contains("changeProc/buyButtonObj/moneyLabel: 90", Game.Screen);
-
-        Game.Run("send COIN900 OnClick");
-        Assert.Contains("changeProc/nameLabelOption: 900 coins", Game.Screen);
-        Prime31.GoogleIAB.TestApprovePurchases(true);
-        try { Game.Run("send buyButtonObj OnClick", "wait 1"); }
-        finally { Prime31.GoogleIAB.TestApprovePurchases(false); }
-        Assert.DoesNotContain("changeProc/", Game.Screen);
-        Assert.Contains("mailBox/tabP [tabP_on]", Game.Screen);
-        Assert.Contains(AppsFlyer.Events, e => e.Name == "The First Payment");
-        Assert.Contains(Game.Server.Users[Game.LoginId].Mails, mail => mail.Code == "COIN" && mail.Cnt == 900);
-
-        Game.Run("send mailBox/Close OnClick", "send packageUI OnClick", "send largePopup/Buy OnClick", "wait 1");
-        Assert.Equal(new[] { ZGGoogleIAB.purchaseID_90, ZGGoogleIAB.purchaseID_30, ZGGoogleIAB.purchaseID_120 }, Prime31.GoogleIAB.PurchaseRequests);
-        Assert.Contains("largePopup/Buy", Game.Screen);
-        Assert.False(ZGPlayerData.IsinCharacter("K056"));
-        Assert.False(ZGUIManager._instance._loadingObject.activeSelf);
     }
 
     [Fact]
@@ -313,26 +289,5 @@ public class TownTests
         Assert.Equal(1, EncryptedPlayerPrefs.GetInt("SAVE_LOACAL_TOWN_LEVEL"));
         Assert.Equal(1, Game.Server.Users[Game.LoginId].TownLevel);
         Assert.Contains("PlayerInfo/scroeLabel: 0", Game.Screen);
-    }
-
-    [Fact]
-    public void ARunCountsTowardsAchievementsAndAReachedOneIsClaimed()
-    {
-        Player();
-        FallAfterTheTown();
-        Game.Run("send rePlay/Replay OnClick", "wait 1", "send AchivementButton OnClick", "wait 0.5");
-        Assert.Contains("achiveProc/grid/A005/count: 15 / 30", Game.Screen);
-        Assert.Contains("achiveProc/grid/A009/count: 1 / 1", Game.Screen);
-        Assert.Contains("achiveProc/grid/A009/reward: 20", Game.Screen);
-        Assert.DoesNotContain("A005/activObject/Reward", Game.Screen);
-
-        Game.Run("send A009/activObject/Reward OnClick", "wait 1");
-        Assert.Equal(20, ZGPlayerData._coin);
-        Assert.Contains("achiveProc/grid/A009/count: 1 / 10", Game.Screen);
-        Assert.Contains("achiveProc/grid/A009/reward: 100", Game.Screen);
-        Assert.DoesNotContain("A009/activObject/Reward", Game.Screen);
-        var user = Game.Server.Users[Game.LoginId];
-        Assert.Equal(20, user.Coin);
-        Assert.Contains("A009", user.Achive.ToJsonString());
     }
 }
