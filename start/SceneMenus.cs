@@ -1,7 +1,7 @@
-// The start: the menus' side of the scene: the buttons of the end popup, the town's gift coin and
-// achievement buttons, the rank, option, pause, achievement, version and buff shop screens and the
-// popups (error, yes/no, quit, OBT), the slot prefabs' buttons, the rank reward popup's pages and the
-// confetti, wired as the inspector would.
+// The start: the menus' side of the scene: the buttons of the end popup, the town's gift coin,
+// achievement and new user coin buttons, the rank, option, pause, achievement, version and buff shop
+// screens and the popups (error, yes/no, quit, OBT), the slot prefabs' buttons, the rank reward popup's
+// pages and the confetti, wired as the inspector would.
 using UnityEngine;
 
 public static partial class Scene
@@ -47,12 +47,15 @@ public static partial class Scene
         MenuButton(replay, "Share", m, "Clk_DieBTN_Share", "Share");
         MenuButton(replay, "Rank", m, "Clk_DieBTN_Rank", "Rank");
         MenuButton(replay, "Option", m, "Clk_DieOption", "Options");
+        MenuButton(replay, "Achievements", m, "Clk_SocialAchivement", "Achievements");
+        MenuButton(replay, "Leaderboard", m, "Clk_SocialLeaderBoard", "Leaderboard");
 
-        // The town's gift coin and achievement buttons.
+        // The town's gift coin, achievement and new user coin buttons.
         var gift = UIRoot.GetComponentInChildren<ZGGiftCoinUI>(true);
         gift.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(gift, "Click"));
         var achiveButton = UIRoot.GetComponentInChildren<ZGAchivementButtonUI>(true);
         achiveButton.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(achiveButton, "Click"));
+        MenuButton(m._newUserCoinObj, "Take", m._newUserCoinObj.GetComponent<ZGNewUserCoin>(), "Clk_NewUser1000Coin", "1000 coins for new players");
 
         // The rank screen: the list, its tabs, and the reward popup that hides the list while it shows.
         var rank = m._rankProc;
@@ -79,13 +82,16 @@ public static partial class Scene
         Object.DestroyImmediate(rank._particle._uiSprite.gameObject);
         rank._particle._uiSprite = Prefab("Rank Particle");
 
-        // The option screen: sound, credits, help pages, the language list; its close button is the
-        // one that credits and help hide.
+        // The option screen: sound, credits, help pages, the language list, the community page, more
+        // games and log out; its close button is the one that credits and help hide.
         var option = m._optionProc;
         var optionPanel = option._openObjectList[0];
         option._sound.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(m, "Clk_ChangeSound"));
         MenuButton(optionPanel, "Credit", m, "Clk_Credit", "Credits");
         MenuButton(optionPanel, "Help", m, "Clk_Help", "Help");
+        MenuButton(optionPanel, "Community", m, "Clk_Community", "Community");
+        MenuButton(optionPanel, "MoreGames", m, "Clk_LorvitorCrossMarketing", "More games");
+        MenuButton(optionPanel, "LogOut", m, "LogOut", "Log out");
         MenuButton(option._optionCloseObject, "Close", m, "Clk_ClosePauseOption", "ID_Close");
         Label(option._creditObject, "text", "KNIGHT HOP");
         MenuButton(option._creditObject, "Close", m, "Clk_CloseCredit", "ID_Close");

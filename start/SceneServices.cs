@@ -1,6 +1,6 @@
-// The start: the services' side of the scene: the mailbox's slot prefab and tabs, the coupon UI of the
-// town's EVENT NPC, last week's present popup and the limited-edition knight of the end popup and the
-// coin draw, wired as the inspector would.
+// The start: the services' side of the scene: the mailbox's slot prefab, tabs and the town's mailbox
+// button, the NPCs' talk bubble, the coupon UI of the town's EVENT NPC, last week's present popup and
+// the limited-edition knight of the end popup and the coin draw, wired as the inspector would.
 using UnityEngine;
 
 public static partial class Scene
@@ -32,6 +32,9 @@ public static partial class Scene
         var tabs = new[] { "SelectBuyMenu", "SelectFBMenu", "SelectRewardMenu" };
         for (int i = 0; i < tabs.Length; i++) box._menuSprite[i].gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(box, tabs[i]));
         Caption(Button(box.gameObject, "Close", box, "Clk_Close").gameObject, "label", "ID_Close");
+        MenuButton(UIRoot.transform.Find("Town").gameObject, "MailBox", m, "Clk__mailBox", "Mail");
+        // A touch on the talk bubble skips it.
+        m._talkUI.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(m._talkUI, "Clk_ScreenToSkip"));
 
         // The coupon input's label is the one the UI greys and reads; typing (or the keyboard's done) stores the code.
         var coupon = m._couponUIObj.GetComponent<ZGCouponUI>();

@@ -163,6 +163,7 @@ public static partial class Scene
         Label(login._titleObject, "name", "KNIGHT HOP");
         login._touchToScreen = Child(root, "touchToScreen", false);
         Caption(login._touchToScreen, "touch", "ID_TOUCH");
+        login._touchToScreen.AddComponent<UIButton>().onClick.Add(new EventDelegate(login, "Clk_TouchScreen"));
         login._outSideLogin = Child(root, "loginType", false).AddComponent<UIPanel>();
         Label(Button(login._outSideLogin.gameObject, "IDLogin", login, "Clk_1758LoginType").gameObject, "label", "ID / password");
         Label(Button(login._outSideLogin.gameObject, "FacebookLogin", login, "Clk_FaceBookLogin").gameObject, "label", "Facebook");
@@ -180,6 +181,7 @@ public static partial class Scene
         loginButton.onClick.Add(Call(login, "Clk_1758Login", login._IDLabel, pw));
         Label(loginButton.gameObject, "label", "Log in");
         Label(Button(login._1758LoginUI, "FindIDPW", login, "Clk_FindID_PW").gameObject, "label", "Forgot ID / password");
+        Label(Button(login._1758LoginUI, "Back", login, "Clk_Escape").gameObject, "label", "Back");
 
         var register = Child(root, "registerForm", false).AddComponent<RegisterUser_quadarex>();
         login._1758JoinUI = register.gameObject;
@@ -197,7 +199,8 @@ public static partial class Scene
         join.onClick.Add(Call(register, "OnOpenUI", login._outSideLogin.gameObject));
         Label(join.gameObject, "label", "Join");
         foreach (var (name, method, text) in new[] { ("FastAccount", "FastMakeID", "Quick ID"), ("Terms", "TermsOK", "Accept the terms"),
-            ("Personal", "PersonalOK", "Accept the privacy policy"), ("Register", "Register", "Register"), ("Close", "OnCloseUI", "Close") })
+            ("Personal", "PersonalOK", "Accept the privacy policy"), ("TermsText", "Clk_TermsText", "Read the terms"),
+            ("PersonalText", "Clk_PersonalText", "Read the privacy policy"), ("Register", "Register", "Register"), ("Close", "OnCloseUI", "Close") })
             Label(Button(register.gameObject, name, register, method).gameObject, "label", text);
 
         login._popupData = new LoginErrorPopup_to_quadarex { _popupObj = Child(root, "errorPopup", false) };

@@ -46,10 +46,7 @@ public class AccountTests
         Game.NewPlayer();
         int before = ZGPlayerData._coin;
         Game.Server.AddMail(Game.Server.Users[Game.LoginId], "R", "COIN", "COIN", 300, "GM");
-        Game.Run("send UIManager Clk_mailBox_Reword", "wait 0.5");
-        var slot = UnityEngine.Object.FindObjectsOfType<ZGMailBoxSlot>().Single();
-        slot.SendMessage("Clk_Button");
-        Game.Run("wait 1");
+        Game.Run("send Town/MailBox OnClick", "send tabR OnClick", "wait 0.5", "send GetButton OnClick", "wait 1");
         Assert.Equal(before + 300, ZGPlayerData._coin);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<ZGMailBoxSlot>());
     }

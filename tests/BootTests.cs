@@ -55,14 +55,14 @@ public class BootTests
         Game.Run("send eventNotify/Move OnClick");
         Assert.DoesNotContain("eventNotify", Game.Screen);
         Assert.True(UIManagerPanel("changeProc").activeSelf);
-        Game.Run("send UIManager Clk_ShopClose");
+        Game.Run("send changeProc/Close OnClick");
         Assert.Contains("loginRewardUI/day1 [LoginReward_BTN7]", Game.Screen);
         Game.Run("send loginRewardUI/Take OnClick", "wait 1.5");
         Assert.DoesNotContain("loginRewardUI", Game.Screen);
         Assert.Contains("errorPopup/label: " + ZGLocalize.Text("ID_MAIL_CONFIRM"), Game.Screen);
         var mail = Game.Server.Users[Game.LoginId].Mails.Single();
         Assert.Equal(("R", "COIN", 300), (mail.Category, mail.Code, mail.Cnt));
-        Game.Run("send errorPopup OK", "send UIManager Clk_mailBox_Reword", "wait 0.5");
+        Game.Run("send errorPopup/OK OnClick", "send Town/MailBox OnClick", "send tabR OnClick", "wait 0.5");
         Assert.Single(UnityEngine.Object.FindObjectsOfType<ZGMailBoxSlot>());
     }
 
@@ -99,7 +99,7 @@ public class BootTests
     public void RegisteringShowsEachMistakeThenAFastAccountJoins()
     {
         string device = Game.Launch();
-        Game.Run("wait 1.5", "send Login Clk_TouchScreen", "send JoinButton OnClick", "send registerForm/Register OnClick");
+        Game.Run("wait 1.5", "send touchToScreen OnClick", "send JoinButton OnClick", "send registerForm/Register OnClick");
         Assert.Contains("Login/errorPopup/label: " + ZGLocalize.Text("ID_NOT"), Game.Screen);
         string Try(params string[] commands)
         {
@@ -144,18 +144,18 @@ public class BootTests
 
         // The next start on this device logs in with the saved login, and does not ask again.
         Game.Launch(device);
-        Game.Run("wait 1.5", "send Login Clk_TouchScreen", "wait 1");
+        Game.Run("wait 1.5", "send touchToScreen OnClick", "wait 1");
         Assert.Contains("PlayerInfo/scroeLabel", Game.Screen);
         Assert.DoesNotContain("loginType", Game.Screen);
         Assert.DoesNotContain("countryUI", Game.Screen);
         Assert.Equal(Game.Server.SocialToLogin[Game.Server.Accounts[id].Uid], Game.LoginId);
 
         // Log out clears the device's data and quits; the start after it asks how to log in.
-        Game.Run("send UIManager LogOut");
+        Game.Run("send Pause OnClick", "send pauseProc/Option OnClick", "send optionProc/LogOut OnClick");
         Assert.True(Application.QuitRequested);
         Assert.Equal("", PlayerPrefs.GetString("LOGIN_UID"));
         Game.Launch(device);
-        Game.Run("wait 1.5", "send Login Clk_TouchScreen");
+        Game.Run("wait 1.5", "send touchToScreen OnClick");
         Assert.Contains("Login/loginType/IDLogin/label", Game.Screen);
     }
 
@@ -230,7 +230,7 @@ public class BootTests
         ZGPlayerData.AddCharacter(ZGDataContainer.GetKnightData("K036"));
         ZGPlayerData.AddCharacter(ZGDataContainer.GetKnightData("K007"));
         Assert.Contains(GooglePlayGames.PlayGamesPlatform.ReportedProgress, p => p.AchievementId == "YOUR_ACHIEVEMENT_ID_2_HIDDEN_HERO" && p.Value == 100);
-        Game.Run("send UIManager Clk_SocialAchivement", "send UIManager Clk_SocialLeaderBoard");
+        Game.Run("send rePlay/Achievements OnClick", "send rePlay/Leaderboard OnClick");
         Assert.Equal(new[] { "achievements", "leaderboard" }, GooglePlayGames.PlayGamesPlatform.ShownUIs);
     }
 

@@ -53,7 +53,7 @@ public class FacebookTests
             {
                 SignIn(f.Item1, f.Item2);
                 Game.Launch();
-                Game.Run("wait 1.5", "send Login Clk_TouchScreen", "send FacebookLogin OnClick", "wait 1");
+                Game.Run("wait 1.5", "send touchToScreen OnClick", "send FacebookLogin OnClick", "wait 1");
                 var user = Game.Server.Users[Game.LoginId];
                 user.Name = f.Item2;
                 return user;

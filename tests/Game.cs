@@ -115,7 +115,7 @@ public static class Game
     /// <summary>From the title: registers an account through the join form; the game then logs in with it.</summary>
     public static void Register(string id, string pw)
     {
-        Run("wait 1.5", "send Login Clk_TouchScreen", "send JoinButton OnClick",
+        Run("wait 1.5", "send touchToScreen OnClick", "send JoinButton OnClick",
             "type registerForm/ID " + id, "type registerForm/PW " + pw, "type registerForm/PWOK " + pw,
             "send Terms OnClick", "send Personal OnClick", "send Register OnClick", "wait 4");
     }
@@ -123,7 +123,7 @@ public static class Game
     /// <summary>From the title: logs in with ID and password.</summary>
     public static void Login(string id, string pw)
     {
-        Run("wait 1.5", "send Login Clk_TouchScreen", "send IDLogin OnClick",
+        Run("wait 1.5", "send touchToScreen OnClick", "send IDLogin OnClick",
             "type loginForm/ID " + id, "type loginForm/PW " + pw, "send LoginButton OnClick", "wait 1");
     }
 

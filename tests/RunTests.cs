@@ -88,7 +88,7 @@ public class RunTests
         Assert.Equal(score, ZGPlayerData._best);
         Assert.Equal(score, Game.Server.Users[Game.LoginId].Best);
 
-        Game.Run("send UIManager Clk_ReStart");
+        Game.Run("send rePlay/Replay OnClick");
         Assert.Contains("PlayerInfo/scroeLabel: 0", Game.Screen);
         Assert.Contains("PlayerInfo/bestLabel: " + score, Game.Screen);
         Assert.Equal(3, Knight.HEART_COUNT);
@@ -187,7 +187,7 @@ public class RunTests
         Assert.Contains("UIManager/revivePopup/text", Game.Screen);
 
         // The next run: a fire falls on the knight.
-        Game.Run("send revivePopup/NO OnClick", "send UIManager Clk_ReStart");
+        Game.Run("send revivePopup/NO OnClick", "send rePlay/Replay OnClick");
         Hop();
         var missiles = ZGGamePlay.INSTANCE._missileManager;
         missiles.OnFire();
@@ -247,7 +247,7 @@ public class RunTests
         Assert.True(user.NextHitMode > System.DateTime.Now.AddMinutes(50));
 
         // Now the scarecrow tells the wait and takes hits without opening hit mode.
-        Game.Run("send UIManager Clk_ReStart");
+        Game.Run("send rePlay/Replay OnClick");
         Assert.Matches("ScarecrowTalk/label: (00:59|01:00)", Game.Screen);
         for (int i = 0; i < 11; i++) Hop();
         Hop(ScarecrowSide());
@@ -256,7 +256,7 @@ public class RunTests
         // An hour later (the server's wait over), the next start: hit mode is cleared at the gold scarecrow.
         user.NextHitMode = System.DateTime.MinValue;
         Game.Launch(device);
-        Game.Run("wait 1.5", "send Login Clk_TouchScreen", "wait 2");
+        Game.Run("wait 1.5", "send touchToScreen OnClick", "wait 2");
         Game.CloseBootPopups();
         Game.NoFallingFire();
         IntoHitMode();

@@ -14,7 +14,7 @@ public class ServiceTests
         Game.Server.AddMail(user, "F", "F", "COIN", 10, "Bob");
         Game.Server.AddMail(user, "R", "E", "K005", 1);
 
-        Game.Run("send UIManager Clk__mailBox", "wait 0.5");
+        Game.Run("send Town/MailBox OnClick", "wait 0.5");
         var screen = Game.Screen;
         Assert.Contains("mailBox/tabP [tabP_on]", screen);
         Assert.Contains("Mail Item Slot(Clone)/text: " + ZGLocalize.Text("ID_PURCHASE_MSG"), screen);
@@ -78,7 +78,7 @@ public class ServiceTests
         try
         {
             Game.Launch(device);
-            Game.Run("wait 1.5", "send Login Clk_TouchScreen", "wait 2");
+            Game.Run("wait 1.5", "send touchToScreen OnClick", "wait 2");
             var screen = Game.Screen;
             Assert.Contains("presentPopup/medalSprite [UI_Medal_Gold]", screen);
             Assert.Contains("presentPopup/coinLabel: 3,000", screen);
@@ -88,7 +88,7 @@ public class ServiceTests
             Assert.Contains(user.Mails, m => m.Category == "R" && m.Code == "COIN" && m.Cnt == 3000);
 
             Game.Launch(device);
-            Game.Run("wait 1.5", "send Login Clk_TouchScreen", "wait 2");
+            Game.Run("wait 1.5", "send touchToScreen OnClick", "wait 2");
             Assert.Contains("PlayerInfo/scroeLabel", Game.Screen);
             Assert.DoesNotContain("presentPopup", Game.Screen);
             Assert.Equal(1, user.Gold);
@@ -100,6 +100,7 @@ public class ServiceTests
     public void TheLimitedKnightIsOfferedAfterARunButNothingBuysIt()
     {
         Game.NewPlayer();
+        ZGPlayerData._coin = 1500;
         for (int i = 0; i < 15; i++) Game.Run("send " + (i % 2 == 0 ? "Right" : "Left") + " OnClick", "wait 0.4");
         for (int i = 0; i < 40 && UnityEngine.GameObject.Find("revivePopup") == null; i++) Game.Run("send Right OnClick", "wait 0.4");
         Game.Run("wait 1", "send revivePopup/NO OnClick", "wait 0.5");
@@ -113,7 +114,8 @@ public class ServiceTests
         Assert.False(ZGPlayerData.IsinCharacter("K061"));
         Assert.Equal(left, Game.Server.LimitedLeft);
 
-        Game.Run("send UIManager Clk_Gamble", "wait 0.5");
+        // With the price of a draw, the end popup's first button opens the coin draw.
+        Game.Run("send rePlay/FirstButton OnClick", "wait 0.5");
         Assert.Contains("limitedEditionButton/limitEditionSprite [knight_crown]", Game.Screen);
     }
 }

@@ -12,7 +12,7 @@ public class StartTests
         Game.Run("wait 1.5");
         Assert.Contains("Login/touchToScreen/touch:", Game.Screen);
 
-        Game.Run("send Login Clk_TouchScreen");
+        Game.Run("send touchToScreen OnClick");
         Assert.Contains("Login/loginType/IDLogin/label", Game.Screen);
         Assert.DoesNotContain("Login/title", Game.Screen);
     }

@@ -19,7 +19,7 @@ public class TownTests
             Game.Register(Game.NewId(), "secret1");
             Game.Server.Users[Game.LoginId].Coin = coins;
             Game.Launch(device);
-            Game.Run("wait 1.5", "send Login Clk_TouchScreen", "wait 2");
+            Game.Run("wait 1.5", "send touchToScreen OnClick", "wait 2");
             Game.CloseBootPopups();
         }
         Game.NoFallingFire();
@@ -98,7 +98,7 @@ public class TownTests
 
         // On the next start the arrow shows the warp, which takes the knight to the castle and ends the tutorial.
         Game.Launch(Application.persistentDataPath);
-        Game.Run("wait 1.5", "send Login Clk_TouchScreen", "wait 2");
+        Game.Run("wait 1.5", "send touchToScreen OnClick", "wait 2");
         Game.CloseBootPopups();
         Visit(BLOCK_OBJECT.WARP, 0.5f);
         Assert.Equal("Castle1", ZGBlockManager._currentBlock.name);
