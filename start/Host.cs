@@ -5,8 +5,9 @@
 //   wait SECONDS               let the game run
 //   screen                     what a player would see: every visible label's text and sprite's name
 //   quit
-// OBJECT is an active object's name or path ("UIManager/errorPopup"). An ARG is converted to the
-// method's parameter type; for an object parameter it names an object.
+// OBJECT is an active object's name or path ("UIManager/errorPopup"), as screen prints it: the Nth of
+// several children of one name is "name#N" (without "#N", the first), and a name may hold spaces.
+// An ARG is converted to the method's parameter type; for an object parameter it names an object.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -63,21 +64,24 @@ public static class Host
         {
             case "send":
             {
-                var p = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                if (p.Length < 2) return "usage: send OBJECT METHOD [ARG]";
-                var go = Find(p[0]);
-                if (go == null) return "no active object " + p[0];
-                string error = Send(go, p[1], p.Length > 2 ? p[2] : null);
+                int end = rest.LastIndexOf(' ');
+                if (end < 0) return "usage: send OBJECT METHOD [ARG]";
+                var go = FindAtStart(rest, end, out string call);
+                if (go == null) return "no active object " + rest.Substring(0, end);
+                var p = call.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                // NGUI sends no click to an object whose collider is off.
+                var collider = go.GetComponent<Collider>();
+                if (p[0] == "OnClick" && collider != null && !collider.enabled) return "";
+                string error = Send(go, p[0], p.Length > 1 ? p[1] : null);
                 Settle();
                 return error ?? "";
             }
             case "type":
             {
-                var p = rest.Split(new[] { ' ' }, 2);
-                var go = Find(p[0]);
+                var go = FindAtStart(rest, rest.Length, out string text);
                 var input = go == null ? null : go.GetComponentInChildren<UIInput>();
-                if (input == null) return "no input " + p[0];
-                input.value = p.Length > 1 ? p[1] : "";
+                if (input == null) return "no input " + rest;
+                input.value = text;
                 Settle();
                 return "";
             }
@@ -101,10 +105,24 @@ public static class Host
         }
     }
 
-    /// <summary>An active object by path or name.</summary>
+    /// <summary>An active object by path or name, as screen prints it ("#N" for the Nth of one name) or without the "#N".</summary>
     public static GameObject Find(string name)
     {
-        return GameObject.Find(name) ?? EngineLoop.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && Path(g).EndsWith("/" + name));
+        bool Names(string path) { return path == name || path.EndsWith("/" + name); }
+        return GameObject.Find(name) ?? EngineLoop.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && (Names(Path(g)) || Names(Path(g, false))));
+    }
+
+    /// <summary>The object that the longest start of the text (up to a space, at most to end) names, and the text after it.</summary>
+    static GameObject FindAtStart(string text, int end, out string rest)
+    {
+        for (int i = end; i > 0; i = text.LastIndexOf(' ', i - 1))
+        {
+            var go = Find(text.Substring(0, i));
+            rest = i < text.Length ? text.Substring(i + 1) : "";
+            if (go != null) return go;
+        }
+        rest = "";
+        return null;
     }
 
     static string Send(GameObject go, string method, string arg)
@@ -138,10 +156,15 @@ public static class Host
         return null;
     }
 
-    public static string Path(GameObject go)
+    /// <summary>The object's path; the Nth of several children of one name is "name#N".</summary>
+    public static string Path(GameObject go, bool numbered = true)
     {
         var names = new List<string>();
-        for (var t = go.transform; t != null; t = t.parent) names.Add(t.name);
+        for (var t = go.transform; t != null; t = t.parent)
+        {
+            var same = t.parent == null || !numbered ? null : t.parent.Cast<Transform>().Where(s => s.name == t.name).ToList();
+            names.Add(same == null || same.Count == 1 ? t.name : t.name + "#" + (same.IndexOf(t) + 1));
+        }
         names.Reverse();
         return string.Join("/", names);
     }

@@ -27,7 +27,7 @@ public static partial class Scene
         var achive = Prefab("Achivement Slot").GetComponent<ZGAchivementSlot>();
         MenuButton(achive._activObject, "Reward", achive, "Clk_Reward", "ID_OK");
         var buff = Prefab("BuffShop Slot").GetComponent<ZGShopBuffSlot>();
-        buff.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(buff, "Clk_Buy"));
+        buff._buttonImage.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(buff, "Clk_Buy"));
         var language = Prefab("Language Slot").GetComponent<ZGLanguageSlot>();
         language.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(language, "Click"));
         language.gameObject.AddComponent<NameAfterLabel>()._label = language._label;

@@ -161,7 +161,7 @@ public static partial class Scene
         var achive = P<ZGAchivementSlot>("Achivement Slot");
         achive._tropi = Enumerable.Range(1, 3).Select(i => Child(achive, "trophy" + i).AddComponent<UISprite>()).ToArray();
         var buffSlot = P<ZGShopBuffSlot>("BuffShop Slot");
-        buffSlot._buttonCollider = buffSlot.gameObject.AddComponent<BoxCollider>();
+        buffSlot._buttonCollider = buffSlot._buttonImage.gameObject.AddComponent<BoxCollider>();
         P<ZGLanguageSlot>("Language Slot");
     }
 

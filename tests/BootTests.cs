@@ -136,8 +136,8 @@ public class BootTests
         Game.Login(id, "secret1");
         Game.Run("send Notify Clk_Close", "send Notify Clk_Close");
 
-        Assert.Contains("countryUI/grid/CountrySlot(Clone)/sprite [USA]", Game.Screen);
-        UnityEngine.Object.FindObjectsOfType<ZGCountryCodeSlot>().Single(s => s._sprite.spriteName == "USA").SendMessage("OnClick");
+        Assert.Contains("countryUI/grid/CountrySlot(Clone)#3/sprite [USA]", Game.Screen);
+        Game.Run("send CountrySlot(Clone)#3 OnClick");
         Assert.Equal("USA", ZGOPTION.COUNTRY);
         Game.Run("send countryUI/OKButton OnClick");
         Assert.DoesNotContain("countryUI", Game.Screen);

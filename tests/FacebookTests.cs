@@ -63,15 +63,15 @@ public class FacebookTests
             SignIn("fb6000", "Me");
             Game.Launch();
             foreach (var (id, name) in new[] { ("fb6001", "Ann"), ("fb6002", "Bob"), ("fb6003", "Cid") }) FB.Friends.Add(new FB.Friend(id, name));
-            Game.Run("wait 1.5", "send Login Clk_TouchScreen", "send FacebookLogin OnClick", "wait 1");
+            Game.Run("wait 1.5", "send touchToScreen OnClick", "send FacebookLogin OnClick", "wait 1");
             Game.CloseBootPopups();
             HitTheSweetKnight();
-            string slots = "friendPopup/target/grid/FB Friend Slot(Clone)/";
-            Assert.Contains(slots + "nameLabel: Ann\n" + "UI Root/UIManager/FBpopup/" + slots + "scroeLabel: 42", Game.Screen);
-            Assert.Contains(slots + "numberLabel: 4\nUI Root/UIManager/FBpopup/" + slots + "nameLabel: Me", Game.Screen);
+            string slots = "friendPopup/target/grid/FB Friend Slot(Clone)#";
+            Assert.Contains(slots + "1/nameLabel: Ann\n" + "UI Root/UIManager/FBpopup/" + slots + "1/scroeLabel: 42", Game.Screen);
+            Assert.Contains(slots + "4/numberLabel: 4\nUI Root/UIManager/FBpopup/" + slots + "4/nameLabel: Me", Game.Screen);
 
             // A coin to Ann, then to every friend not sent one today (Cid has no game account).
-            UnityEngine.Object.FindObjectsOfType<ZGFBPopupSlot>().Single(s => s._nameLabel.text == "Ann").SendMessage("Clk_Button");
+            Game.Run("send " + slots + "1/sendButton OnClick");
             Game.Run("wait 0.5", "send FBpopup/SendAll OnClick", "wait 0.5");
             Assert.Contains("FBpopup/allPopup/label", Game.Screen);
             Assert.DoesNotContain(slots + "sendButton [UI_FB_BTN_4]", Game.Screen);
@@ -88,13 +88,10 @@ public class FacebookTests
 
             // The day's quests are done; the invite's reward is taken, and the like's knight on the all-time tab.
             Game.Run("send FBpopup/QuestTab OnClick", "wait 0.5");
-            Assert.Equal(3, Game.Screen.Split('\n').Count(l => l.Contains("dayList/grid/FB Quest Slot(Clone)/value: 1/1")));
+            Assert.Equal(3, Game.Screen.Split('\n').Count(l => l.Contains("dayList/grid/FB Quest Slot(Clone)#") && l.EndsWith("/value: 1/1")));
             int coins = ZGPlayerData._coin;
-            var quests = UnityEngine.Object.FindObjectsOfType<ZGFBPopupQuestSlot>();
-            quests.Single(q => q.QuestCode == "FD01").SendMessage("Clk_Get");
-            Game.Run("wait 0.5", "send questPopup/target/allTab OnClick", "wait 0.5");
-            UnityEngine.Object.FindObjectsOfType<ZGFBPopupQuestSlot>().Single(q => q.QuestCode == "FA01").SendMessage("Clk_Get");
-            Game.Run("wait 0.5");
+            Game.Run("send dayList/grid/FB Quest Slot(Clone)#1/buttonSprite OnClick", "wait 0.5", "send questPopup/target/allTab OnClick", "wait 0.5");
+            Game.Run("send allList/grid/FB Quest Slot(Clone)#1/buttonSprite OnClick", "wait 0.5");
             Assert.Equal(coins + 100, ZGPlayerData._coin);
             Assert.Contains("K039", ZGPlayerData._characterCode);
             var me = Game.Server.Users[Game.LoginId];

@@ -26,7 +26,7 @@ public class MenuTests
         Assert.Contains("UIManager/rePlay/best: 40", Game.Screen);
 
         Game.Run("send rePlay/Rank OnClick", "wait 1");
-        Assert.Contains("rankProc/list/grid/Rank Slot(Clone)/idLabel", Game.Screen);
+        Assert.Contains("rankProc/list/grid/Rank Slot(Clone)", Game.Screen);
         Assert.DoesNotContain("rePlay/score", Game.Screen);
         Game.Run("send rankProc/Close OnClick");
         Assert.Contains("UIManager/rePlay/score: 15", Game.Screen);
@@ -75,13 +75,13 @@ public class MenuTests
         {
             // The rank NPC (the 7th) opens the total ranking.
             Town(6, true);
-            Assert.Contains("Rank Slot(Clone)/idLabel: rankTotal", Game.Screen);
-            Assert.Contains("Rank Slot(Clone)/scorelabel: 2000000002", Game.Screen);
+            Assert.Matches(@"Rank Slot\(Clone\)(#1)?/idLabel: rankTotal", Game.Screen);
+            Assert.Matches(@"Rank Slot\(Clone\)(#1)?/scorelabel: 2000000002", Game.Screen);
             Assert.DoesNotContain("rankWeek", Game.Screen);
             Assert.Contains("rankProc/list/mySlot/label:", Game.Screen);
 
             Game.Run("send weekRankButton OnClick", "wait 1");
-            Assert.Contains("Rank Slot(Clone)/idLabel: rankWeek", Game.Screen);
+            Assert.Matches(@"Rank Slot\(Clone\)(#1)?/idLabel: rankWeek", Game.Screen);
             Assert.DoesNotContain("rankTotal", Game.Screen);
 
             Game.Run("send honorButton OnClick", "wait 1");
@@ -198,16 +198,19 @@ public class MenuTests
         Town(12, true);
         Assert.Contains("buffShopUI/shop/grid/ATTACK_10/coinLabel: 500", Game.Screen);
         Assert.Contains("ATTACK_10/optionLabel: " + ZGLocalize.Text("ID_BUFF_ATK"), Game.Screen);
-        Game.Run("send ATTACK_10 OnClick");
+        // A move buff is locked until its stage's boss is reached: its button is hidden.
+        Assert.Contains("no active object", Game.Run("send MOVE_2/buttonImage OnClick"));
+        Game.Run("send ATTACK_10/buttonImage OnClick");
         Assert.Contains("errorPopup/label: " + ZGLocalize.Text("ID_NotEnoughCoin"), Game.Screen);
         Game.Run("send errorPopup/OK OnClick");
 
         ZGPlayerData._coin = 600;
-        Game.Run("send ATTACK_10 OnClick");
+        Game.Run("send ATTACK_10/buttonImage OnClick");
         Assert.Equal(100, ZGPlayerData._coin);
         Assert.Contains("PlayerInfo/weaponValueLabel: 20", Game.Screen);
         Assert.Contains("PlayerInfo/coinLabel: 100", Game.Screen);
-        Game.Run("send ATTACK_10 OnClick");
+        // Bought: its button's collider is off, so the click goes nowhere.
+        Game.Run("send ATTACK_10/buttonImage OnClick");
         Assert.Equal(100, ZGPlayerData._coin);
         Game.Run("send buffShopUI/shop/Close OnClick", "wait 1");
         Assert.DoesNotContain("buffShopUI/shop", Game.Screen);

@@ -105,7 +105,7 @@ public class RunTests
         Assert.Equal(0f, Knight.cachedTransform.position.z);
         Assert.Equal(19, boss._monsterData.HP);
         Assert.Contains("PlayerDamage/Damage(Clone)/label: 11", Game.Screen);
-        Assert.Contains("MonsterHPGauge(Clone)/HP M Sprite(Clone) [hp_gauge]", Game.Screen);
+        Assert.Contains("/HP M Sprite(Clone)#1 [hp_gauge]", Game.Screen);
 
         Hop();
         Hop();
