@@ -4,6 +4,7 @@
 //   key NAME                   a key press (e.g. Escape)
 //   wait SECONDS               let the game run
 //   screen                     what a player would see: every visible label's text and sprite's name
+//                              (and fill, below full), and the blocks of the next steps ahead of the knight
 //   quit
 // OBJECT is an active object's name or path ("UIManager/errorPopup"), as screen prints it: the Nth of
 // several children of one name is "name#N" (without "#N", the first), and a name may hold spaces.
@@ -195,9 +196,40 @@ public static class Host
                 if (w is UILabel label && !string.IsNullOrEmpty(label.text))
                     sb.Append(Path(go)).Append(": ").AppendLine(label.text.Replace("\n", " / "));
                 else if (w is UISprite sprite && !string.IsNullOrEmpty(sprite.spriteName))
-                    sb.Append(Path(go)).Append(" [").Append(sprite.spriteName).AppendLine("]");
+                {
+                    sb.Append(Path(go)).Append(" [").Append(sprite.spriteName).Append("]");
+                    if (sprite.fillAmount < 1f) sb.Append(" fill ").Append(sprite.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+                    sb.AppendLine();
+                }
             }
         }
+        World(sb);
         return sb.ToString();
+    }
+
+    /// <summary>
+    /// The next steps of the staircase from the knight's block, a line a step: each block there, on the
+    /// left or right of the one before, with its sprite (while shown) and what stands on it.
+    /// </summary>
+    static void World(StringBuilder sb)
+    {
+        var block = ZGBlockManager._currentBlock;
+        for (int step = 1; step <= 5 && block != null; step++)
+        {
+            var sides = new[] { ("left", block._leftScript), ("right", block._rightScript) }.Where(s => s.Item2 != null).ToList();
+            if (sides.Count == 0) break;
+            sb.Append("ahead ").Append(step).Append(": ").AppendLine(string.Join("; ", sides.Select(s => Sight(s.Item1, s.Item2))));
+            block = sides.Select(s => s.Item2).FirstOrDefault(b => b._leftScript != null || b._rightScript != null);
+        }
+    }
+
+    static string Sight(string side, ZGBlock block)
+    {
+        var seen = new List<string> { side };
+        var sprite = block._spriteRenderer;
+        if (sprite != null && sprite.enabled && sprite.sprite != null) seen.Add(sprite.sprite.name);
+        var things = block._child.Cast<Transform>().Concat(block.transform.Cast<Transform>().Where(t => t != block._child));
+        seen.AddRange(things.Where(t => t.gameObject.activeInHierarchy).Select(t => t.name.Replace("(Clone)", "")));
+        return string.Join(" ", seen);
     }
 }

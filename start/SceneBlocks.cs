@@ -30,7 +30,8 @@ public static partial class Scene
             var go = Wire.Child(Root.transform, "Block" + _blocks.Count);
             go.transform.localPosition = from == null ? Vector3.zero : ZGBlockManager.NextPos(from.transform.localPosition, left);
             var child = Wire.Child(go.transform, "child");
-            child.AddComponent<SpriteRenderer>();
+            // the art of a block whose sprite the stage does not set (SetNextBlockSprite): town, strong, wall
+            child.AddComponent<SpriteRenderer>().sprite = new Sprite(type.ToString().ToLowerInvariant());
             child.AddComponent<BoxCollider2D>();
             var block = go.AddComponent<ZGBlock>();
             block._child = child.transform;

@@ -75,6 +75,7 @@ public class RunTests
         // A heart brings him back on a safe block ahead.
         Game.Run("send revivePopup/OK OnClick");
         Assert.Equal(2, Knight.HEART_COUNT);
+        Assert.Contains("PlayerInfo/heartUI/heart2 [heart] fill 0", Game.Screen);
         Assert.Equal(CHARACTER_STATE_TYPE.LIFE, Knight._charaterType);
         Assert.DoesNotContain("revivePopup", Game.Screen);
         Assert.Equal(Current.transform.position, Knight.cachedTransform.position);

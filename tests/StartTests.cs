@@ -23,6 +23,7 @@ public class StartTests
         Game.NewPlayer();
         Assert.Contains("PlayerInfo/scroeLabel: 0", Game.Screen);
         Assert.Contains("UI Root/Town/", Game.Screen);
+        Assert.Contains("ahead 1: left town TOWN_WARP; right town\nahead 2: left town; right town TOWN_TIP", Game.Screen);
 
         Game.Run("send Right OnClick", "wait 1");
         Assert.Contains("PlayerInfo/scroeLabel: 1", Game.Screen);
