@@ -7,11 +7,12 @@ using Xunit;
 // Issue 6, item 4: Facebook through its stand-in (the signed-in user is the setting FB_USER_ID).
 public class FacebookTests
 {
-    /// <summary>The Facebook user that the device signs in (none: null).</summary>
-    static void SignIn(string fbId, string name)
+    /// <summary>The Facebook user that the device signs in (none: null), and the user's friends.</summary>
+    static void SignIn(string fbId, string name, string friends = null)
     {
         Environment.SetEnvironmentVariable("FB_USER_ID", fbId);
         Environment.SetEnvironmentVariable("FB_USER_NAME", name);
+        Environment.SetEnvironmentVariable("FB_FRIENDS", friends);
     }
 
     /// <summary>Up the town's path to the Sweet Knight (the 11th NPC, on the left) and a hit on it.</summary>
@@ -60,9 +61,8 @@ public class FacebookTests
             }).ToArray();
             friends[0].Best = 42;
 
-            SignIn("fb6000", "Me");
+            SignIn("fb6000", "Me", "fb6001:Ann,fb6002:Bob,fb6003:Cid");
             Game.Launch();
-            foreach (var (id, name) in new[] { ("fb6001", "Ann"), ("fb6002", "Bob"), ("fb6003", "Cid") }) FB.Friends.Add(new FB.Friend(id, name));
             Game.Run("wait 1.5", "send touchToScreen OnClick", "send FacebookLogin OnClick", "wait 1");
             Game.CloseBootPopups();
             HitTheSweetKnight();

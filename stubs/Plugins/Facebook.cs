@@ -4,9 +4,10 @@
 //
 // - Login succeeds only when the setting FB_USER_ID is set (name from FB_USER_NAME, else "User <id>");
 //   otherwise the login result is Cancelled, as when a player closes the dialog.
-// - FB.Friends (friends of the user) and FB.LikedPageIds (pages the user likes) are for the host and
-//   tests to fill. Graph answers: "me?fields=..." (id, name, picture, likes) and
-//   "me/friends?fields=..." (data: id, name, picture); pictures are http://graph.facebook.example/<id>/picture.
+// - FB.Friends (friends of the user) is filled at login from the setting FB_FRIENDS ("id:name,id:name");
+//   FB.LikedPageIds (pages the user likes) is for the host and tests to fill. Graph answers:
+//   "me?fields=..." (id, name, picture, likes) and "me/friends?fields=..." (data: id, name, picture);
+//   pictures are http://graph.facebook.example/<id>/picture.
 // - AppRequest and FeedShare are recorded in FB.Requests and FB.Shares and answer success.
 // - Every callback is invoked synchronously, before the call returns.
 using System;
@@ -120,6 +121,12 @@ namespace Facebook.Unity
             {
                 string name = Environment.GetEnvironmentVariable("FB_USER_NAME");
                 _userName = string.IsNullOrEmpty(name) ? "User " + userId : name;
+                Friends.Clear();
+                foreach (var friend in (Environment.GetEnvironmentVariable("FB_FRIENDS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+                {
+                    var idName = friend.Split(':', 2);
+                    Friends.Add(new Friend(idName[0], idName.Length > 1 ? idName[1] : "User " + idName[0]));
+                }
                 var perms = (permissions ?? Enumerable.Empty<string>()).ToList();
                 var token = new AccessToken(Guid.NewGuid().ToString("N"), userId, DateTime.UtcNow.AddDays(60), perms);
                 AccessToken.CurrentAccessToken = token;
