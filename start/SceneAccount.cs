@@ -142,5 +142,7 @@ public static partial class Scene
         Child(fb._questActionCoinTRS, "label").AddComponent<UILabel>();
         fb._questActionCoinTRS.gameObject.SetActive(false);
         fb._characterObject.gameObject.SetActive(false);
+        // The town's HUD and buttons hide while the popup shows.
+        fb._closeObjects = new[] { UIRoot.transform.Find("PlayerInfo").gameObject, UIRoot.transform.Find("Town").gameObject };
     }
 }

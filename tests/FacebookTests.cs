@@ -69,6 +69,7 @@ public class FacebookTests
             string slots = "friendPopup/target/grid/FB Friend Slot(Clone)#";
             Assert.Contains(slots + "1/nameLabel: Ann\n" + "UI Root/UIManager/FBpopup/" + slots + "1/scroeLabel: 42", Game.Screen);
             Assert.Contains(slots + "4/numberLabel: 4\nUI Root/UIManager/FBpopup/" + slots + "4/nameLabel: Me", Game.Screen);
+            Assert.DoesNotContain("UI Root/Town/", Game.Screen);
 
             // A coin to Ann, then to every friend not sent one today (Cid has no game account).
             Game.Run("send " + slots + "1/sendButton OnClick");
