@@ -143,7 +143,7 @@ public class RunTests
         var chest = Put(BLOCK_OBJECT.CHEST);
         chest._chestTRS.SendMessage("Init", true);
         Hop();
-        Assert.Contains("UIManager/actionCoinLabel(Clone): +3", Game.Screen);
+        Assert.Matches(@"UIManager/actionCoinLabel\(Clone\)(#\d+)?: \+3", Game.Screen);
         Assert.True(Knight._coin >= coin + 3);
         coin = Knight._coin;
         Assert.True(chest._chestTRS == null);
