@@ -76,6 +76,7 @@ public class RunTests
         // A heart brings him back on a safe block ahead.
         Game.Run("send revivePopup/OK OnClick");
         Assert.Equal(2, Knight.HEART_COUNT);
+        Assert.Contains("PlayerInfo/heartUI/heart2 [heart] fill 0", Game.Screen);
         Assert.Equal(CHARACTER_STATE_TYPE.LIFE, Knight._charaterType);
         Assert.DoesNotContain("revivePopup", Game.Screen);
         Assert.Equal(Current.transform.position, Knight.cachedTransform.position);
@@ -92,7 +93,7 @@ public class RunTests
 
         // The end popup's ranking shows over it and closes back to it; Replay starts a new run.
         Game.Run("send rePlay/Rank OnClick", "wait 1");
-        Assert.Contains("rankProc/list/grid/Rank Slot(Clone)/idLabel", Game.Screen);
+        Assert.Contains("rankProc/list/grid/Rank Slot(Clone)", Game.Screen);
         Assert.DoesNotContain("rePlay/score", Game.Screen);
         Game.Run("send rankProc/Close OnClick");
         Assert.Contains("UIManager/rePlay/score: " + score, Game.Screen);
@@ -113,7 +114,7 @@ public class RunTests
         Assert.Equal(0f, Knight.cachedTransform.position.z);
         Assert.Equal(19, boss._monsterData.HP);
         Assert.Contains("PlayerDamage/Damage(Clone)/label: 11", Game.Screen);
-        Assert.Contains("MonsterHPGauge(Clone)/HP M Sprite(Clone) [hp_gauge]", Game.Screen);
+        Assert.Contains("/HP M Sprite(Clone)#1 [hp_gauge]", Game.Screen);
 
         Hop();
         Hop();
@@ -150,7 +151,7 @@ public class RunTests
         var chest = Put(BLOCK_OBJECT.CHEST);
         chest._chestTRS.SendMessage("Init", true);
         Hop();
-        Assert.Contains("UIManager/actionCoinLabel(Clone): +3", Game.Screen);
+        Assert.Matches(@"UIManager/actionCoinLabel\(Clone\)(#\d+)?: \+3", Game.Screen);
         Assert.True(Knight._coin >= coin + 3);
         coin = Knight._coin;
         Assert.True(chest._chestTRS == null);
@@ -195,7 +196,7 @@ public class RunTests
         Assert.Contains("UIManager/revivePopup/text", Game.Screen);
 
         // The next run: a fire falls on the knight.
-        Game.Run("send revivePopup/NO OnClick", "send UIManager Clk_ReStart");
+        Game.Run("send revivePopup/NO OnClick", "send rePlay/Replay OnClick");
         Hop();
         var missiles = ZGGamePlay.INSTANCE._missileManager;
         missiles.OnFire();
@@ -209,12 +210,12 @@ public class RunTests
 
         // A fire still falling when the run ends is gone from the next run.
         missiles.OnFire();
-        Game.Run("send revivePopup/NO OnClick", "send UIManager Clk_ReStart", "wait 0.1");
+        Game.Run("send revivePopup/NO OnClick", "send rePlay/Replay OnClick", "wait 0.1");
         Assert.DoesNotContain(missiles.GetComponentsInChildren<ZGMissile>(true), m => m.gameObject.activeSelf);
     }
 
     /// <summary>The buff shop's button that buys the buff.</summary>
-    static string BuffButton(SHOP_BUFF buff) { return buff.ToString(); }
+    static string BuffButton(SHOP_BUFF buff) { return buff + "/buttonImage"; }
 
     [Fact]
     public void AMoveBuffCarriesTheKnightToItsStageAndThenThePlayButtonsComeBack()
@@ -284,7 +285,7 @@ public class RunTests
         Assert.True(user.NextHitMode > System.DateTime.Now.AddMinutes(50));
 
         // Now the scarecrow tells the wait and takes hits without opening hit mode.
-        Game.Run("send UIManager Clk_ReStart");
+        Game.Run("send rePlay/Replay OnClick");
         Assert.Matches("ScarecrowTalk/label: (00:59|01:00)", Game.Screen);
         for (int i = 0; i < 11; i++) Hop();
         Hop(ScarecrowSide());
@@ -293,7 +294,7 @@ public class RunTests
         // An hour later (the server's wait over), the next start: hit mode is cleared at the gold scarecrow.
         user.NextHitMode = System.DateTime.MinValue;
         Game.Launch(device);
-        Game.Run("wait 1.5", "send Login Clk_TouchScreen", "wait 2");
+        Game.Run("wait 1.5", "send touchToScreen OnClick", "wait 2");
         Game.CloseBootPopups();
         Game.NoFallingFire();
         IntoHitMode();

@@ -12,7 +12,7 @@ public class StartTests
         Game.Run("wait 1.5");
         Assert.Contains("Login/touchToScreen/touch:", Game.Screen);
 
-        Game.Run("send Login Clk_TouchScreen");
+        Game.Run("send touchToScreen OnClick");
         Assert.Contains("Login/loginType/IDLogin/label", Game.Screen);
         Assert.DoesNotContain("Login/title", Game.Screen);
     }
@@ -23,6 +23,7 @@ public class StartTests
         Game.NewPlayer();
         Assert.Contains("PlayerInfo/scroeLabel: 0", Game.Screen);
         Assert.Contains("UI Root/Town/", Game.Screen);
+        Assert.Contains("ahead 1: left town TOWN_WARP; right town\nahead 2: left town; right town TOWN_TIP", Game.Screen);
 
         Game.Run("send Right OnClick", "wait 1");
         Assert.Contains("PlayerInfo/scroeLabel: 1", Game.Screen);
