@@ -162,6 +162,8 @@ public static partial class Scene
         achive._tropi = Enumerable.Range(1, 3).Select(i => Child(achive, "trophy" + i).AddComponent<UISprite>()).ToArray();
         var buffSlot = P<ZGShopBuffSlot>("BuffShop Slot");
         buffSlot._buttonCollider = buffSlot._buttonImage.gameObject.AddComponent<BoxCollider>();
+        buffSlot._lockBossSprite.transform.SetParent(buffSlot._lockGroup.transform, false);
+        buffSlot._lockTimeLabel.transform.SetParent(buffSlot._lockTImeGroup.transform, false);
         P<ZGLanguageSlot>("Language Slot");
     }
 

@@ -155,6 +155,7 @@ public class MenuTests
         Assert.Contains("buffShopUI/shop/grid/ATTACK_10/coinLabel: 500", Game.Screen);
         Assert.Contains("ATTACK_10/optionLabel: " + ZGLocalize.Text("ID_BUFF_ATK"), Game.Screen);
         // A move buff is locked until its stage's boss is reached: its button is hidden.
+        Assert.Contains("MOVE_2/lockGroup/lockBossSprite [UI_face_slime king]", Game.Screen);
         Assert.Contains("no active object", Game.Run("send MOVE_2/buttonImage OnClick"));
         Game.Run("send ATTACK_10/buttonImage OnClick");
         Assert.Contains("errorPopup/label: " + ZGLocalize.Text("ID_NotEnoughCoin"), Game.Screen);

@@ -226,7 +226,9 @@ public class RunTests
         // Up the town to the buff shop NPC (the 13th), on the left.
         for (int i = 0; i < 12; i++) Hop();
         Hop("Left");
-        Game.Run("wait 3", "send " + BuffButton(SHOP_BUFF.MOVE_2) + " OnClick", "send buffShopUI/shop/Close OnClick");
+        Game.Run("wait 3");
+        Assert.DoesNotContain("[UI_face_slime king]", Game.Screen);
+        Game.Run("send " + BuffButton(SHOP_BUFF.MOVE_2) + " OnClick", "send buffShopUI/shop/Close OnClick");
         Assert.Equal(0, ZGPlayerData._coin);
         Assert.DoesNotContain("UI Root/Town/", Game.Screen);
 
