@@ -39,7 +39,6 @@ public static class Game
         foreach (var asm in new[] { typeof(ZGUIManager).Assembly, typeof(UILabel).Assembly, typeof(Boomlagoon.JSON.JSONObject).Assembly })
             foreach (var type in asm.GetTypes().Where(t => !t.ContainsGenericParameters && !t.IsInterface))
                 ResetStatics(type);
-        Debug.Errors.Clear();
         Application.OpenedURLs.Clear();
         Application.QuitRequested = false;
         Time.timeScale = 1f;

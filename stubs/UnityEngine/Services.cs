@@ -126,16 +126,14 @@ namespace UnityEngine
     {
         /// <summary>Whether Log lines are written (errors always are). From the setting GAME_LOG=quiet.</summary>
         public static bool verbose = Environment.GetEnvironmentVariable("GAME_LOG") != "quiet";
-        /// <summary>Every error logged, for the host and the tests to read.</summary>
-        public static readonly List<string> Errors = new List<string>();
         static void Write(string level, object message)
         {
             Console.Error.WriteLine("[" + level + "] " + message);
         }
         public static void Log(object message) { if (verbose) Write("log", message); }
         public static void LogWarning(object message) { if (verbose) Write("warning", message); }
-        public static void LogError(object message) { Errors.Add(Convert.ToString(message)); Write("error", message); }
-        public static void LogException(Exception e) { Errors.Add(e.ToString()); Write("exception", e); }
+        public static void LogError(object message) { Write("error", message); }
+        public static void LogException(Exception e) { Write("exception", e); }
     }
 
     public class TextAsset : Object
