@@ -299,17 +299,12 @@ public class ZGPlayer : ZGCharacter
     /// <summary>
     /// Auto play of a move buff (ZGShopBuffSlot.Apply sets _autoStage): until the stage reaches
     /// _autoStage the knight hops by himself onto the next block that isAutoBlock allows, left
-    /// first; then the play buttons come back.
+    /// first; then the player hops by hand.
     /// </summary>
     private void AutoJump()
     {
         // Every shop buff but ATTACK_10 is a move buff.
-        bool isAuto = (this._shopBuff & ~(int)SHOP_BUFF.ATTACK_10) != 0 && ZGGamePlay.Stage < this._autoStage;
-        if (this._isAuto && !isAuto)
-        {
-            ZGGamePlay.OnChangeButtonState(true);
-        }
-        this._isAuto = isAuto;
+        this._isAuto = (this._shopBuff & ~(int)SHOP_BUFF.ATTACK_10) != 0 && ZGGamePlay.Stage < this._autoStage;
         if (this._isAuto && !this._isJump && this._charaterType == CHARACTER_STATE_TYPE.LIFE)
         {
             if (this.isAutoBlock(ZGBlockManager._currentBlock._leftScript))
@@ -864,8 +859,7 @@ public class ZGPlayer : ZGCharacter
         {
             num -= 1f;
         }
-        // If no block is found the hero stays dead, but the saved tap is still cleared and the
-        // REVIVE step is still counted.
+        // If no block is found (the town's pattern alone) the hero revives where he stands.
         ZGBlock zGBlock = ZGBlockManager.FindBlock(num);
         if (zGBlock != null)
         {
@@ -882,6 +876,11 @@ public class ZGPlayer : ZGCharacter
             this._thisTRS.localPosition = (this._endPos = ((!(zGBlock._leftScript != null)) ? zGBlock._right.position : zGBlock._left.position));
             ZGBlockManager._currentBlock = ((!(zGBlock._leftScript != null)) ? zGBlock._rightScript : zGBlock._leftScript);
             ZGBlockManager._currentBlock.StandBlock(this._thisTRS);
+        }
+        else
+        {
+            this.SetState(0);
+            this._endPos = this._thisTRS.position;
         }
         this._saveButton = 0;
         ZGExcelLoader_DailyQuest.QuestPlay(DALILYQUEST_TYPE.REVIVE);

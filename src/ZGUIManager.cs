@@ -1113,6 +1113,7 @@ public class ZGUIManager : MonoBehaviour
 		{
 			return;
 		}
+		ZG1758IAB.Purchase(ZGPacket_GetLimitedEdition._sale_code, BuyLimitCharacter);
 	}
 
 	/// <summary>

@@ -85,8 +85,10 @@ public static partial class Scene
             var a = new PatternBuilder("Pattern" + stage + "A");
             var first = a.Row(null, "L", BLOCK_TYPE.NORMAL, none);
             var mid = a.Row(first, "RL", BLOCK_TYPE.NORMAL, run);
-            var aLast = a.Row(mid, "RRL", BLOCK_TYPE.NORMAL, run);
-            a.Block(mid, true, BLOCK_TYPE.WALL); // after the way on, as FindBlock takes the first child at a depth
+            // the way on to the left, where a revive puts the knight (ZGPlayer.Revive); the wall after
+            // it, as FindBlock takes the first child at a depth
+            var aLast = a.Row(mid, "LRL", BLOCK_TYPE.NORMAL, run);
+            a.Block(mid, false, BLOCK_TYPE.WALL);
             var b = new PatternBuilder("Pattern" + stage + "B");
             var weak = b.Row(b.Row(null, "L", BLOCK_TYPE.NORMAL, none), "L", BLOCK_TYPE.WEAK, none);
             StagePatterns[stage - 1] = new ZGBlockPatternContainer
@@ -103,10 +105,11 @@ public static partial class Scene
 
         var safe = new PatternBuilder("SafePattern");
         var safeRest = safe.Row(safe.Row(null, "L", BLOCK_TYPE.STRONG, none), "R", BLOCK_TYPE.STRONG, none);
-        // The heart angel waits beside the rest after a boss: hearts are sold per stage (ZGHeartShopUI, ZGGamePlay.Stage).
-        safe.Block(safeRest, false, BLOCK_TYPE.STRONG, BLOCK_OBJECT.HEART_ANGEL);
         var safeLast = safe.Row(safeRest, "L", BLOCK_TYPE.STRONG, none);
         safeLast._isMake = true;
+        // The heart angel waits beside the rest after a boss, after the way on (FindBlock): hearts are sold per
+        // stage (ZGHeartShopUI, ZGGamePlay.Stage).
+        safe.Block(safeRest, false, BLOCK_TYPE.STRONG, BLOCK_OBJECT.HEART_ANGEL);
         safe.Done(safeLast);
 
         var jump = new PatternBuilder("JumpPattern");

@@ -218,7 +218,7 @@ public class RunTests
     static string BuffButton(SHOP_BUFF buff) { return buff + "/buttonImage"; }
 
     [Fact]
-    public void AMoveBuffCarriesTheKnightToItsStageAndThenThePlayButtonsComeBack()
+    public void AMoveBuffCarriesTheKnightToItsStageAndTheTownsButtonsStayAway()
     {
         NewPlayer();
         ZGPlayerData._coin = 1000;
@@ -237,7 +237,7 @@ public class RunTests
         Assert.Equal(2, ZGGamePlay.Stage);
         Assert.False(Knight._isAuto);
         Assert.Equal(CHARACTER_STATE_TYPE.LIFE, Knight._charaterType);
-        Assert.Contains("UI Root/Town/ShopButton", Game.Screen);
+        Assert.DoesNotContain("UI Root/Town/", Game.Screen);
     }
 
     static string ScarecrowSide()

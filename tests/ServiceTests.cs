@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// Issue 7, items 10-13: the mailbox, the coupon, the weekly present and the limited-edition knight.
+// Issue 7, items 10-13: the mailbox, the coupon, the weekly present and the limited-edition knight (its purchase: issue 15).
 public class ServiceTests
 {
     [Fact]
@@ -100,7 +100,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void TheLimitedKnightIsOfferedAfterARunButNothingBuysIt()
+    public void TheLimitedKnightIsOfferedAfterARunAndOnlyAnApprovedPurchaseBuysIt()
     {
         Game.NewPlayer();
         ZGPlayerData._coin = 1500;
@@ -112,10 +112,19 @@ public class ServiceTests
         Assert.Contains("rePlay/limitedEditionObject/limitedEditionSprite [knight_crown]", screen);
         Assert.Contains("rePlay/limitedEditionObject/limitedEditionCount: " + left, screen);
 
-        // The offer's button (ZGUIManager.Clk_LimitEdition) only checks the code: no purchase, no packet.
-        Game.Run("send limitedEditionObject OnClick", "wait 0.5");
+        // The offer's button buys the sale code; unpaid (the billing stand-in's answer), nothing is given.
+        Game.Run("send limitedEditionObject OnClick", "wait 1");
+        Assert.Equal("limichar3000", Prime31.GoogleIAB.PurchaseRequests.Last());
         Assert.False(ZGPlayerData.IsinCharacter("K061"));
         Assert.Equal(left, Game.Server.LimitedLeft);
+
+        // Paid (the test's own approval), the knight is owned and the server's count is one lower.
+        Prime31.GoogleIAB.TestApprovePurchases(true);
+        try { Game.Run("send limitedEditionObject OnClick", "wait 1"); }
+        finally { Prime31.GoogleIAB.TestApprovePurchases(false); }
+        Assert.True(ZGPlayerData.IsinCharacter("K061"));
+        Assert.Equal(left - 1, Game.Server.LimitedLeft);
+        Assert.Contains("rePlay/limitedEditionObject/limitedEditionCount: " + (left - 1), Game.Screen);
 
         // With the price of a draw, the end popup's first button opens the coin draw.
         Game.Run("send rePlay/FirstButton OnClick", "wait 0.5");

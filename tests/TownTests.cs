@@ -65,6 +65,13 @@ public class TownTests
         Assert.Contains("talkPanel/talkUI/label: ", Game.Screen);
         Assert.Equal(1, PlayerPrefs.GetInt("ZGAutoArrowScript"));
 
+        // Issue 15: a fire falling on the knight in the town burns him; a heart revives him where he stands and he hops on.
+        ZGGamePlay.INSTANCE._missileManager.OnFire();
+        ZGGamePlay.INSTANCE._missileManager.GetComponentsInChildren<ZGMissile>().Single().transform.position = ZGPlayer.player.cachedTransform.position;
+        Game.Run("wait 3");
+        Assert.Equal(CHARACTER_STATE_TYPE.FIRE_DIE, ZGPlayer.player._charaterType);
+        Game.Run("send revivePopup/OK OnClick");
+        Assert.Equal(CHARACTER_STATE_TYPE.LIFE, ZGPlayer.player._charaterType);
         Visit(BLOCK_OBJECT.QUEST);
         Assert.Contains("questPopup/Accept", Game.Screen);
         Game.Run("send questPopup/Close OnClick");

@@ -71,8 +71,8 @@ namespace GooglePlayGames
             callback?.Invoke(_authenticated);
         }
 
-        public void ShowAchievementsUI() { ShownUIs.Add("achievements"); }
-        public void ShowLeaderboardUI() { ShownUIs.Add("leaderboard"); }
+        public void ShowAchievementsUI() { ShownUIs.Add("achievements"); Log("ShowAchievementsUI"); }
+        public void ShowLeaderboardUI() { ShownUIs.Add("leaderboard"); Log("ShowLeaderboardUI"); }
 
         // ---- ILocalUser ----
         public void Authenticate(Action<bool> callback)

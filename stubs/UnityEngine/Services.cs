@@ -239,14 +239,18 @@ namespace UnityEngine
         public static NetworkPlayer player { get { return new NetworkPlayer(); } }
     }
 
-    /// <summary>The device's Java side. Nothing runs: each call is recorded in Calls, and answers the type's default.</summary>
+    /// <summary>The device's Java side. Nothing runs: each call is recorded in Calls (and logged), and answers the type's default.</summary>
     public class AndroidJavaObject : IDisposable
     {
         public static readonly List<string> Calls = new List<string>();
         protected readonly string _className;
         public AndroidJavaObject(string className, params object[] args) { _className = className; Calls.Add("new " + className); }
         static string Args(object[] args) { return string.Join(", ", (args ?? new object[0]).Select(a => a is AndroidJavaObject j ? j._className : Convert.ToString(a))); }
-        public void Call(string methodName, params object[] args) { Calls.Add(_className + "." + methodName + "(" + Args(args) + ")"); }
+        public void Call(string methodName, params object[] args)
+        {
+            Calls.Add(_className + "." + methodName + "(" + Args(args) + ")");
+            Debug.Log("[device] android " + Calls[Calls.Count - 1]);
+        }
         public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return Answer<T>(methodName); }
         public T CallStatic<T>(string methodName, params object[] args) { Call(methodName, args); return Answer<T>(methodName); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
