@@ -248,8 +248,9 @@ namespace UnityEngine
         static string Args(object[] args) { return string.Join(", ", (args ?? new object[0]).Select(a => a is AndroidJavaObject j ? j._className : Convert.ToString(a))); }
         public void Call(string methodName, params object[] args)
         {
-            Calls.Add(_className + "." + methodName + "(" + Args(args) + ")");
-            Debug.Log("[device] android " + Calls[Calls.Count - 1]);
+            string call = _className + "." + methodName + "(" + Args(args) + ")";
+            Calls.Add(call);
+            Debug.Log("[device] android " + call);
         }
         public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return Answer<T>(methodName); }
         public T CallStatic<T>(string methodName, params object[] args) { Call(methodName, args); return Answer<T>(methodName); }
