@@ -161,10 +161,6 @@ public class RegisterUser_quadarex : MonoBehaviour
 	{
 		WWWForm form = new WWWForm();
 		form.AddField("requestData", "FactAccount");
-		form.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
-		form.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
-		form.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
-		form.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
 		
 		string URL = ZGWWW.Get1758URL(URL_to_quadarex.URLTYPE.FASTACCOUNT);
 		

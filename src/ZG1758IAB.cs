@@ -67,10 +67,6 @@ public class ZG1758IAB : MonoBehaviour
 		WWWForm form = new WWWForm();
 		form.AddField("userID", uID);
 		form.AddField("purchaseID", purchaseID);
-		form.AddField("db_host",ZGDBInfoDataClass.GetData("db_host"));
-		form.AddField("db_account",ZGDBInfoDataClass.GetData("db_account"));
-		form.AddField("db_pw",ZGDBInfoDataClass.GetData("db_pw"));
-		form.AddField("db_name",ZGDBInfoDataClass.GetData("db_name"));
 		
 		string serverId = string.Empty;
 		
@@ -143,10 +139,6 @@ public class ZG1758IAB : MonoBehaviour
 		form.AddField("receipt", orderID);
 		form.AddField("order", purchaseData);
 		form.AddField("ordersign", signature);
-		form.AddField("db_host",ZGDBInfoDataClass.GetData("db_host"));
-		form.AddField("db_account",ZGDBInfoDataClass.GetData("db_account"));
-		form.AddField("db_pw",ZGDBInfoDataClass.GetData("db_pw"));
-		form.AddField("db_name",ZGDBInfoDataClass.GetData("db_name"));
 		
 		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), _confirm1758_URL);
 		WWW www = new WWW(url, form);
@@ -221,10 +213,6 @@ public class ZG1758IAB : MonoBehaviour
 		WWWForm form = new WWWForm();
 		form.AddField("userID", uID);
 		form.AddField("purchaseID", purchaseID);
-		form.AddField("db_host",ZGDBInfoDataClass.GetData("db_host"));
-		form.AddField("db_account",ZGDBInfoDataClass.GetData("db_account"));
-		form.AddField("db_pw",ZGDBInfoDataClass.GetData("db_pw"));
-		form.AddField("db_name",ZGDBInfoDataClass.GetData("db_name"));
 		
 		string serverId = string.Empty;
 		
@@ -303,10 +291,6 @@ public class ZG1758IAB : MonoBehaviour
 		form.AddField("transactionid", iTunesTransationId);
 		form.AddField("ip", ip);
 
-		form.AddField("db_host",ZGDBInfoDataClass.GetData("db_host"));
-		form.AddField("db_account",ZGDBInfoDataClass.GetData("db_account"));
-		form.AddField("db_pw",ZGDBInfoDataClass.GetData("db_pw"));
-		form.AddField("db_name",ZGDBInfoDataClass.GetData("db_name"));
 		
 		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), _confirm1758_iOS_URL);
 		WWW www = new WWW(url, form);

@@ -38,10 +38,6 @@ public class ZGCouponUI : MonoBehaviour
         ZGUIManager.Loading(true, true);
 
         WWWForm WF = new WWWForm();
-        WF.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
-        WF.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
-        WF.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
-        WF.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
         string login_ID = EncryptedPlayerPrefs.GetString("LOGIN_ID");
         WF.AddField("login_id", login_ID);
         WF.AddField("coupon_id", _coupon);

@@ -7,10 +7,6 @@ public static class ZGDBInfoDataClass
     public enum KeyType
     {
         php_path        =   0,
-        db_host,
-        db_account,
-        db_pw,
-        db_name,
         fb,
         fb_app_link,
         server_patch,
@@ -28,10 +24,6 @@ public static class ZGDBInfoDataClass
         _dicData.Clear();
 
         _dicData["php_path"] = ZGWWW.MakeJsonToURL(obj.GetString( "php_path" ));
-        _dicData["db_host"] = ZGWWW.MakeJsonToURL(obj.GetString( "db_host" ));
-        _dicData["db_account"] = ZGWWW.MakeJsonToURL(obj.GetString( "db_account" ));
-        _dicData["db_pw"] = ZGWWW.MakeJsonToURL(obj.GetString( "db_pw" ));
-        _dicData["db_name"] = ZGWWW.MakeJsonToURL(obj.GetString( "db_name" ));
         _dicData["fb"] = ZGWWW.MakeJsonToURL(obj.GetString( "fb" ));
         _dicData["fb_app_link"] = ZGWWW.MakeJsonToURL(obj.GetString( "fb_app_link" ));
         _dicData["server_patch"] = ZGWWW.MakeJsonToURL(obj.GetString( "server_patch" ));

@@ -383,10 +383,6 @@ public class ZGFBPopup : MonoBehaviour
 		wf.AddField("TM", ZGPacket_GetFBFriendListData.MakeTM());
 		wf.AddField("SID", sb.ToString());
 		wf.AddField("AC", 1);
-		wf.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
-		wf.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
-		wf.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
-		wf.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
 		string URL = ZGWWW.Get1758URL(URL_to_quadarex.URLTYPE.FRIEND_SEND_COIN);
 		WWW w = new WWW(URL, wf);
 		yield return w;

@@ -70,10 +70,6 @@ public class ZGGambleDataClass
 		this._normalGradeKeyList.Clear();
 		this._premiumGradeKeyList.Clear();
 		WWWForm WF = new WWWForm();
-		WF.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
-		WF.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
-		WF.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
-		WF.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
 		string php = "Gamble/GetGambleData.php";
 		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), php);
 		WWW w = new WWW(url, WF);
@@ -99,12 +95,7 @@ public class ZGGambleDataClass
 	public IEnumerator FeedBackCoin(string type, Action<int> next)
 	{
 		WWWForm WF = new WWWForm();
-		WF.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
-		WF.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
-		WF.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
-		WF.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
 		WF.AddField("type", type);
-		WF.AddField("rate", UnityEngine.Random.Range(0, 100));
 		string php = "Gamble/FeedBackCoin.php";
 		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), php);
 		WWW w = new WWW(url, WF);

@@ -652,10 +652,6 @@ public class ZGLogin : MonoBehaviour
         string socialID = EncryptedPlayerPrefs.GetString("SOCIAL_ID", string.Empty);
         form.AddField("social_id", socialID);
 
-        form.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
-        form.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
-        form.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
-        form.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
 
         string URL = ZGWWW.Get1758URL(URL_to_quadarex.URLTYPE.GAMESERVER_ID);
 

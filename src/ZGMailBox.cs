@@ -217,10 +217,6 @@ public class ZGMailBox : MonoBehaviour
         WWWForm form = new WWWForm();
         Debug.Log(EncryptedPlayerPrefs.GetString("LOGIN_ID"));
         form.AddField("login_id", EncryptedPlayerPrefs.GetString("LOGIN_ID"));
-        form.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
-        form.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
-        form.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
-        form.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
 
         string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), _mailBoxURL);
 

@@ -160,10 +160,6 @@ public class ZGMailBoxSlot : MonoBehaviour {
 			form.AddField( "login_id", userId );
 			form.AddField( "idx", _dataLink.idx );
 			form.AddField( "mail_type", mail_type );
-			form.AddField( "db_host", ZGDBInfoDataClass.GetData( "db_host" ) );
-			form.AddField( "db_account", ZGDBInfoDataClass.GetData( "db_account" ) );
-			form.AddField( "db_pw", ZGDBInfoDataClass.GetData( "db_pw" ) );
-			form.AddField( "db_name", ZGDBInfoDataClass.GetData( "db_name" ) );
 
 			string url = ZGWWW.GAME_SERVER( ZGDBInfoDataClass.GetData( "php_path" ), _mailBox._getMailItemURL );
 			WWW w = new WWW( url, form );

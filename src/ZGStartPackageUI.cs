@@ -26,10 +26,6 @@ public class ZGStartPackageUI : MonoBehaviour
 		
 		WWWForm form = new WWWForm();
 		form.AddField("login_id", EncryptedPlayerPrefs.GetString("LOGIN_ID"));
-		form.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
-		form.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
-		form.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
-		form.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
 		
 		form.AddField("login_id", EncryptedPlayerPrefs.GetString("LOGIN_ID"));
 		

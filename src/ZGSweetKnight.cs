@@ -119,10 +119,6 @@ public class ZGSweetKnight : ZGScarecrow
         string FB_ID = EncryptedPlayerPrefs.GetString("FACEBOOK_ID", string.Empty);
 
         WWWForm wwwform = new WWWForm();
-        wwwform.AddField("db_host", ZGDBInfoDataClass.GetData("db_host"));
-        wwwform.AddField("db_account", ZGDBInfoDataClass.GetData("db_account"));
-        wwwform.AddField("db_pw", ZGDBInfoDataClass.GetData("db_pw"));
-        wwwform.AddField("db_name", ZGDBInfoDataClass.GetData("db_name"));
 
         string login_ID = EncryptedPlayerPrefs.GetString("LOGIN_ID");
         wwwform.AddField("ori_login_id", login_ID);

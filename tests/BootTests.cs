@@ -116,6 +116,7 @@ public class BootTests
         Game.Run("send Login/errorPopup/OK OnClick", "send registerForm/FastAccount OnClick");
         string fastId = System.Text.RegularExpressions.Regex.Match(Game.Screen, "registerForm/ID/label: (guest[0-9]+)").Groups[1].Value;
         Assert.NotEmpty(fastId);
+        Assert.DoesNotContain("db_pw", Game.Server.Requests["/1758/FastAccount"].Keys);
         Game.Run("send registerForm/Terms OnClick", "send registerForm/Personal OnClick");
         Assert.Contains("registerForm/TermsOk [UI_check]", Game.Screen);
         Game.Run("send registerForm/Register OnClick");
@@ -124,6 +125,9 @@ public class BootTests
         Game.Run("wait 4");
         Assert.Contains("PlayerInfo/scroeLabel", Game.Screen);
         Assert.Equal(Game.Server.SocialToLogin[Game.Server.Accounts[fastId].Uid], Game.LoginId);
+        // The database login stays on the server: the client gets none and sends none.
+        Assert.Empty(ZGDBInfoDataClass.GetData("db_pw"));
+        Assert.DoesNotContain("db_pw", Game.Server.Requests["/1758/GameServerID"].Keys);
     }
 
     [Fact]

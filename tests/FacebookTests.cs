@@ -72,11 +72,13 @@ public class FacebookTests
             Assert.DoesNotContain("UI Root/Town/", Game.Screen);
 
             // A coin to Ann, then to every friend not sent one today (Cid has no game account).
-            Game.Run("send " + slots + "1/sendButton OnClick");
-            Game.Run("wait 0.5", "send FBpopup/SendAll OnClick", "wait 0.5");
+            Game.Run("send " + slots + "1/sendButton OnClick", "wait 0.5");
+            Assert.DoesNotContain("db_pw", Game.Server.Requests["/1758/FriendSendCoin"].Keys);
+            Game.Run("send FBpopup/SendAll OnClick", "wait 0.5");
             Assert.Contains("FBpopup/allPopup/label", Game.Screen);
             Assert.DoesNotContain(slots + "sendButton [UI_FB_BTN_4]", Game.Screen);
             foreach (var friend in friends) Assert.Contains(friend.Mails, m => (m.Category, m.Code, m.Cnt, m.From) == ("F", "COIN", 10, "Me"));
+            Assert.DoesNotContain("db_pw", Game.Server.Requests["/1758/FriendSendCoin"].Keys);
 
             Game.Run("send FBpopup/Invite OnClick", "send FBpopup/Share OnClick", "send FBpopup/likeButton OnClick", "wait 0.5");
             Assert.Equal("app_non_users", FB.Requests.Single().Filters.Single());

@@ -24,6 +24,8 @@ public class ServiceTests
         Assert.True(ZGPlayerData._isCoinDoubleBuff);
         Assert.True(user.CoinDouble);
         Assert.DoesNotContain("Mail Item Slot", Game.Screen);
+        Assert.DoesNotContain("db_pw", Game.Server.Requests["MailBox/GetMailList.php"].Keys);
+        Assert.DoesNotContain("db_pw", Game.Server.Requests["MailBox/GetMailItem.php"].Keys);
 
         Game.Run("send tabF OnClick");
         screen = Game.Screen;
@@ -64,6 +66,7 @@ public class ServiceTests
         Assert.Contains("Mail Item Slot(Clone)/text: " + ZGLocalize.Text("ID_REWORD_MSG_C"), screen);
         Assert.Contains("Mail Item Slot(Clone)/coinText: 1,000", screen);
         Assert.Contains("WELCOME2016", Game.Server.Users[Game.LoginId].UsedCoupons);
+        Assert.DoesNotContain("db_pw", Game.Server.Requests["Event/EnterCoupon.php"].Keys);
     }
 
     [Fact]

@@ -208,6 +208,9 @@ public class TownTests
         int refund = ZGPlayerData._coin;
         Assert.Contains(refund, new[] { 500, 1000, 2000 });
         Assert.Contains("errorPopup/label: " + string.Format(ZGLocalize.Text("ID_DUPLICATE_CHAR"), refund), Game.Screen);
+        // The server rolls the refund and keeps its database login: the client sends neither.
+        Assert.DoesNotContain("db_pw", Game.Server.Requests["Gamble/GetGambleData.php"].Keys);
+        Assert.Equal(new[] { "type" }, Game.Server.Requests["Gamble/FeedBackCoin.php"].Keys);
         Assert.Equal(new[] { "K001", "K036" }, ZGPlayerData._characterCode);
 
         Game.Run("send errorPopup/OK OnClick", "wait 4", "send Premium OnClick");
