@@ -290,7 +290,6 @@ public class ZG1758IAB : MonoBehaviour
 		form.AddField("receipt", iTunesReceipt);
 		form.AddField("transactionid", iTunesTransationId);
 		form.AddField("ip", ip);
-
 		
 		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), _confirm1758_iOS_URL);
 		WWW www = new WWW(url, form);

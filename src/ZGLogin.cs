@@ -652,7 +652,6 @@ public class ZGLogin : MonoBehaviour
         string socialID = EncryptedPlayerPrefs.GetString("SOCIAL_ID", string.Empty);
         form.AddField("social_id", socialID);
 
-
         string URL = ZGWWW.Get1758URL(URL_to_quadarex.URLTYPE.GAMESERVER_ID);
 
         if (string.IsNullOrEmpty(URL) == false)
