@@ -9,6 +9,7 @@ public class ZGDataContainer : MonoBehaviour
 
     static Dictionary<string, Texture2D> _fbFriendTexture = new Dictionary<string, Texture2D>();
     static Dictionary<string, Sprite> _fbFriendSprite = new Dictionary<string, Sprite>();
+    static int _friendTextureLeft = 0;
 
     static Transform _excelDataPrefab = null;
     static ZGExcelLoader_Weapon _weaponDBComponent = null;
@@ -314,12 +315,13 @@ public class ZGDataContainer : MonoBehaviour
     {
         if (_instance != null)
         {
+            _friendTextureLeft += url.Length;
             for (int i = 0; i < url.Length; ++i)
-                _instance.StartCoroutine(_instance.FriendTexture(url[i], i == url.Length - 1));
+                _instance.StartCoroutine(_instance.FriendTexture(url[i]));
         }
     }
 
-    public IEnumerator FriendTexture(string url, bool isLast)
+    public IEnumerator FriendTexture(string url)
     {
         yield return null;
 
@@ -342,7 +344,7 @@ public class ZGDataContainer : MonoBehaviour
             }
             w.Dispose();
         }
-        if (isLast)
+        if (--_friendTextureLeft == 0)
         {
             Resources.UnloadUnusedAssets();
 

@@ -361,7 +361,7 @@ public class ZGFBPopup : MonoBehaviour
 			{
 				ZGLogin._fBData[z].SAVE_SEC = serverSEC;
 				ZGLogin._fBData[z].IsCOIN = false;
-				if (friendCount > 0)
+				if (sb.Length > 0)
 				{
 					sb.Append("#");
 				}

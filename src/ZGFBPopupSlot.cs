@@ -42,7 +42,7 @@ public class ZGFBPopupSlot : MonoBehaviour
 	{
 		_sendButton.gameObject.SetActive(false);
 		_numberLabel.text = rankNum.ToString();
-		_scroeLabel.text = string.Format("{0:n0}", score.ToString());
+		_scroeLabel.text = string.Format("{0:n0}", score);
 		_nameLabel.text = EncryptedPlayerPrefs.GetString("NAME", "Guest");
 		_lineSprite.alpha = 1f;
 		_lineSprite.spriteName = "UI_FB_base2";

@@ -396,6 +396,7 @@ public class ZGLogin : MonoBehaviour
             if (string.IsNullOrEmpty(w.error) == false)
             {
                 Debug.LogError(w.error);
+                _popupData.OnOpenPopup(w.error, OnSelectedLoginType);
             }
             else
             {

@@ -103,10 +103,11 @@ public class ZGMailBoxSlot : MonoBehaviour {
 		}
 		else if( _dataLink.code.Equals( "BUFF" ) )
 		{
-			StartCoroutine( GetMail_Coroutine( "BUFF", null ) );
-
-			ZGPlayerData._isCoinDoubleBuff = true;
-			ZGWWW.Connect( ZGWWW._setServerData );
+			StartCoroutine( GetMail_Coroutine( "BUFF", delegate( Boomlagoon.JSON.JSONObject obj )
+			{
+				ZGPlayerData._isCoinDoubleBuff = true;
+				ZGWWW.Connect( ZGWWW._setServerData );
+			} ) );
 		}
 		else if( _dataLink.code.Equals( "GOLD" ) )
 		{
@@ -122,12 +123,14 @@ public class ZGMailBoxSlot : MonoBehaviour {
 		}
 		else
 		{
-			StartCoroutine( GetMail_Coroutine( "CHARACTER", null ) );
-
-			ZGExcelData_Knight knightData = new ZGExcelData_Knight();
-			ZGExcelData_Knight linkKnightData = ZGDataContainer.GetKnightData( _dataLink.code );
-			if( linkKnightData != null ) linkKnightData.Copy( knightData );
-			ZGPlayerData.BuyCharacter( knightData );
+			StartCoroutine( GetMail_Coroutine( "CHARACTER", delegate( Boomlagoon.JSON.JSONObject obj )
+			{
+				ZGExcelData_Knight knightData = new ZGExcelData_Knight();
+				ZGExcelData_Knight linkKnightData = ZGDataContainer.GetKnightData( _dataLink.code );
+				if( linkKnightData == null ) return;
+				linkKnightData.Copy( knightData );
+				ZGPlayerData.BuyCharacter( knightData );
+			} ) );
 		}
 	}
 	//--------------------------------------------------------------------------------------------------------
@@ -189,7 +192,7 @@ public class ZGMailBoxSlot : MonoBehaviour {
 					}
 					else
 					{
-						Debug.LogError( "PHPError : " + w.error );
+						Debug.LogError( "PHPError : " + w.text );
 					}
 				}
 				else

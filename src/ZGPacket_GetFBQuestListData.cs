@@ -204,7 +204,7 @@ public class ZGPacket_GetFBQuestListData : ZGPacket
             }
         }
 
-        return false;
+        return _questData.Count != defaultQuest.Length;
     }
 
     //퀘스트 플레이

@@ -15,6 +15,7 @@ public class ZGPacket_GetRank : ZGPacket
         JSONArray ranklist = json.GetArray( "RANK" );
 
         ZGPlayerData._ranklist.Clear();
+        _last50Rank = null;
 
         if( ranklist != null )
         {
@@ -76,7 +77,12 @@ public class ZGPacket_GetRank : ZGPacket
             ZGPlayerData._myRank.COUNTRY_CODE		= myRank.GetString( "COUNTRY" );
             ZGPlayerData._myRank.KNIGHT				= myRank.GetString( "KNIGHT" );
 
-            if( _last50Rank.SCORE > ZGPlayerData._myRank.SCORE )
+            if( _last50Rank == null )
+            {
+                ZGPlayerData._checked_topRank = false;
+                ZGPlayerData._myRank.RANK = -1;
+            }
+            else if( _last50Rank.SCORE > ZGPlayerData._myRank.SCORE )
             {
                 ZGPlayerData._checked_topRank = false;
                 ZGPlayerData._myRank.RANK = GetRankTopPercent( _last50Rank.SCORE, ZGPlayerData._myRank.SCORE );

@@ -33,9 +33,9 @@ public class ZGPacket_SetFBQuestListData : ZGPacket
                                         AcheckStr );
 
 
-                if( i + 1 < ZGPacket_GetFBQuestListData._questData.Count )
+                if( ( _quest.DTYPE.Equals( "D" ) ? d_QuestSB : a_QuestSB ).Length > 0 )
                 {
-                    markStr = string.Format("{0},",markStr);
+                    markStr = string.Format(",{0}",markStr);
                 }
 
                 if( _quest.DTYPE.Equals( "D" ) )

@@ -37,6 +37,7 @@ public class ZGSocialLoginButtonUI : MonoBehaviour
 	{
 		if(loginType != LOGIN_TYPE.CONNECTING)
 		{
+			loginType = LOGIN_TYPE.CONNECTING;
 			gameObject.SetActive(true);
 			_buttonSprite.spriteName = LoginUIName;
 			_buttonLabelChange.Set("ID_SOCIAL_CONNECTING");

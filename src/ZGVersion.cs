@@ -47,14 +47,12 @@ public static class ZGVersion
 			_bundleVersion = localVersion;
 
 			// float.Parse throws on text that is not a number, and dotted versions with more than
-			// one dot will not parse.
-			float localF = float.Parse(localVersion);
+			// one dot will not parse. Both versions use "." whatever the device's locale.
+			float localF = float.Parse(localVersion, System.Globalization.CultureInfo.InvariantCulture);
 			float serverF = 0f;
 			if(string.IsNullOrEmpty(_version) == false)
 			{
-				// Parsing follows the current culture, so a "." decimal separator can fail under
-				// locales that use a comma.
-				serverF = float.Parse(_version);
+				serverF = float.Parse(_version, System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			return (localF < serverF );

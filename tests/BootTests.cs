@@ -147,6 +147,17 @@ public class BootTests
         Game.Run("send countryUI/OKButton OnClick");
         Assert.DoesNotContain("countryUI", Game.Screen);
 
+        // A start that loses the network before the saved login shows the error, then the login choices.
+        Game.Launch(device);
+        Game.Run("wait 1.5");
+        int port = new Uri(Game.Server.BaseUrl).Port;
+        Game.Server.Stop();
+        try { Game.Run("send touchToScreen OnClick", "wait 1"); }
+        finally { Game.Server.Start(port); }
+        Assert.Contains("Login/errorPopup/label", Game.Screen);
+        Game.Run("send Login/errorPopup/OK OnClick");
+        Assert.Contains("Login/loginType/IDLogin/label", Game.Screen);
+
         // The next start on this device logs in with the saved login, shows the account's coins and
         // knight, and does not ask again.
         var user = Game.Server.Users[Game.LoginId];

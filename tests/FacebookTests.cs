@@ -65,6 +65,8 @@ public class FacebookTests
             Game.Launch();
             Game.Run("wait 1.5", "send touchToScreen OnClick", "send FacebookLogin OnClick", "wait 1");
             Game.CloseBootPopups();
+            // The stored all-time quests are from before FA03 was added to the game's data.
+            Game.Server.Users[Game.LoginId].FbAQuest = "FA01#0#N,FA02#0#N";
             HitTheSweetKnight();
             string slots = "friendPopup/target/grid/FB Friend Slot(Clone)#";
             Assert.Contains(slots + "1/nameLabel: Ann\n" + "UI Root/UIManager/FBpopup/" + slots + "1/scroeLabel: 42", Game.Screen);
@@ -100,6 +102,7 @@ public class FacebookTests
             var me = Game.Server.Users[Game.LoginId];
             Assert.Contains("FD01#1#Y", me.FbDQuest);
             Assert.Contains("FA01#1#Y", me.FbAQuest);
+            Assert.Contains("FA03#0#N", me.FbAQuest);
             Assert.Contains("K039", me.Knights);
         }
         finally { SignIn(null, null); }

@@ -35,6 +35,14 @@ public class MenuTests
             Assert.DoesNotContain("rankWeek", Game.Screen);
             Assert.Contains("rankProc/list/mySlot/label:", Game.Screen);
 
+            // A new week that nobody has played yet: an empty list, and the player's own record below it.
+            Game.Server.Clock = () => DateTime.Now.AddDays(7 * 520);
+            Game.Run("send weekRankButton OnClick", "wait 1");
+            Assert.DoesNotContain("Rank Slot", Game.Screen);
+            Assert.Matches("rankProc/list/mySlot/label: .*50%↓", Game.Screen);
+            Game.Server.Clock = () => DateTime.Now;
+            Game.Run("send totalRankButton OnClick", "wait 1");
+
             Game.Run("send weekRankButton OnClick", "wait 1");
             Assert.Matches(@"Rank Slot\(Clone\)(#1)?/idLabel: rankWeek", Game.Screen);
             Assert.DoesNotContain("rankTotal", Game.Screen);
@@ -55,6 +63,7 @@ public class MenuTests
         }
         finally
         {
+            Game.Server.Clock = () => DateTime.Now;
             foreach (var u in users) Game.Server.Users.Remove(u.LoginId);
         }
     }
@@ -127,6 +136,7 @@ public class MenuTests
     {
         var info = Game.Server.Config["server_info"];
         info["version"] = "2.0";
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
         try
         {
             ZGVersion.IsLoaded = false;   // as in a new process (Launch does not reset a field initialised to its default)
@@ -137,10 +147,19 @@ public class MenuTests
             Game.Run("send versionProc/OK OnClick");
             Assert.Equal(new[] { "market://details?id=com.example.knighthop" }, Application.OpenedURLs);
             Assert.True(Application.QuitRequested);
+
+            // The same on a device whose locale writes a decimal comma, with the server's version written "2".
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            info["version"] = "2";
+            ZGVersion.IsLoaded = false;
+            Game.Launch();
+            Game.Run("wait 1");
+            Assert.Contains("versionProc/text: " + ZGLocalize.Text("ID_UPDATE"), Game.Screen);
         }
         finally
         {
             // A start with the server's version again, so the next start does not begin with 2.0 read.
+            System.Globalization.CultureInfo.CurrentCulture = culture;
             info["version"] = "1.0";
             Game.Launch();
         }

@@ -10,9 +10,9 @@ public class ServiceTests
     {
         Game.NewPlayer();
         var user = Game.Server.Users[Game.LoginId];
-        Game.Server.AddMail(user, "P", "P", "BUFF", 1);
+        var buff = Game.Server.AddMail(user, "P", "P", "BUFF", 1);
         Game.Server.AddMail(user, "F", "F", "COIN", 10, "Bob");
-        Game.Server.AddMail(user, "R", "E", "K005", 1);
+        var knight = Game.Server.AddMail(user, "R", "E", "K005", 1);
 
         Game.Run("send Town/MailBox OnClick", "wait 0.5");
         var screen = Game.Screen;
@@ -20,6 +20,11 @@ public class ServiceTests
         Assert.Contains("Mail Item Slot(Clone)/text: " + ZGLocalize.Text("ID_PURCHASE_MSG"), screen);
         Assert.Contains("Mail Item Slot(Clone)/coinText: " + ZGLocalize.Text("ID_DOUBLE_COIN"), screen);
         Assert.Contains("Mail Item Slot(Clone)/bg [UI_mail_slot_B]", screen);
+        // A mail the server no longer has (taken meanwhile) gives nothing; once it has it again, it is taken.
+        user.Mails.Remove(buff);
+        Game.Run("send GetButton OnClick", "wait 1");
+        Assert.False(ZGPlayerData._isCoinDoubleBuff);
+        user.Mails.Add(buff);
         Game.Run("send GetButton OnClick", "wait 1");
         Assert.True(ZGPlayerData._isCoinDoubleBuff);
         Assert.True(user.CoinDouble);
@@ -40,6 +45,10 @@ public class ServiceTests
         screen = Game.Screen;
         Assert.Contains("Mail Item Slot(Clone)/icon [knight_peony]", screen);
         Assert.Contains("Mail Item Slot(Clone)/text: " + ZGLocalize.Text("ID_REWORD_MSG_E"), screen);
+        user.Mails.Remove(knight);
+        Game.Run("send GetButton OnClick", "wait 1");
+        Assert.False(ZGPlayerData.IsinCharacter("K005"));
+        user.Mails.Add(knight);
         Game.Run("send GetButton OnClick", "wait 1");
         Assert.True(ZGPlayerData.IsinCharacter("K005"));
         Assert.Contains("K005", user.Knights);

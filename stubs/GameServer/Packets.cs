@@ -272,13 +272,8 @@ public partial class Server
         var ranked = Ranked(Str(d["RANK_TYPE"]).ToUpperInvariant() == "TOTAL" ? (int?)null : Week(Now));
         var list = new JsonArray(ranked.Take(Int(Cfg("rank_size"))).Select(x => (JsonNode)RankEntry(x.U, x.Score, x.Day)).ToArray());
         r["RANK"] = list;
-        // The client compares MY_RANK with the last entry of RANK, so it is sent only with a non-empty list.
-        if (list.Count > 0)
-        {
-            var mine = ranked.FirstOrDefault(x => x.U == u);
-            var entry = RankEntry(u, mine.U == null ? 0 : mine.Score, mine.U == null ? Now : mine.Day);
-            r["MY_RANK"] = entry;
-        }
+        var mine = ranked.FirstOrDefault(x => x.U == u);
+        r["MY_RANK"] = RankEntry(u, mine.U == null ? 0 : mine.Score, mine.U == null ? Now : mine.Day);
         return 0;
     }
 
