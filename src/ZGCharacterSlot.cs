@@ -67,6 +67,7 @@ public class ZGCharacterSlot : MonoBehaviour
                 if (ZGPlayerData._characterCode[i].Equals(_knightData.CODE))
                 {
                     _knightData.ATTRIBUTE = KNIGHT_ATTRIBUTE.DEFAULT;
+                    WhiteColorCharacter();
                     _box.gameObject.SetActive(false);
                     _tile.gameObject.SetActive(false);
 
@@ -107,6 +108,7 @@ public class ZGCharacterSlot : MonoBehaviour
 				if (ZGPlayerData._characterCode[i].Equals(_knightData.CODE))
 				{
 					_knightData.ATTRIBUTE = KNIGHT_ATTRIBUTE.DEFAULT;
+					WhiteColorCharacter();
 					_box.gameObject.SetActive(false);
 					_tile.gameObject.SetActive(false);
 					

@@ -119,6 +119,7 @@ public class ZGExcelLoader_DailyQuest : ZKCSVReader {
 		if(saveQuestID == null || saveQuestID.Length <= 0)
 		{
 			Debug.LogError("MakeDeilyQuest Error" + weaponLv);
+			return new tagDaliyQuestData[0];
 		}
 		
 		// The shuffle mixes the candidate codes so MakeQuest, which takes the first five, gets a

@@ -153,8 +153,8 @@ public class ZGGambleUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called by name from the white-flash tween. An empty draw code only logs the error and
-	/// returns, and the coins already spent are not returned here.
+	/// Called by name from the white-flash tween. An empty draw code logs the error, gives the
+	/// coins spent back and restarts the box.
 	/// </summary>
 	void EndWhiteEffect()
 	{
@@ -164,6 +164,9 @@ public class ZGGambleUI : MonoBehaviour
 		if(string.IsNullOrEmpty(code))
 		{
 			Debug.LogError("Code is null Error!!!!");
+			ZGPlayerData._coin += ObscuredInt.Decrypt(_isPremium ? PremiumMoney : NormalMoney, encryptKey);
+			ZGPlayerInfoUi.Refresh();
+			_clickLinker.SetAniPlay();
 			return;
 		}
 

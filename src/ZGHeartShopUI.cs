@@ -125,23 +125,23 @@ public class ZGHeartShopUI : MonoBehaviour
 
 	int GetMoney(int Stage)
 	{
-		// Makes Stage zero-based. Raw stages 2-3 use 50/80/100, 4-5 use 100/150/200, and so on.
-		// Raw stage 1 or below, and 10 and above, fall to the default 500/600/700.
+		// Makes Stage zero-based. Raw stages 1-2 use 50/80/100, 3-4 use 100/150/200, and so on.
+		// Raw stage 9 and above fall to the default 500/600/700.
 		Stage--;
 
 		switch(Stage)
 		{
+		case 0:
 		case 1:
-		case 2:
 			return money[0].Money(ZGGamePlay.HeartBuyCount);
+		case 2:
 		case 3:
-		case 4:
 			return money[1].Money(ZGGamePlay.HeartBuyCount);
+		case 4:
 		case 5:
-		case 6:
 			return money[2].Money(ZGGamePlay.HeartBuyCount);
+		case 6:
 		case 7:
-		case 8:
 			return money[3].Money(ZGGamePlay.HeartBuyCount);
 		default:
 			return money[4].Money(ZGGamePlay.HeartBuyCount);

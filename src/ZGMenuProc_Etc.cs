@@ -819,9 +819,9 @@ public class ZGMenuProc_Change : ZGMenuProc
             ZGWWW.Connect(ZGWWW._errorLogData);
         }
 
-        // A weapon with no NEXT_CODE cannot evolve further, so the enchant button and the rate
-        // label are hidden.
-        if (string.IsNullOrEmpty(this._weaponData.NEXT_CODE) && this._weaponButton != null)
+        // A weapon with no NEXT_CODE cannot evolve further, so at level 5 the enchant button and
+        // the rate label are hidden.
+        if (string.IsNullOrEmpty(this._weaponData.NEXT_CODE) && ZGPlayerData._wlevel >= 5 && this._weaponButton != null)
         {
             this._weaponButton.SetActive(false);
             this._percentLabel.text = string.Empty;

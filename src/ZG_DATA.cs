@@ -138,8 +138,8 @@ public static class ZGPlayerData
 				}
 
 				// The last COUNT value is the cap; for example, with a cap of 10 the count keeps
-				// rising until it reaches 11, then stays there.
-				if(data.COUNT[data.COUNT.Count-1] < _achivementData[ii].QUEST_COUNT)
+				// rising until it reaches 10, then stays there.
+				if(data.COUNT[data.COUNT.Count-1] <= _achivementData[ii].QUEST_COUNT)
 				{
 					return;
 				}
@@ -182,8 +182,8 @@ public static class ZGPlayerData
 	public static void LocalLoad()
 	{
 		// The "COIN" key is a separate slot from the "GameCoin" key behind _coin, so loading
-		// copies it across; a missing key yields 0.
-		_coin               = EncryptedPlayerPrefs.GetInt("COIN");
+		// copies it across; a missing key leaves the balance as it was.
+		_coin               = EncryptedPlayerPrefs.GetInt("COIN", _coin);
         // Each default is the current value, so a missing key leaves the field as it was.
         _best               = EncryptedPlayerPrefs.GetInt("BEST", _best);
         _wcode              = EncryptedPlayerPrefs.GetString("WCODE", _wcode);
@@ -205,7 +205,7 @@ public static class ZGPlayerData
         }
 
         //구매목록
-		int knightCount = EncryptedPlayerPrefs.GetInt("CHAR_CNT", _characterCode.Count);
+		int knightCount = EncryptedPlayerPrefs.GetInt("CHAR_CNT", 0);
 		for(int ii = 0; ii < knightCount; ++ii)
 		{
 			string key = string.Format("KNIGHTS_{0}", ii);

@@ -101,7 +101,7 @@ public class TownTests
         Assert.Contains("UIManager/coupon/", Game.Screen);
         Game.Run("send coupon/Close OnClick");
         Visit(BLOCK_OBJECT.HEART_ANGEL, 1f);
-        Assert.Contains("heartShopUI/heartGroup/moneyLabel: 500", Game.Screen);
+        Assert.Contains("heartShopUI/heartGroup/moneyLabel: 50\n", Game.Screen);
         Game.Run("send heartShopUI/Close OnClick");
         Visit(BLOCK_OBJECT.MANAGER, 0.5f);
         Assert.Contains("talkPanel/talkUI/label: ", Game.Screen);
@@ -179,6 +179,20 @@ public class TownTests
         Assert.Equal(1900, ZGPlayerData._coin);
         var user = Game.Server.Users[Game.LoginId];
         Assert.Equal(("W002", 0, 1900), (user.WCode, user.WLevel, user.Coin));
+
+        // Issue 21: the last weapon (no next one) still takes upgrades below level 5.
+        ZGPlayerData._coin += 3000;
+        for (int i = 0; i <= 5; i++)
+        {
+            Random.InitState(1);
+            Game.Run("send weaponButton OnClick");
+        }
+        Game.Run("wait 1.5");
+        Assert.Contains("changeProc/weaponSprite [3.weapon_flame]", Game.Screen);
+        Random.InitState(1);
+        Game.Run("send weaponButton OnClick");
+        Assert.Contains("changeProc/weaponLevelLabelToName: +1", Game.Screen);
+        Assert.Equal(1100, ZGPlayerData._coin);
     }
 
     [Fact]
@@ -215,18 +229,32 @@ public class TownTests
         Assert.Equal(refund, ZGPlayerData._coin);
         Game.Run("send errorPopup/OK OnClick", "send gambleUI/Close OnClick");
         Assert.DoesNotContain("gambleUI/", Game.Screen);
+
+        // Issue 21: a draw that comes back empty (the server sends no odds) gives the coins back and the box opens again.
+        Game.Server.Config["gamble"] = JsonNode.Parse("{\"N\":{\"grades\":[],\"chars\":[]},\"P\":{\"grades\":[],\"chars\":[]}}");
+        Game.Server.Users[Game.LoginId].Coin = 1500;
+        try { Game.Launch(Application.persistentDataPath); Game.Run("wait 1.5", "send touchToScreen OnClick", "wait 2"); }
+        finally { Game.Server.Config["gamble"] = odds; }
+        Game.CloseBootPopups();
+        Game.NoFallingFire();
+        Visit(BLOCK_OBJECT.GAMBLE);
+        Game.Run("send Normal OnClick", "wait 6");
+        Assert.Equal(1500, ZGPlayerData._coin);
+        Assert.Contains("gambleUI/NormalBox/box [UI_Gamble_N_box]", Game.Screen);
     }
 
     [Fact]
     public void TheHeartAngelSellsThreeHeartsAStageButNotWithoutCoinsNorToFullHearts()
     {
-        Player(300);
+        Player(30);
         Visit(BLOCK_OBJECT.HEART_ANGEL, 1f);
-        Assert.Contains("heartShopUI/heartGroup/moneyLabel: 500", Game.Screen);
+        // Stage 1 takes the first band's price (issue 21).
+        Assert.Contains("heartShopUI/heartGroup/moneyLabel: 50\n", Game.Screen);
         Game.Run("send heartShopUI/Buy OnClick");
         Assert.Contains("errorPopup/label: " + ZGLocalize.Text("ID_NotEnoughCoin"), Game.Screen);
         Game.Run("send errorPopup/OK OnClick", "send heartShopUI/Close OnClick", "wait 0.5");
         Assert.DoesNotContain("heartShopUI/", Game.Screen);
+        ZGPlayerData._coin += 270;
 
         // On to the rest after the first boss, where the heart angel waits; falls there, each revived with a heart, until none is left.
         for (int i = 0; i < 200 && (ZGGamePlay.Stage < 2 || NpcSide(BLOCK_OBJECT.HEART_ANGEL) == null); i++) Hop();
