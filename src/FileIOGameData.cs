@@ -17,9 +17,10 @@ public static class FileIOGameData<T> where T : class
         if (File.Exists(file))
         {
             BinaryFormatter binaryFormatter = new BinaryFormatter();
-            FileStream fileStream = File.Open(file, FileMode.Open);
-            t = (T)binaryFormatter.Deserialize(fileStream);
-            fileStream.Close();
+            using (FileStream fileStream = File.Open(file, FileMode.Open))
+            {
+                t = (T)binaryFormatter.Deserialize(fileStream);
+            }
         }
     }
 

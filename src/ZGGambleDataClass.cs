@@ -112,7 +112,7 @@ public class ZGGambleDataClass
 		if (string.IsNullOrEmpty(w.error))
 		{
 			JSONObject jsonObj = JSONObject.Parse(w.text);
-			if (next != null)
+			if (next != null && jsonObj != null)
 			{
 				next((int)jsonObj.GetNumber("feedCoin"));
 			}

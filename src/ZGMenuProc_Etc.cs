@@ -18,6 +18,7 @@ public class MainMenuCameraAction
     }
 
     private bool _isPlay = false;
+    private Coroutine _action;
 
     public void Play (MonoBehaviour mono)
     {
@@ -26,13 +27,14 @@ public class MainMenuCameraAction
             _isPlay = true;
             // FollowCamera is disabled so that it does not fight the scripted motion.
             _followCamera.enabled = false;
-            mono.StartCoroutine(Action_UI_FollowCamera());
+            // A loop still running from an earlier Play is stopped, so only one moves the camera.
+            if (_action != null) { mono.StopCoroutine(_action); }
+            _action = mono.StartCoroutine(Action_UI_FollowCamera());
         }
     }
 
     /// <summary>
-    /// Clearing _isPlay ends the coroutine on its next frame. Calling Play again before then can
-    /// leave two loops running, which moves the camera twice as fast.
+    /// Clearing _isPlay ends the coroutine on its next frame; a Play before then stops it.
     /// </summary>
     public void Stop (MonoBehaviour mono)
     {

@@ -119,8 +119,8 @@ public class ZGRankSlot : MonoBehaviour
 		{
 			switch(rankInfo.DEVICE)
 			{
-				// Only NONE hides the device icon; other values never show it again, so a reused
-				// row keeps it hidden.
+				// NONE hides the device icon and the platforms show it again, so a reused row
+				// shows its platform.
 				case RANK_DEVICE_TYPE.NONE:
 				{
 					_deviceSprite.gameObject.SetActive(false);
@@ -129,11 +129,13 @@ public class ZGRankSlot : MonoBehaviour
 				case RANK_DEVICE_TYPE.ANDROID:
 				{
 					_deviceSprite.spriteName = "android_image";
+					_deviceSprite.gameObject.SetActive(true);
 					break;
 				}
 				case RANK_DEVICE_TYPE.IOS:
 				{
 					_deviceSprite.spriteName = "ios_image";
+					_deviceSprite.gameObject.SetActive(true);
 					break;
 				}
 			}

@@ -12,7 +12,7 @@ public class ZGRankSlot_Honor : ZGRankSlot
 		base.Init(rankInfo);
 
 		//등수
-		if(_rankLabel != null)
+		if(_rankLabel != null && rankInfo != null)
 		{
 			string weekMsg = ZGMenuProc_Rank.MakeWeekSubMessage(rankInfo.RANK);
 

@@ -33,6 +33,7 @@ public class ZGTakeCharacterUI : MonoBehaviour
 		
 		gameObject.SetActive(true);
 		
+		StopAllCoroutines();
 		StartCoroutine(AutoClose());
 	}
 	

@@ -233,6 +233,7 @@ namespace UnityEngine
             return EngineLoop.StartCoroutine(this, routine, methodName);
         }
         public void StopCoroutine(string methodName) { foreach (var c in _coroutines.ToArray()) if (c._name == methodName) c.Stop(); }
+        public void StopCoroutine(Coroutine routine) { if (routine != null && routine._owner == this) routine.Stop(); }
         public void StopAllCoroutines() { foreach (var c in _coroutines.ToArray()) c.Stop(); }
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time); }
