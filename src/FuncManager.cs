@@ -33,7 +33,10 @@ public class FuncManager : MonoBehaviour
 
     void OnApplicationQuit()
     {
-        googleAnalytics.StopSession();
+        if (googleAnalytics != null)
+        {
+            googleAnalytics.StopSession();
+        }
     }
 
     void Start()
@@ -49,7 +52,8 @@ public class FuncManager : MonoBehaviour
 
                 googleAnalytics = newGa.gameObject.GetComponent<GoogleAnalyticsV3>();
                 googleAnalytics.androidTrackingCode = androidTrackingCode;
-                // Init runs before StartSession, so the tracking code set above is in place when
+                googleAnalytics.IOSTrackingCode = IOSTrackingCode;
+                // Init runs before StartSession, so the tracking codes set above are in place when
                 // the session begins.
                 googleAnalytics.SendMessage("Init");
                 googleAnalytics.StartSession();
@@ -65,9 +69,12 @@ public class FuncManager : MonoBehaviour
     /// </summary>
     public void CompleteLogin( string loginID )
     {
-        googleAnalytics.DispatchHits();
+        if (googleAnalytics != null)
+        {
+            googleAnalytics.DispatchHits();
 
-        googleAnalytics.LogScreen("Login Complete");
+            googleAnalytics.LogScreen("Login Complete");
+        }
 
         if (string.IsNullOrEmpty(ZGAppsflyer.instance.afEvent1))
         {
@@ -147,7 +154,10 @@ public class FuncManager : MonoBehaviour
 
     public void Share()
     {
-        googleAnalytics.LogScreen("Share");
+        if (googleAnalytics != null)
+        {
+            googleAnalytics.LogScreen("Share");
+        }
         ZGShare.instance.Clk_Share();
     }
 

@@ -67,7 +67,10 @@ public class ZGFBPopup : MonoBehaviour
 
 	private void OnEnable()
 	{
-		FuncManager.googleAnalytics.LogScreen("Facebook");
+		if (FuncManager.googleAnalytics != null)
+		{
+			FuncManager.googleAnalytics.LogScreen("Facebook");
+		}
 		for (int i = 0; i < _rightMenu.Length; i++)
 		{
 			_rightMenu[i].Init();

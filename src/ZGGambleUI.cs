@@ -40,7 +40,10 @@ public class ZGGambleUI : MonoBehaviour
 
 	public void Init()
 	{
-		FuncManager.googleAnalytics.LogScreen("Gamble");
+		if (FuncManager.googleAnalytics != null)
+		{
+			FuncManager.googleAnalytics.LogScreen("Gamble");
+		}
 		_whiteColor.alpha = 0f;
 		_isPremium = false;
 

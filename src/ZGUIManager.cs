@@ -1068,7 +1068,10 @@ public class ZGUIManager : MonoBehaviour
 
 	public void Clk_Community()
 	{
-		FuncManager.googleAnalytics.LogScreen("Community");
+		if (FuncManager.googleAnalytics != null)
+		{
+			FuncManager.googleAnalytics.LogScreen("Community");
+		}
 		Application.OpenURL("https://www.facebook.com/examplegamepage");
 	}
 

@@ -126,6 +126,7 @@ public static partial class Scene
         var func = Add<FuncManager>(Child(managers, "FuncManager"));
         func.googleAnalytics4Prefab = Prefab("GAv4");
         func.androidTrackingCode = "UA-00000000-1";
+        func.IOSTrackingCode = "UA-00000000-2";
         Add<GPGService>(Child(managers, "GPGService"));
         Add<ZGAppsflyer>(Child(managers, "Appsflyer"));
         Add<ZGShare>(Child(managers, "Share")).gameObject.AddComponent<GUITexture>().enabled = false;

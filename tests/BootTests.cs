@@ -94,6 +94,14 @@ public class BootTests
         Assert.Equal(new[] { "The First Step {[af_quantity, 1]}", ZGGoogleIAB.purchaseID_120.Replace('.', '_') + " {[af_quantity, 1]}", "The First Payment {[af_quantity, 1]}" }, AppsFlyer.Events.Select(e => e.ToString()));
         // Nothing in the game sets ZGPacket_EVENT_2.EventPlay, so the new-user coin stays hidden.
         Assert.False(UIManagerPanel("newUserCoin").activeSelf);
+        Assert.Equal("UA-00000000-2", FuncManager.googleAnalytics.IOSTrackingCode);
+
+        // With no analytics prefab assigned (no tracker), the first login still reaches AppsFlyer.
+        Game.Launch();
+        FuncManager.googleAnalytics = null;
+        Game.Register(Game.NewId(), "secret1");
+        Assert.Equal("The First Step {[af_quantity, 1]}", AppsFlyer.Events.Single().ToString());
+        Assert.Equal("Y", PlayerPrefs.GetString("AppsFlyerEvent1"));
     }
 
     [Fact]

@@ -19,10 +19,11 @@ public class GoogleAnalyticsV3 : MonoBehaviour
     public static readonly List<Hit> Hits = new List<Hit>();
 
     public string androidTrackingCode;
+    public string IOSTrackingCode;
 
     public void Init()
     {
-        Debug.Log("[analytics] tracker " + androidTrackingCode + " initialised");
+        Debug.Log("[analytics] tracker " + (Application.platform == RuntimePlatform.IPhonePlayer ? IOSTrackingCode : androidTrackingCode) + " initialised");
     }
 
     public void StartSession() { Record(new Hit { Kind = "session start" }); }
