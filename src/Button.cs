@@ -23,7 +23,7 @@ public class Button : MonoBehaviour {
 
 		//Place the effect in front of the ship.
 		float distance = -10f;
-		Vector3 effectPos = objectToAnimate.TransformPoint(objectToAnimate.forward * distance);
+		Vector3 effectPos = objectToAnimate.TransformPoint(Vector3.forward * distance);
 		// After the transform, the point moves 1.2 up and 1.5 along negative x in world units.
 		effectPos.y += 1.2f;
 		effectPos.x -= 1.5f;

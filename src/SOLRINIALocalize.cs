@@ -147,15 +147,18 @@ public class SOLRINIALocalize : ZKCSVReader
                 unicode.Add(string.Format("&#{0}", value));
             }
 
-            for (int i = 0; i < input.Length; i++)
+            // One entity per code point; each code point is round-tripped alone, as the whole text
+            // may come back with another length.
+            for (int i = 0, j = 0; i < input.Length; i += char.IsSurrogatePair(input, i) ? 2 : 1, j++)
             {
-                if (input[i].ToString() != result[i].ToString())
+                string character = char.ConvertFromUtf32(char.ConvertToUtf32(input, i));
+                if (character != TestEncoding.GetString(TestEncoding.GetBytes(character)))
                 {
-                    finalresult += unicode[i];
+                    finalresult += unicode[j];
                 }
                 else
                 {
-                    finalresult += input[i];
+                    finalresult += character;
                 }
             }
         }

@@ -19,9 +19,10 @@ public class ZGCaptureScreenShot : MonoBehaviour {
 		
 		byte[] bytes = captureTexture.EncodeToPNG();
 		DestroyImmediate(captureTexture);	
-		System.IO.File.WriteAllBytes(getCaptureName(), bytes);
+		string captureName = getCaptureName();
+		System.IO.File.WriteAllBytes(captureName, bytes);
 		
-		Debug.Log ( string.Format ("Capture Success: {0}", getCaptureName ()));
+		Debug.Log ( string.Format ("Capture Success: {0}", captureName));
 	}
 	
 	private string getCaptureName()

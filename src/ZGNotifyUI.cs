@@ -83,6 +83,10 @@ public class ZGNotifyUI : MonoBehaviour
 
             gameObject.SetActive(true);
 		}
+		else if (gameObject.activeSelf)
+		{
+			Destroy( gameObject );
+		}
 	}
 	
 	void IgnoreNotify()

@@ -54,15 +54,15 @@ public class ZGShare : MonoBehaviour
         // In the Editor the Android share sheet is skipped, but the copy is still written.
         if (!Application.isEditor)
         {
-            AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
-            AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent", new object[0]);
-            intentObject.Call<AndroidJavaObject>("setAction", new object[] { intentClass.GetStatic<string>("ACTION_SEND") });
-            AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", new object[] { "file://" + destination });
-            intentObject.Call<AndroidJavaObject>("putExtra", new object[] { intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject });
-            intentObject.Call<AndroidJavaObject>("setType", new object[] { "image/jpeg" });
-            AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+            using AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent", new object[0]);
+            intentObject.Call<AndroidJavaObject>("setAction", new object[] { intentClass.GetStatic<string>("ACTION_SEND") }).Dispose();
+            using AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+            using AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", new object[] { "file://" + destination });
+            intentObject.Call<AndroidJavaObject>("putExtra", new object[] { intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject }).Dispose();
+            intentObject.Call<AndroidJavaObject>("setType", new object[] { "image/png" }).Dispose();
+            using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             currentActivity.Call("startActivity", new object[] { intentObject });
         }
 

@@ -76,6 +76,7 @@ public class ZGUIFacebookLikePopup : MonoBehaviour
 	{
 		if(pauseStatus)
 		{
+			ZGUIManager.PopEscapeObject(Clk_NO);
 			Close();
 		}
 	}

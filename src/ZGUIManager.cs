@@ -154,14 +154,17 @@ public class ZGUIManager : MonoBehaviour
 
 	/// <summary>
 	/// Delegate equality compares target and method, so a fresh Action built from the same method
-	/// matches the one pushed earlier. When a match exists anywhere in the stack, the top entry is
-	/// removed, whichever entry that is.
+	/// matches the one pushed earlier. The topmost matching entry is removed, wherever it sits in
+	/// the stack.
 	/// </summary>
 	public static void PopEscapeObject(Action close)
 	{
 		if (ZGUIManager._escapeObjectFunction.Contains(close))
 		{
-			ZGUIManager._escapeObjectFunction.Pop();
+			List<Action> list = new List<Action>(ZGUIManager._escapeObjectFunction);
+			list.Remove(close);
+			list.Reverse();
+			ZGUIManager._escapeObjectFunction = new Stack<Action>(list);
 		}
 	}
 

@@ -28,9 +28,11 @@ public class ZGWWWImage : MonoBehaviour
 		yield return null;
 		WWW w = new WWW(this._linkData.AnnImg);
 		yield return w;
-		if (w.texture != null)
+		Texture2D texture = w.texture;
+		w.Dispose();
+		if (texture != null)
 		{
-			this._texture.mainTexture = w.texture;
+			this._texture.mainTexture = texture;
 		}
 		this._texture.width = this._width;
 		this._texture.height = this._height;
