@@ -332,10 +332,11 @@ public class ZGDataContainer : MonoBehaviour
             var w = new WWW(url);
             yield return w;
 
-            if (w.isDone && w.error == null && w.texture != null && !_fbFriendTexture.ContainsKey(url))
+            Texture2D wTex = (w.isDone && w.error == null) ? w.texture : null;
+            if (wTex != null && !_fbFriendTexture.ContainsKey(url))
             {
-                tex = new Texture2D(w.texture.width, w.texture.height);
-                tex.SetPixels(w.texture.GetPixels());
+                tex = new Texture2D(wTex.width, wTex.height);
+                tex.SetPixels(wTex.GetPixels());
                 tex.Apply();
                 _fbFriendTexture.Add(url, tex);
 
