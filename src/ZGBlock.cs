@@ -574,7 +574,7 @@ public class ZGBlock : MonoBehaviour
     private IEnumerator BlockDropUpdate(BLOCK_TYPE blockType)
     {
         float waitTime = 2.0f;
-        if (ZGGamePlay.Stage < ZGBlockManager._instance._blockPatterns.Count && ZGBlockManager._instance._blockPatterns[ZGGamePlay.Stage] != null)
+        if (ZGGamePlay.Stage <= ZGBlockManager._instance._blockPatterns.Count && ZGBlockManager._instance._blockPatterns[ZGGamePlay.Stage - 1] != null)
         {
             waitTime = ZGBlockManager._instance._blockPatterns[ZGGamePlay.Stage - 1]._dropWaitTimeSpd;
         }

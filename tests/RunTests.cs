@@ -141,6 +141,14 @@ public class RunTests
         Assert.Equal(5, Knight._playerData.TOTAL_KILL_COUNT);
         Assert.Contains("PlayerInfo/levelValueLabel: 2", Game.Screen);
         Assert.True(Knight._buffFontEffect._fontpSprite.gameObject.activeSelf);
+
+        // Out of the town on the last stage: a normal block drops after that stage's own wait.
+        ZGGamePlay.Stage = 10;
+        ZGGamePlay.BlockManager._blockPatterns[9]._dropWaitTimeSpd = 0.5f;
+        for (int i = 0; i < 15 && Current.name != "Out"; i++) Hop();
+        Hop();
+        Game.Run("wait 3");
+        Assert.Equal(CHARACTER_STATE_TYPE.DROP_DIE, Knight._charaterType);
     }
 
     [Fact]
