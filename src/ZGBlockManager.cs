@@ -250,8 +250,8 @@ public class ZGBlockManager : MonoBehaviour {
     /// <summary>
     /// Appends random patterns until the next boss appears within 9 blocks. Then it adds a boss
     /// pattern, a safe pattern and four normal patterns, and stops. With no boss left, the
-    /// threshold becomes last z + 100, which is never reached, so only the break ends the loop. The
-    /// count parameter is not read.
+    /// threshold is the first last z + 100, kept for the whole call, and the boss pattern placed
+    /// there stays empty (MakeBossMonster finds no boss). The count parameter is not read.
     /// </summary>
     public void MakePattern(int count)
     {
@@ -281,7 +281,7 @@ public class ZGBlockManager : MonoBehaviour {
 
             // APPEAR is compared in block units. For example, APPEAR 120 triggers once the last z
             // passes 111.
-            makeX = (monster == null) ? _makeBlockCount + 100 : monster.APPEAR;
+            makeX = (monster == null) ? ((makeX == 0) ? _makeBlockCount + 100 : makeX) : monster.APPEAR;
 
             if (_makeBlockCount + 9 > makeX)
             {
