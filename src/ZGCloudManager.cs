@@ -21,10 +21,10 @@ public class ZGCloudManager : MonoBehaviour {
     public Vector3[] _directions;
 
     /// <summary>
-    /// Viewport range for later spawns: x from -0.5 to 0.5 and y from 1 to 1.2, which is above the
+    /// Viewport range for later spawns: x from 0 to 0.5 and y from 1 to 1.2, which is above the
     /// top of the screen.
     /// </summary>
-    private Vector3 _min = new Vector3(-0.5f,1f);
+    private Vector3 _min = new Vector3(0f,1f);
     private Vector3 _max = new Vector3(0.5f,1.2f);
 
     public void Awake()
