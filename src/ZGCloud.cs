@@ -25,13 +25,13 @@ public class ZGCloud : MonoBehaviour {
     }
 
     /// <summary>
-    /// The position is set after the cloud is activated, so the first bounds check sees the new
+    /// The position is set before the cloud is activated, so the first bounds check sees the new
     /// position.
     /// </summary>
     public void SetCloud(Sprite sprite, Vector3 dir, float spd, Vector3 StartPos)
     {
-        SetCloud(sprite, dir, spd);
         _thisTRS.position = StartPos;
+        SetCloud(sprite, dir, spd);
     }
 
 

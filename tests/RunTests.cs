@@ -59,6 +59,11 @@ public class RunTests
         Assert.Equal(1f, TownPart("CastleWall").GetComponent<SpriteRenderer>().color.a, 2);
         Assert.Contains(ZGGamePlay.BlockManager.transform.Cast<Transform>(), t => t.name.StartsWith("Pattern1"));
         Assert.Contains("PlayerInfo/scroeLabel: 15", Game.Screen);
+        // Above the town the clouds that drifted off the screen show again in the next spawn.
+        var hidden = ZGGamePlay.INSTANCE._cloudManager.GetComponentsInChildren<ZGCloud>(true).Where(c => !c.gameObject.activeSelf).ToList();
+        Random.InitState(4);
+        for (int i = 0; i < 50 && hidden.All(c => !c.gameObject.activeSelf); i++) Game.Run("wait 0.2");
+        Assert.True(hidden.Count(c => c.gameObject.activeSelf) >= 2);
 
         // A weak block cracks under the knight and drops him.
         var weak = Next;
