@@ -107,11 +107,11 @@ public class ZGPincers : MonoBehaviour
 		
 		_target = null;
 		ZGSoundMgr.PlaySound("box_open2");
-		if(_nextFunc != null)
-		{			
-			_nextFunc();
-		}
-
+		delegateVoidFunc next = _nextFunc;
 		_nextFunc = null;
+		if(next != null)
+		{			
+			next();
+		}
 	}
 }
