@@ -43,10 +43,9 @@ public class ZGMissile: MonoBehaviour
         }
 
 
-        // The offset to the player is converted as if it were a world point, not the missile's own
-        // position.
-        Vector3 currentPos = Camera.main.WorldToViewportPoint(dis);
-        if (currentPos.y > 1.0f)
+        // The missile is put away once it has fallen below the bottom of the view.
+        Vector3 currentPos = Camera.main.WorldToViewportPoint(_thisTRS.position);
+        if (currentPos.y < 0.0f)
         {
             gameObject.SetActive(false);
         }

@@ -225,6 +225,13 @@ public class RunTests
         missiles.OnFire();
         Game.Run("send revivePopup/NO OnClick", "send rePlay/Replay OnClick", "wait 0.1");
         Assert.DoesNotContain(missiles.GetComponentsInChildren<ZGMissile>(true), m => m.gameObject.activeSelf);
+
+        // A fire that falls past the bottom of the screen is put away there.
+        missiles.OnFire();
+        fire = missiles.GetComponentsInChildren<ZGMissile>().First(m => m.gameObject.activeSelf);
+        for (int i = 0; i < 60 && fire.gameObject.activeSelf; i++) Game.Run("wait 0.1");
+        Assert.False(fire.gameObject.activeSelf);
+        Assert.InRange(Camera.main.WorldToViewportPoint(fire.transform.position).y, -0.1f, 0f);
     }
 
     /// <summary>The buff shop's button that buys the buff.</summary>
