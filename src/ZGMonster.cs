@@ -12,6 +12,7 @@ public class ZGMonster : ZGCharacter
 
     private float _doridoriTimeSec = 1.0f;
     private bool _isAttack = false;
+    private bool _isDie = false;
 
     public ZGMonsterHpGauge _gauge;
 
@@ -48,6 +49,11 @@ public class ZGMonster : ZGCharacter
 
     public virtual void Hit(int damage)
     {
+        if (_isDie)
+        {
+            return;
+        }
+
         bool isCritical = false;
 
         ZGPlayer.player.DrawHItEffect(_thisTRS);
@@ -108,6 +114,7 @@ public class ZGMonster : ZGCharacter
 
     protected virtual void Die()
     {
+        _isDie = true;
         PlaySound_DIE();
 
         // Destroy is deferred to the end of the frame, so the rest of Die can still read
