@@ -17,6 +17,7 @@ public class ZGBlockColor : MonoBehaviour {
 
     public void Play(bool isActive)
     {
+        StopAllCoroutines();
         if (isActive)
         {
             StartCoroutine(ColorChange_ON());
