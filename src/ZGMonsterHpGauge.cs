@@ -59,7 +59,7 @@ public class ZGMonsterHpGauge : MonoBehaviour
 						_thisTRS.GetChild(i).gameObject.SetActive(ret);
 					}
 				
-				_childOff = true;
+				_childOff = !ret;
 			}
 			Vector3 seat = ZGMonsterHPManager.NewPosUIToPlay( _target._thisTRS.position);
 			seat.z = 0;
