@@ -25,6 +25,7 @@ public class ZGTalkUI : MonoBehaviour
 	public void OnTalkUI(Transform Target, string text, float yOffset )
 	{
 		_target = Target;
+		_next = null;
 		
 		_playTime = MAX_PLAY_TIME;
 		
