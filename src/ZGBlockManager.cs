@@ -250,8 +250,9 @@ public class ZGBlockManager : MonoBehaviour {
     /// <summary>
     /// Appends random patterns until the next boss appears within 9 blocks. Then it adds a boss
     /// pattern, a safe pattern and four normal patterns, and stops. With no boss left, the
-    /// threshold is the first last z + 100, kept for the whole call, and the boss pattern placed
-    /// there stays empty (MakeBossMonster finds no boss). The count parameter is not read.
+    /// threshold is 100 blocks past the last block at the call's start, kept for the whole call, and
+    /// the boss pattern placed there stays empty (MakeBossMonster finds no boss). The count
+    /// parameter is not read.
     /// </summary>
     public void MakePattern(int count)
     {
