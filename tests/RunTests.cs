@@ -59,6 +59,11 @@ public class RunTests
         Assert.Equal(1f, TownPart("CastleWall").GetComponent<SpriteRenderer>().color.a, 2);
         Assert.Contains(ZGGamePlay.BlockManager.transform.Cast<Transform>(), t => t.name.StartsWith("Pattern1"));
         Assert.Contains("PlayerInfo/scroeLabel: 15", Game.Screen);
+        // Above the town the clouds that drifted off the screen show again in the next spawn.
+        var hidden = ZGGamePlay.INSTANCE._cloudManager.GetComponentsInChildren<ZGCloud>(true).Where(c => !c.gameObject.activeSelf).ToList();
+        Random.InitState(4);
+        for (int i = 0; i < 50 && hidden.All(c => !c.gameObject.activeSelf); i++) Game.Run("wait 0.2");
+        Assert.True(hidden.Count(c => c.gameObject.activeSelf) >= 2);
 
         // A weak block cracks under the knight and drops him.
         var weak = Next;
@@ -141,6 +146,14 @@ public class RunTests
         Assert.Equal(5, Knight._playerData.TOTAL_KILL_COUNT);
         Assert.Contains("PlayerInfo/levelValueLabel: 2", Game.Screen);
         Assert.True(Knight._buffFontEffect._fontpSprite.gameObject.activeSelf);
+
+        // Out of the town on the last stage: a normal block drops after that stage's own wait.
+        ZGGamePlay.Stage = 10;
+        ZGGamePlay.BlockManager._blockPatterns[9]._dropWaitTimeSpd = 0.5f;
+        for (int i = 0; i < 15 && Current.name != "Out"; i++) Hop();
+        Hop();
+        Game.Run("wait 3");
+        Assert.Equal(CHARACTER_STATE_TYPE.DROP_DIE, Knight._charaterType);
     }
 
     [Fact]
@@ -212,6 +225,13 @@ public class RunTests
         missiles.OnFire();
         Game.Run("send revivePopup/NO OnClick", "send rePlay/Replay OnClick", "wait 0.1");
         Assert.DoesNotContain(missiles.GetComponentsInChildren<ZGMissile>(true), m => m.gameObject.activeSelf);
+
+        // A fire that falls past the bottom of the screen is put away there.
+        missiles.OnFire();
+        fire = missiles.GetComponentsInChildren<ZGMissile>().First(m => m.gameObject.activeSelf);
+        for (int i = 0; i < 60 && fire.gameObject.activeSelf; i++) Game.Run("wait 0.1");
+        Assert.False(fire.gameObject.activeSelf);
+        Assert.InRange(Camera.main.WorldToViewportPoint(fire.transform.position).y, -0.1f, 0f);
     }
 
     /// <summary>The buff shop's button that buys the buff.</summary>
