@@ -396,13 +396,14 @@ public class ZGBlockManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Picks a random pattern for the current stage. Stage must be 1..count, otherwise indexing
-    /// throws.
+    /// Picks a random pattern for the current stage. Stages past the last slot (after the last boss)
+    /// keep using the last slot.
     /// </summary>
     private ZGBlockPattern GetPattern()
     {
-        int patternCount = _blockPatterns[ZGGamePlay.Stage - 1]._blockPattern.Length;
-        return _blockPatterns[ZGGamePlay.Stage - 1]._blockPattern[Random.Range(0, patternCount)];
+        int stage = Mathf.Min(ZGGamePlay.Stage, _blockPatterns.Count);
+        int patternCount = _blockPatterns[stage - 1]._blockPattern.Length;
+        return _blockPatterns[stage - 1]._blockPattern[Random.Range(0, patternCount)];
     }
 
     /// <summary>

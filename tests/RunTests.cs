@@ -147,6 +147,14 @@ public class RunTests
         Assert.Contains("PlayerInfo/levelValueLabel: 2", Game.Screen);
         Assert.True(Knight._buffFontEffect._fontpSprite.gameObject.activeSelf);
 
+        // Past the last stage slot (after the tenth boss), a block that builds the way on builds it
+        // with the last slot's patterns.
+        int built = ZGGamePlay.BlockManager.transform.childCount;
+        ZGGamePlay.Stage = 11;
+        Next._isMake = true;
+        Hop();
+        Assert.True(ZGGamePlay.BlockManager.transform.childCount > built);
+
         // Out of the town on the last stage: a normal block drops after that stage's own wait.
         ZGGamePlay.Stage = 10;
         ZGGamePlay.BlockManager._blockPatterns[9]._dropWaitTimeSpd = 0.5f;
