@@ -28,7 +28,7 @@ public class Button : MonoBehaviour {
 		effectPos.y += 1.2f;
 		effectPos.x -= 1.5f;
 
-		Transform effect = Instantiate(effectToPlay, effectPos, Quaternion.identity) as Transform;
+		Transform effect = Instantiate(effectToPlay, effectPos, Quaternion.identity);
 		// The attached component removes the spawned effect, so effects do not pile up.
 		effect.gameObject.AddComponent<EffectSelfDestruct>();
 

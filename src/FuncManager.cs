@@ -44,7 +44,7 @@ public class FuncManager : MonoBehaviour
         if (googleAnalytics4Prefab != null)
         {
             // 바로 시도한다.
-            Transform newGa = Instantiate(googleAnalytics4Prefab) as Transform;
+            Transform newGa = Instantiate(googleAnalytics4Prefab);
             if ( newGa != null )
             {
                 // The tracker survives scene loads, just as this manager does.

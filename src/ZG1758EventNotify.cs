@@ -54,7 +54,7 @@ public class ZG1758EventNotify : MonoBehaviour
 		_centerOnChild.onCenter	= CenterOnCallBack;
 		for (int i = 0; i < Data.Length; i++)
 		{
-			Transform	newClone			= (Transform)GameObject.Instantiate(WWWImagePrefab);
+			Transform	newClone			= GameObject.Instantiate(WWWImagePrefab);
 			newClone.parent					= _scrollView.transform;
 			// Slots sit one view width apart. For example, a width of 600 puts slot 2 at x = 1200.
 			newClone.localPosition			= Vector3.right * i * width;

@@ -86,7 +86,7 @@ public class ZGAchivementSlot : MonoBehaviour {
 	public void Clk_Reward() {
 		if( _deactvateObject.activeSelf || !_activObject.activeSelf ) return;
 
-		GameObject aniRewardCoin = (GameObject)Instantiate( _reward.gameObject );
+		GameObject aniRewardCoin = Instantiate( _reward.gameObject );
 		
 		aniRewardCoin.transform.parent = _reward.transform.parent;
 		aniRewardCoin.transform.localScale = _reward.transform.localScale;

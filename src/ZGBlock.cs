@@ -114,7 +114,7 @@ public class ZGBlock : MonoBehaviour
             Transform goImageObj = ZGDataContainer.GetPrefab("go image");
             if (goImageObj != null)
             {
-                Transform goImabeTRS = Instantiate(goImageObj) as Transform;
+                Transform goImabeTRS = Instantiate(goImageObj);
                 if (goImabeTRS != null)
                 {
                     goImabeTRS.parent = _spriteRenderer.transform;
@@ -167,7 +167,7 @@ public class ZGBlock : MonoBehaviour
                             Transform prefab = ZGDataContainer.GetPrefab("FriendAlbum"); //표시용 UI 가져와
                             if (prefab != null)
                             {
-                                Transform TRS = Instantiate(prefab) as Transform;
+                                Transform TRS = Instantiate(prefab);
                                 if (TRS != null)
                                 {
                                     TRS.parent = _spriteRenderer.transform;
@@ -193,7 +193,7 @@ public class ZGBlock : MonoBehaviour
         // need the prefab to exist.
         if (pannantPrefab != null)
         {
-            Transform trs = Instantiate(pannantPrefab) as Transform;
+            Transform trs = Instantiate(pannantPrefab);
             if (trs != null)
             {
                 trs.parent = _spriteRenderer.transform;
@@ -395,7 +395,7 @@ public class ZGBlock : MonoBehaviour
                         Transform prefab = ZGDataContainer.GetPrefab("Coin");
                         if (prefab != null)
                         {
-                            Transform trs = Instantiate(prefab) as Transform;
+                            Transform trs = Instantiate(prefab);
                             ZGPlayer.player._currentCoin = trs.GetComponent<ZGCoin>();
                             ZGPlayer.player.ActionCoin(5);
                         }
@@ -717,7 +717,7 @@ public class ZGBlock : MonoBehaviour
                 prefab = ZGDataContainer.GetPrefab("Pike_Trap");
                 break;
         }
-        _trapTRS = Instantiate(prefab) as Transform;
+        _trapTRS = Instantiate(prefab);
         // Traps, angels, chests and coins are parented to the sprite child so they fall with it,
         // while monsters and NPCs are parented to the block itself.
         _trapTRS.parent = _child;
@@ -731,7 +731,7 @@ public class ZGBlock : MonoBehaviour
         Transform prefab = ZGDataContainer.GetPrefab("Angel_Devil");
         if (prefab != null)
         {
-            _angelTRS = Instantiate(prefab) as Transform;
+            _angelTRS = Instantiate(prefab);
             _angelTRS.parent = _child;
             _angelTRS.localScale = Vector3.one;
             _angelTRS.localPosition = Vector3.zero;
@@ -748,7 +748,7 @@ public class ZGBlock : MonoBehaviour
         Transform prefab = ZGDataContainer.GetPrefab("Chest");
         if (prefab != null)
         {
-            _chestTRS = Instantiate(prefab) as Transform;
+            _chestTRS = Instantiate(prefab);
             _chestTRS.parent = _child;
             _chestTRS.localScale = Vector3.one;
             _chestTRS.localPosition = Vector3.zero;
@@ -766,7 +766,7 @@ public class ZGBlock : MonoBehaviour
     void MakeCoin()
     {
         Transform prefab = ZGDataContainer.GetPrefab("Coin");
-        _coinTRS = Instantiate(prefab) as Transform;
+        _coinTRS = Instantiate(prefab);
         _coinTRS.parent = _child;
         _coinTRS.localScale = Vector3.one;
         _coinTRS.localPosition = Vector3.zero;
@@ -787,7 +787,7 @@ public class ZGBlock : MonoBehaviour
                 Transform prefab = ZGDataContainer.GetPrefab("Monster");
                 if (prefab != null)
                 {
-                    _monsterTRS = Instantiate(prefab) as Transform;
+                    _monsterTRS = Instantiate(prefab);
                     _monsterTRS.parent = _thisTRS;
                     _monsterTRS.localScale = Vector3.one;
                     _monsterTRS.localPosition = Vector3.zero;
@@ -807,7 +807,7 @@ public class ZGBlock : MonoBehaviour
             Transform prefab = ZGDataContainer.GetPrefab("Monster");
             if (prefab != null)
             {
-                _monsterTRS = Instantiate(prefab) as Transform;
+                _monsterTRS = Instantiate(prefab);
                 _monsterTRS.parent = _thisTRS;
                 _monsterTRS.localScale = Vector3.one;
                 _monsterTRS.localPosition = Vector3.zero;
@@ -830,7 +830,7 @@ public class ZGBlock : MonoBehaviour
                 Transform prefab = ZGDataContainer.GetPrefab("Monster");
                 if (prefab != null)
                 {
-                    _monsterTRS = Instantiate(prefab) as Transform;
+                    _monsterTRS = Instantiate(prefab);
                     _monsterTRS.parent = _thisTRS;
                     _monsterTRS.localScale = Vector3.one;
                     _monsterTRS.localPosition = Vector3.zero;
@@ -849,7 +849,7 @@ public class ZGBlock : MonoBehaviour
         Transform prefab = ZGDataContainer.GetPrefab("Soldier");
         if (prefab != null)
         {
-            _monsterTRS = Instantiate(prefab) as Transform;
+            _monsterTRS = Instantiate(prefab);
             _monsterTRS.parent = _thisTRS;
             _monsterTRS.localScale = Vector3.one;
             _monsterTRS.localPosition = Vector3.zero;
@@ -863,7 +863,7 @@ public class ZGBlock : MonoBehaviour
         Transform prefab = ZGDataContainer.GetPrefab("Scarecrow");
         if (prefab != null)
         {
-            _monsterTRS = Instantiate(prefab) as Transform;
+            _monsterTRS = Instantiate(prefab);
             _monsterTRS.parent = _thisTRS;
             _monsterTRS.localScale = Vector3.one;
             _monsterTRS.localPosition = Vector3.zero;
@@ -880,7 +880,7 @@ public class ZGBlock : MonoBehaviour
             Transform prefab = ZGDataContainer.GetPrefab("Monster");
             if (prefab != null)
             {
-                _monsterTRS = Instantiate(prefab) as Transform;
+                _monsterTRS = Instantiate(prefab);
                 _monsterTRS.parent = _thisTRS;
                 _monsterTRS.localScale = Vector3.one;
                 _monsterTRS.localPosition = Vector3.zero;
@@ -894,7 +894,7 @@ public class ZGBlock : MonoBehaviour
         Transform prefab = ZGDataContainer.GetPrefab("BuffShopNPC");
         if (prefab != null)
         {
-            _monsterTRS = Instantiate(prefab) as Transform;
+            _monsterTRS = Instantiate(prefab);
             _monsterTRS.parent = _thisTRS;
             _monsterTRS.localScale = Vector3.one;
             _monsterTRS.localPosition = Vector3.zero;
@@ -906,7 +906,7 @@ public class ZGBlock : MonoBehaviour
         Transform prefab = ZGDataContainer.GetPrefab("SweetKnight");
         if (prefab != null)
         {
-            _monsterTRS = Instantiate(prefab) as Transform;
+            _monsterTRS = Instantiate(prefab);
             _monsterTRS.parent = _thisTRS;
             _monsterTRS.localScale = Vector3.one;
             _monsterTRS.localPosition = Vector3.zero;
@@ -918,7 +918,7 @@ public class ZGBlock : MonoBehaviour
         Transform prefab = ZGDataContainer.GetPrefab(prefabName);
         if (prefab != null)
         {
-            _monsterTRS = Instantiate(prefab) as Transform;
+            _monsterTRS = Instantiate(prefab);
             _monsterTRS.parent = _thisTRS;
             _monsterTRS.localScale = Vector3.one;
             _monsterTRS.localPosition = Vector3.zero;

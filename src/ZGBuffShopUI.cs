@@ -147,7 +147,7 @@ public class ZGBuffShopUI : MonoBehaviour
         Transform gridTransform = _grid.transform;
         for (int i = 0; i < _shopData.Count; i++)
         {
-            Transform obj = (Transform)Instantiate(prefab);
+            Transform obj = Instantiate(prefab);
             if (obj == null)
             {
                 continue;

@@ -60,9 +60,9 @@ public class ZGChest : ZGCharacter
 	{
 		_STATE_TYPE = (ANIMATION_TYPE)STATE_TYPE;
 
-		// State 0 resets the scale and DAMAGE enlarges it to 1.3. Other states keep the current
+		// IDLE resets the scale and DAMAGE enlarges it to 1.3. Other states keep the current
 		// scale.
-		if ((int)_STATE_TYPE == 0)
+		if (_STATE_TYPE == ANIMATION_TYPE.IDLE)
 		{
 			this.transform.localScale = Vector3.one;
 		}

@@ -19,7 +19,7 @@ public class ZGCoin : ZGCharacter
 		Transform newClone = ZGDataContainer.GetPrefab("Coin");
 		if (newClone != null)
 		{
-			Transform coinTRS = (Transform)GameObject.Instantiate(newClone);
+			Transform coinTRS = GameObject.Instantiate(newClone);
 
 			if (coinTRS != null)
 			{
@@ -48,7 +48,7 @@ public class ZGCoin : ZGCharacter
     {
         // Clones the template label with its parent, scale and world position. A coin value of 5
         // shows "+5".
-        Transform newClone = (Transform)GameObject.Instantiate(ZGUIManager._instance._actionCoinLabel);
+        Transform newClone = GameObject.Instantiate(ZGUIManager._instance._actionCoinLabel);
         newClone.parent = ZGUIManager._instance._actionCoinLabel.parent;
         newClone.localScale = ZGUIManager._instance._actionCoinLabel.localScale;
         newClone.position = ZGUIManager._instance._actionCoinLabel.position;

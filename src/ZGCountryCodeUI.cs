@@ -34,7 +34,7 @@ public class ZGCountryCodeUI : MonoBehaviour {
 			for( int i = 0; i < countryData.Length; i++ ) {
 				
 				if( countryData[i]._open ) {
-					Transform newSlot = (Transform)Instantiate( slotResource );
+					Transform newSlot = Instantiate( slotResource );
 					if( newSlot != null ) {
 						newSlot.parent = parent;
 						newSlot.localScale = Vector3.one;

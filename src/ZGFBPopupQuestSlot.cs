@@ -64,7 +64,7 @@ public class ZGFBPopupQuestSlot : MonoBehaviour
 
 			DisableButton(_data.IsComplete);
 
-			_prograssBar.value = ((float)_data.CUR_CNT/(float)Mathf.Max(1,_data.MAX_CNT));
+			_prograssBar.value = ((float)_data.CUR_CNT/Mathf.Max(1,_data.MAX_CNT));
 		}
 	}
 	

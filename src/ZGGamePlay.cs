@@ -160,7 +160,7 @@ public class ZGGamePlay : MonoBehaviour
         // The knight record is looked up by the player's CODE. The player is then initialised with
         // that record and the current weapon data.
         ZGExcelData_Knight plExcel = (ZGExcelData_Knight)ZGDataContainer.GetExcelData("Knight", _player._playerData.CODE);
-        _player.Init((ZGExcelData_Knight)plExcel, _player._playerWeaponData);
+        _player.Init(plExcel, _player._playerWeaponData);
         // The fires of the last run go and the spawn loop waits again for the knight to leave z 0.
         _missileManager.Init();
         ZGBackGroundMap.Init();

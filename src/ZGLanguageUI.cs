@@ -32,7 +32,7 @@ public class ZGLanguageUI : MonoBehaviour
 	{
 		for(int i = 0 ; i < _languageList.Length ; ++ i)
 		{
-			Transform pattern = (Transform)Instantiate(_slotPrefab);
+			Transform pattern = Instantiate(_slotPrefab);
 			
 			if(pattern == null)
 			{

@@ -34,7 +34,7 @@ public class ZGLocalize : MonoBehaviour
                 Transform prefab = Resources.Load<Transform>("ZGLocal");
                 if(prefab != null)
                 {
-                    Transform obj = (Transform)Instantiate(prefab);
+                    Transform obj = Instantiate(prefab);
                     if(obj != null)
                         _instance = obj.GetComponent<ZGLocalize>();
                 }

@@ -299,7 +299,7 @@ public class ZGMailBox : MonoBehaviour
 
         if (mailItemSlot != null)
         {
-            Transform slotObj = Instantiate(mailItemSlot) as Transform;
+            Transform slotObj = Instantiate(mailItemSlot);
             slotObj.parent = _grid.transform;
             slotObj.localScale = Vector3.one;
             slotObj.localPosition = Vector3.zero;

@@ -66,7 +66,7 @@ public class ZGMenuProc_Achivement : ZGMenuProc
 
         for (int i = 0; i < achivements.Length; i++)
         {
-            Transform obj = GameObject.Instantiate(prefab) as Transform;
+            Transform obj = GameObject.Instantiate(prefab);
             if (obj == null)
             {
                 continue;

@@ -573,7 +573,7 @@ public class ZGMenuProc_Change : ZGMenuProc
 
             if (prefab != null)
             {
-                Transform obj = GameObject.Instantiate(prefab) as Transform;
+                Transform obj = GameObject.Instantiate(prefab);
                 if (obj != null)
                 {
                     obj.parent = gridTransform;
@@ -608,7 +608,7 @@ public class ZGMenuProc_Change : ZGMenuProc
 
         Transform prefab = null;
         prefab = ZGDataContainer.GetPrefab("Character Slot_BUFF");
-        Transform obj = GameObject.Instantiate(prefab) as Transform;
+        Transform obj = GameObject.Instantiate(prefab);
         if (obj != null)
         {
             obj.parent = gridTransform;
@@ -634,7 +634,7 @@ public class ZGMenuProc_Change : ZGMenuProc
             }
             prefab = ZGDataContainer.GetPrefab(key);
 
-            obj = GameObject.Instantiate(prefab) as Transform;
+            obj = GameObject.Instantiate(prefab);
             if (obj != null)
             {
                 obj.parent = gridTransform;

@@ -196,7 +196,7 @@ public class ZGMenuProc_Rank : ZGMenuProc
         Transform gridTransform = this._grid.transform;
         for (int i = 0; i < ZGPlayerData._ranklist.Count; i++)
         {
-            Transform obj = GameObject.Instantiate(prefab) as Transform;
+            Transform obj = GameObject.Instantiate(prefab);
             if (obj == null)
             {
                 continue;

@@ -323,7 +323,7 @@ public class ZGMenuProc_RePlay : ZGMenuProc
         }
 
         Transform template = ZGUIManager._instance._actionCoinLabel;
-        Transform newClone = (Transform)GameObject.Instantiate(template);
+        Transform newClone = GameObject.Instantiate(template);
         newClone.parent = template.parent;
         newClone.localScale = template.localScale;
         newClone.position = target.position;

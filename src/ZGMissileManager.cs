@@ -28,7 +28,7 @@ public class ZGMissileManager : MonoBehaviour
         {
             for (int i = 0; i < _makeCount; ++i)
             {
-                Transform obj = (Transform)Instantiate(_firePrefab);
+                Transform obj = Instantiate(_firePrefab);
                 if (obj != null)
                 {
                     obj.parent = _thisTRS;

@@ -17,7 +17,7 @@ public class ZGMonsterHPManager : MonoBehaviour
 		
 		if(prefab != null)
 		{
-			Transform pattern = (Transform)Instantiate( prefab );
+			Transform pattern = Instantiate( prefab );
 			
 			pattern.parent = _instance.transform;
 			pattern.localScale = Vector3.one;

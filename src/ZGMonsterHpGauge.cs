@@ -201,7 +201,7 @@ public class ZGMonsterHpGauge : MonoBehaviour
 			col = i % 4;
 			row = i / 4;
 			
-			Transform pattern = (Transform)Instantiate(hpPrefab);
+			Transform pattern = Instantiate(hpPrefab);
 			pattern.parent = transform;
 			
 			pattern.localScale = Vector3.one;
@@ -223,7 +223,7 @@ public class ZGMonsterHpGauge : MonoBehaviour
 		
 		if(restHP > 0f)
 		{
-			Transform pattern = (Transform)Instantiate(hpPrefab);
+			Transform pattern = Instantiate(hpPrefab);
 			pattern.parent = transform;
 			pattern.localScale = Vector3.one;
 			pattern.localPosition = Vector3.zero;

@@ -17,7 +17,7 @@ public class ZGNpcNameManager : MonoBehaviour {
 			
 			Transform resource = ZGDataContainer.GetPrefab( "NPC Name" );
 			if( resource != null ) {
-				Transform npcUI = (Transform)Object.Instantiate( resource );
+				Transform npcUI = Object.Instantiate( resource );
 				
 				npcUI.parent = parent;
 				npcUI.localPosition = Vector3.zero;

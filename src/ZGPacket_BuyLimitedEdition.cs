@@ -5,6 +5,6 @@ public class ZGPacket_BuyLimitedEdition : ZGPacket {
     }
     protected override void SetField( JSONObject json )
     {
-        json.Add( "index", (double)ZGPacket_GetLimitedEdition._index );
+        json.Add( "index", ZGPacket_GetLimitedEdition._index );
     }
 }

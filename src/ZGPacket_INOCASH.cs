@@ -11,7 +11,7 @@ public class ZGPacket_INOCASH : ZGPacket
     protected override void SetField(JSONObject json)
     {
 		int distance = (int)ZGPlayer.player.cachedTransform.position.z ;
-        json.Add("score", (double)distance);
+        json.Add("score", distance);
     }
 
 }

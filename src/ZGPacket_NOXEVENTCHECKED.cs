@@ -11,6 +11,6 @@ public class ZGPacket_NOXEVENTCHECKED : ZGPacket
     
     protected override void SetField( JSONObject json )
     {
-		json.Add( "event_rank", (double)_rank );
+		json.Add( "event_rank", _rank );
     }
 }

@@ -10,7 +10,7 @@ public class ZGPacket_SetHitModeData : ZGPacket
     }
     protected override void SetField(JSONObject json)
     {
-		json.Add("hitCount", (double)_hitCount);
+		json.Add("hitCount", _hitCount);
     }
     protected override void Complete(JSONObject json)
     {

@@ -17,7 +17,7 @@ public class ZGPacket_SetLoginRewardData : ZGPacket
 		else
 		{
 			json.Add("LR_CODE", "COIN");
-			json.Add("LR_CNT", (double)ZGWWW.LoginReward.GetCoin());
+			json.Add("LR_CNT", ZGWWW.LoginReward.GetCoin());
 		}
 	}
 

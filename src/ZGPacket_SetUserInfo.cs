@@ -16,12 +16,12 @@ public class ZGPacket_SetUserInfo : ZGPacket
         ZGPlayerData.LocalSave();
 
         json.Add("name", ZGPlayerData._name);
-        json.Add("coin", (double)ZGPlayerData._coin);
-        json.Add("best", (double)ZGPlayerData._best);
+        json.Add("coin", ZGPlayerData._coin);
+        json.Add("best", ZGPlayerData._best);
         json.Add("wcode", ZGPlayerData._wcode);
-        json.Add("wlevel", (double)ZGPlayerData._wlevel);
+        json.Add("wlevel", ZGPlayerData._wlevel);
         json.Add("last_knight", ZGPlayerData._last_knight);
-        json.Add("town_level", (double)ZGPlayerData._townLevel);
+        json.Add("town_level", ZGPlayerData._townLevel);
         json.Add("coin_double", ZGPlayerData._isCoinDoubleBuff ? "Y" : "N");
         json.Add("country", ZGOPTION.COUNTRY);
 
@@ -37,8 +37,8 @@ public class ZGPacket_SetUserInfo : ZGPacket
         {
             JSONObject data = new JSONObject();
             data.Add("KEY", ZGPlayerData._achivementData[i].KEY);
-            data.Add("CNT", (double)ZGPlayerData._achivementData[i].CNT);
-            data.Add("QUEST_COUNT", (double)ZGPlayerData._achivementData[i].QUEST_COUNT);
+            data.Add("CNT", ZGPlayerData._achivementData[i].CNT);
+            data.Add("QUEST_COUNT", ZGPlayerData._achivementData[i].QUEST_COUNT);
             achive.Add(data);
         }
         json.Add("achive", achive);

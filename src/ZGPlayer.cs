@@ -236,12 +236,12 @@ public class ZGPlayer : ZGCharacter
             // truncated. Example: DAMAGE 10, _wlevel 2 gives 12; WEAPON_15 gives 12 * 1.15 = 13.8,
             // stored as 13.
             int num = this._playerWeaponData.DAMAGE + ZGPlayerData._wlevel;
-            float num2 = (float)num;
+            float num2 = num;
             switch (this._playerData.SKILL)
             {
                 case KNIGHT_SKILL.WEAPON:
                     // INCREASE is a whole-number percent: 20 means +20%.
-                    num2 += num2 * ((float)this._playerData.INCREASE * 0.01f);
+                    num2 += num2 * (this._playerData.INCREASE * 0.01f);
                     break;
                 case KNIGHT_SKILL.WEAPON_15:
                     num2 += num2 * 0.15f;

@@ -12,7 +12,7 @@ public class ZGPlayerAnimatiolnEvent : MonoBehaviour
         if(t == null)
             return;
 
-        Transform effect = (Transform)Instantiate(t);
+        Transform effect = Instantiate(t);
         if(effect != null)
         {
             effect.localScale = Vector3.one;
@@ -31,7 +31,7 @@ public class ZGPlayerAnimatiolnEvent : MonoBehaviour
         if(t == null)
             return;
 
-        Transform effect = (Transform)Instantiate(t);
+        Transform effect = Instantiate(t);
         if(effect != null)
         {
             effect.localScale = Vector3.one;

@@ -24,7 +24,7 @@ public class ZGPlayerDamage : MonoBehaviour
 		
 		if(prefab != null)
 		{
-			Transform pattern = (Transform)Instantiate(prefab);
+			Transform pattern = Instantiate(prefab);
 			
 			if(pattern != null)
 			{

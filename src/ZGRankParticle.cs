@@ -45,7 +45,7 @@ public class ZGRankParticle : MonoBehaviour
 
 	void Make()
 	{
-		Transform particle = (Transform)GameObject.Instantiate(_uiSprite);
+		Transform particle = GameObject.Instantiate(_uiSprite);
 		
 		if(particle != null)
 		{

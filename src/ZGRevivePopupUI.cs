@@ -9,7 +9,7 @@ public class ZGRevivePopupUI : MonoBehaviour {
 		
 		Transform heart = ZGUIManager._instance._heartUI._heart[ZGPlayer.player.HEART_COUNT].cachedTransform;
 		Transform heartEffect = ZGDataContainer.GetPrefab( "HeartDropObject" );
-		Transform effect = (Transform)Instantiate( heartEffect );
+		Transform effect = Instantiate( heartEffect );
 		if( effect != null ) {
 			effect.parent = heart.parent;
 			effect.localScale = Vector3.one;

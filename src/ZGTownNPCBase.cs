@@ -197,7 +197,7 @@ public class ZGTownNPCBase_PRESENT : ZGTownNPCBase
         Transform prefab = ZGDataContainer.GetPrefab("GiftCoin Action Label");
         if (prefab != null)
         {
-            Transform effect = (Transform)GameObject.Instantiate(prefab);
+            Transform effect = GameObject.Instantiate(prefab);
             if (effect != null)
             {
                 effect.parent = ZGUIManager._instance._uiCamera.transform;

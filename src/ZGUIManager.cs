@@ -317,7 +317,7 @@ public class ZGUIManager : MonoBehaviour
 			}
 			// The pause menu opens only in play (main menu hidden), for character type 0, and once
 			// the player has moved past z = 0.
-			if (!this._mainMenu.activeSelf && (int)ZGPlayer.player._charaterType == 0 && ZGPlayer.player.cachedTransform.position.z > 0f)
+			if (!this._mainMenu.activeSelf && ZGPlayer.player._charaterType == CHARACTER_STATE_TYPE.LIFE && ZGPlayer.player.cachedTransform.position.z > 0f)
 			{
 				this._pauseProc.Open();
 			}
