@@ -1,6 +1,6 @@
 // The start: the run's parts that the scene and its prefabs hold: the castle's inside and outside
 // objects, the revive popup, the stage clear fade, the scarecrow's bubble, effects that remove
-// themselves, and the one clip event that a job needs (the scarecrow's die clip).
+// themselves, and the one clip event that the game needs (the scarecrow's die clip).
 using System;
 using System.Collections;
 using System.Collections.Generic;

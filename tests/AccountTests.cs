@@ -1,6 +1,6 @@
 using Xunit;
 
-// Issue 3: the game's own classes against the server stand-in.
+// The game's own classes against the server stand-in.
 public class AccountTests
 {
     [Fact]

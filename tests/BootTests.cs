@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the boot, account, login and device jobs from the start.
+// The boot, account, login and device features from the start.
 public class BootTests
 {
     [Fact]

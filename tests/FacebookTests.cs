@@ -4,7 +4,7 @@ using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
-// Issue 6, item 4: Facebook through its stand-in (the signed-in user is the setting FB_USER_ID).
+// Facebook through its stand-in (the signed-in user is the setting FB_USER_ID).
 public class FacebookTests
 {
     /// <summary>The Facebook user that the device signs in (none: null), and the user's friends.</summary>

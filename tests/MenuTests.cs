@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 5 (with issue 6 items 5 and 7 and issue 7 item 12): the menus and popups, from the start.
+// The menus and popups (the ranks, the options, the achievements, the update prompt, the buff shop), from the start.
 public class MenuTests
 {
     /// <summary>Hops along the town's path (right first) for the given steps, then onto the NPC side if asked.</summary>

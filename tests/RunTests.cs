@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 7, jobs 1 and 2: the run and hit mode, played from the town through the start's scene; issue 11: the
+// The run and hit mode, played from the town through the start's scene; the
 // move buffs' auto play and a new run without the last run's fire.
 public class RunTests
 {

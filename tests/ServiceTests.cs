@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// Issue 7, items 10-13: the mailbox, the coupon, the weekly present and the limited-edition knight (its purchase: issue 15).
+// The mailbox, the coupon, the weekly present and the limited-edition knight and its purchase.
 public class ServiceTests
 {
     [Fact]

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Issue 4: the start builds the scene, runs the frame loop and takes typed commands.
+// The start builds the scene, runs the frame loop and takes typed commands.
 public class StartTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Issue 7, items 3-9: the town's NPCs, the character shop, the weapon enchant, the heart shop, the coin
+// The town's NPCs, the character shop, the weapon enchant, the heart shop, the coin
 // draw, the daily quests and the achievements, from the start.
 public class TownTests
 {
@@ -65,7 +65,7 @@ public class TownTests
         Assert.Contains("talkPanel/talkUI/label: ", Game.Screen);
         Assert.Equal(1, PlayerPrefs.GetInt("ZGAutoArrowScript"));
 
-        // Issue 15: a fire falling on the knight in the town burns him; a heart revives him where he stands and he hops on.
+        // A fire falling on the knight in the town burns him; a heart revives him where he stands and he hops on.
         ZGGamePlay.INSTANCE._missileManager.OnFire();
         ZGGamePlay.INSTANCE._missileManager.GetComponentsInChildren<ZGMissile>().Single().transform.position = ZGPlayer.player.cachedTransform.position;
         Game.Run("wait 3");
@@ -180,7 +180,7 @@ public class TownTests
         var user = Game.Server.Users[Game.LoginId];
         Assert.Equal(("W002", 0, 1900), (user.WCode, user.WLevel, user.Coin));
 
-        // Issue 21: the last weapon (no next one) still takes upgrades below level 5.
+        // The last weapon (no next one) still takes upgrades below level 5.
         ZGPlayerData._coin += 3000;
         for (int i = 0; i <= 5; i++)
         {
@@ -233,7 +233,7 @@ public class TownTests
         Game.Run("send errorPopup/OK OnClick", "send gambleUI/Close OnClick");
         Assert.DoesNotContain("gambleUI/", Game.Screen);
 
-        // Issue 21: a draw that comes back empty (the server sends no odds) gives the coins back and the box opens again.
+        // A draw that comes back empty (the server sends no odds) gives the coins back and the box opens again.
         Game.Server.Config["gamble"] = JsonNode.Parse("{\"N\":{\"grades\":[],\"chars\":[]},\"P\":{\"grades\":[],\"chars\":[]}}");
         Game.Server.Users[Game.LoginId].Coin = 1500;
         try { Game.Launch(Application.persistentDataPath); Game.Run("wait 1.5", "send touchToScreen OnClick", "wait 2"); }
@@ -251,7 +251,7 @@ public class TownTests
     {
         Player(30);
         Visit(BLOCK_OBJECT.HEART_ANGEL, 1f);
-        // Stage 1 takes the first band's price (issue 21).
+        // Stage 1 takes the first band's price.
         Assert.Contains("heartShopUI/heartGroup/moneyLabel: 50\n", Game.Screen);
         Game.Run("send heartShopUI/Buy OnClick");
         Assert.Contains("errorPopup/label: " + ZGLocalize.Text("ID_NotEnoughCoin"), Game.Screen);
