@@ -15,8 +15,7 @@ namespace UnityEngine
         {
             get
             {
-                var all = allCameras;
-                return all.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? null;
+                return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera"));
             }
         }
         public static Camera[] allCameras
