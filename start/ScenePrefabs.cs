@@ -82,9 +82,9 @@ public static partial class Scene
         localize._talkDataPrefab = talk.transform;
 
         var version = Asset("BundleVersion").AddComponent<ZGBundleVersionData>();
-        var lines = File.ReadAllLines(Path.Combine(Resources.Root, "BundleVersion.txt")).Select(l => l.Split('=')).Where(kv => kv.Length == 2).ToDictionary(kv => kv[0].Trim(), kv => kv[1].Trim());
-        version.BundleVersion = lines["BundleVersion"];
-        version.BundleID = lines["BundleID"];
+        var values = File.ReadAllLines(Path.Combine(Resources.Root, "BundleVersion.txt")).Select(l => l.Split('=')).Where(kv => kv.Length == 2).ToDictionary(kv => kv[0].Trim(), kv => kv[1].Trim());
+        version.BundleVersion = values["BundleVersion"];
+        version.BundleID = values["BundleID"];
 
         Asset("Prefab/GAv4").AddComponent<GoogleAnalyticsV3>();
         BuildObjectPrefabs();
