@@ -76,9 +76,9 @@ namespace UnityEngine
             }
             foreach (var child in src.transform._children.ToArray())
             {
-                var cc = CopyObjects(child.gameObject, map);
-                cc.transform._parent = go.transform;
-                go.transform._children.Add(cc.transform);
+                var childCopy = CopyObjects(child.gameObject, map);
+                childCopy.transform._parent = go.transform;
+                go.transform._children.Add(childCopy.transform);
             }
             return go;
         }
