@@ -134,15 +134,15 @@ public class ZGPlayer : ZGCharacter
         {
             ZGPlayerData._wcode = "W001";
         }
-        ZGExcelData_Knight zGExcelData_Knight = (ZGExcelData_Knight)ZGDataContainer.GetExcelData("Knight", ZGPlayerData._last_knight);
-        if (zGExcelData_Knight != null)
+        ZGExcelData_Knight knightData = (ZGExcelData_Knight)ZGDataContainer.GetExcelData("Knight", ZGPlayerData._last_knight);
+        if (knightData != null)
         {
-            zGExcelData_Knight.Copy(this._playerData);
+            knightData.Copy(this._playerData);
         }
-        ZGExcelData_Weapon zGExcelData_Weapon = (ZGExcelData_Weapon)ZGDataContainer.GetExcelData("Weapon", ZGPlayerData._wcode);
-        if (zGExcelData_Weapon != null)
+        ZGExcelData_Weapon weaponData = (ZGExcelData_Weapon)ZGDataContainer.GetExcelData("Weapon", ZGPlayerData._wcode);
+        if (weaponData != null)
         {
-            zGExcelData_Weapon.Copy(this._playerWeaponData);
+            weaponData.Copy(this._playerWeaponData);
         }
     }
 
@@ -193,12 +193,12 @@ public class ZGPlayer : ZGCharacter
             // Slot 1 is the ONEPUNCH slot (see SetBuff); its effect sprite is chosen per knight by
             // the name plus "_fever".
             SpriteRenderer component = this._buffData[1]._effectObject.GetComponent<SpriteRenderer>();
-            string text = ZGLog.Msg(new string[]
+            string feverSpriteName = ZGLog.Msg(new string[]
             {
                 playersData.NAME,
                 "_fever"
             });
-            component.sprite = ZGDataContainer.GetSprite(text);
+            component.sprite = ZGDataContainer.GetSprite(feverSpriteName);
             // Starting hearts equal the number of heart sprites in the UI.
             this.HEART_COUNT = ZGUIManager._instance._heartUI._heart.Length;
             playersData.Copy(this._playerData);
@@ -216,13 +216,13 @@ public class ZGPlayer : ZGCharacter
             this._coin = 0;
             // An empty knight name falls back to "ZIG" so an animator controller is still looked
             // up.
-            string text2 = (!string.IsNullOrEmpty(this._playerData.NAME)) ? this._playerData.NAME : "ZIG";
-            string text3 = ZGLog.Msg(new string[]
+            string knightName = (!string.IsNullOrEmpty(this._playerData.NAME)) ? this._playerData.NAME : "ZIG";
+            string controllerName = ZGLog.Msg(new string[]
             {
                 "CTRL_",
-                text2
+                knightName
             });
-            this._animator.runtimeAnimatorController = ZGDataContainer.GetRuntimeAnimatorController(text3);
+            this._animator.runtimeAnimatorController = ZGDataContainer.GetRuntimeAnimatorController(controllerName);
             this._animator.SetInteger("Change", 0);
             // Knight K059 starts in a special animator state (101) and has not yet played its
             // transform; JumpCheck triggers it later.
@@ -255,13 +255,13 @@ public class ZGPlayer : ZGCharacter
             }
             num = (int)num2;
             this._playerData.ATT = num;
-            string text4 = ZGLog.Msg(new string[]
+            string weaponSpriteName = ZGLog.Msg(new string[]
             {
                 this._playerWeaponData.NUMBER.ToString(),
                 ".",
                 this._playerWeaponData.NAME
             });
-            this._weaponSpriteRenderer.sprite = ZGDataContainer.GetSprite(text4);
+            this._weaponSpriteRenderer.sprite = ZGDataContainer.GetSprite(weaponSpriteName);
             this._weaponSpriteRenderer.transform.parent.gameObject.SetActive(true);
             this._weaponSpriteRenderer.transform.parent.localRotation = Quaternion.Euler(Vector3.zero);
             ZGPlayerInfoUi.Refresh();
@@ -368,12 +368,12 @@ public class ZGPlayer : ZGCharacter
     {
         // The lerp factor rises as the sprite's upward speed falls. Example: velocity.y 1 gives 0,
         // so no move at the top; -1 gives 1, a snap to the target.
-        float d = (1f - base._spriteRender.GetComponent<Rigidbody2D>().velocity.y) * 0.5f;
+        float lerpFactor = (1f - base._spriteRender.GetComponent<Rigidbody2D>().velocity.y) * 0.5f;
         // Outside the LIFE state the hero only glides to _endPos; none of the block rules below
         // run.
         if (this._charaterType != CHARACTER_STATE_TYPE.LIFE)
         {
-            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, d);
+            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
         }
         else
         {
@@ -406,17 +406,17 @@ public class ZGPlayer : ZGCharacter
     /// </summary>
     private void JumpFixedUpdate()
     {
-        float d = (1f - base._spriteRender.GetComponent<Rigidbody2D>().velocity.y) * 0.5f;
+        float lerpFactor = (1f - base._spriteRender.GetComponent<Rigidbody2D>().velocity.y) * 0.5f;
         if (this._isJump)
         {
-            if (d > 0.2f)
+            if (lerpFactor > 0.2f)
             {
                 if (ZGBlockManager._currentBlock != null)
                 {
                     // If the current block has moved more than 0.05 units away from the jump
                     // target, the landing is treated as a miss and the hero falls (state 101).
-                    float num = Vector2.Distance(this._endPos, ZGBlockManager._currentBlock._thisTRS.position);
-                    if (num > 0.05f)
+                    float distance = Vector2.Distance(this._endPos, ZGBlockManager._currentBlock._thisTRS.position);
+                    if (distance > 0.05f)
                     {
                         this.SetState(101);
                         return;
@@ -430,7 +430,7 @@ public class ZGPlayer : ZGCharacter
                     if (this.TEST_MODE)
                     {
                         this._endPos = ZGBlockManager.BeforeMove(this, this._isLeft);
-                        this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, d);
+                        this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
                     }
                     else
                     {
@@ -441,7 +441,7 @@ public class ZGPlayer : ZGCharacter
                 {
                     // A wall sends the hero back to the block it came from.
                     this._endPos = ZGBlockManager.BeforeMove(this, this._isLeft);
-                    this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, d);
+                    this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
                 }
                 else
                 {
@@ -456,7 +456,7 @@ public class ZGPlayer : ZGCharacter
                     {
                         if (ZGBlockManager._currentBlock._chestTRS != null)
                         {
-                            this.ActionChest(d);
+                            this.ActionChest(lerpFactor);
                         }
                         else
                         {
@@ -475,7 +475,7 @@ public class ZGPlayer : ZGCharacter
                                         ZGBlockManager._currentBlock._angelTRS.SendMessage("Stand");
                                     }
                                 }
-                                this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, d);
+                                this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
                             }
                         }
                     }
@@ -483,7 +483,7 @@ public class ZGPlayer : ZGCharacter
             }
             else
             {
-                this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, d);
+                this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
             }
         }
         // Eases back the 0.9 vertical squash set at jump start toward normal scale.
@@ -500,8 +500,8 @@ public class ZGPlayer : ZGCharacter
         {
             return;
         }
-        float num = Vector3.Distance(this._thisTRS.position, this._endPos);
-        if (num <= 0.1f && this._isJump)
+        float distance = Vector3.Distance(this._thisTRS.position, this._endPos);
+        if (distance <= 0.1f && this._isJump)
         {
             this._thisTRS.position = this._endPos;
             this._isJump = false;
@@ -614,14 +614,14 @@ public class ZGPlayer : ZGCharacter
     {
         if (target != null)
         {
-            Transform transform = UnityEngine.Object.Instantiate<Transform>(this._hitEffect);
-            if (transform != null)
+            Transform effect = UnityEngine.Object.Instantiate<Transform>(this._hitEffect);
+            if (effect != null)
             {
                 Vector3 position = target.position;
                 position.x += this._hitEffectOffset.x;
                 position.y += this._hitEffectOffset.y;
                 position.z = 0f;
-                transform.position = position;
+                effect.position = position;
             }
         }
         else
@@ -679,13 +679,13 @@ public class ZGPlayer : ZGCharacter
         if (this._charaterType == CHARACTER_STATE_TYPE.BLOCK_DIE || this._charaterType == CHARACTER_STATE_TYPE.DROP_DIE)
         {
             // The run's depth is the truncated z position of the hero.
-            int num = (int)ZGPlayer.player.cachedTransform.position.z;
+            int depth = (int)ZGPlayer.player.cachedTransform.position.z;
             if (ZGBlockManager._saveBlock != null)
             {
-                int num2 = (int)((float)ObscuredFloat.Decrypt(ZGBlockManager._saveBlock._encryptZ));
+                int savedDepth = (int)((float)ObscuredFloat.Decrypt(ZGBlockManager._saveBlock._encryptZ));
                 // If that depth is more than 5 from the save block's encrypted z, play stops: time
                 // freezes, an error popup shows, and nothing is saved.
-                if (num < num2 - 5 || num > num2 + 5)
+                if (depth < savedDepth - 5 || depth > savedDepth + 5)
                 {
                     ZGUIManager.OpenErrorPopup("ID_HACK_SENSOR", new Action(ZGBlockManager._saveBlock.HackSensor));
                     Time.timeScale = 0f;
@@ -697,31 +697,31 @@ public class ZGPlayer : ZGCharacter
             // The run's coins go to the saved total once, then the run counter is cleared at the
             // end.
             ZGPlayerData._coin += this._coin;
-            if (ZGPlayerData._best < num)
+            if (ZGPlayerData._best < depth)
             {
-                ZGPlayerData._best = num;
+                ZGPlayerData._best = depth;
             }
-            ZGExcelLoader_DailyQuest.QuestPlay(DALILYQUEST_TYPE.ARRIVE, num);
+            ZGExcelLoader_DailyQuest.QuestPlay(DALILYQUEST_TYPE.ARRIVE, depth);
             ZGExcelData_Achivement[] achivementsList = ZGDataContainer.GetAchivementsList();
             for (int i = 0; i < achivementsList.Length; i++)
             {
                 if (achivementsList[i].TYPE == ACHIVEMENT_TYPE.ARRIVAL)
                 {
-                    bool flag = false;
+                    bool hasRecord = false;
                     for (int j = 0; j < ZGPlayerData._achivementData.Count; j++)
                     {
                         if (ZGPlayerData._achivementData[j].KEY.Equals(achivementsList[i].CODE))
                         {
-                            flag = true;
-                            if (ZGPlayerData._achivementData[j].QUEST_COUNT < num)
+                            hasRecord = true;
+                            if (ZGPlayerData._achivementData[j].QUEST_COUNT < depth)
                             {
-                                ZGPlayerData.SetQuestCnt(achivementsList[i], num);
+                                ZGPlayerData.SetQuestCnt(achivementsList[i], depth);
                             }
                         }
                     }
-                    if (!flag)
+                    if (!hasRecord)
                     {
-                        ZGPlayerData.SetQuestCnt(achivementsList[i], num);
+                        ZGPlayerData.SetQuestCnt(achivementsList[i], depth);
                     }
                 }
                 else
@@ -731,13 +731,13 @@ public class ZGPlayer : ZGCharacter
                         // Fail achievements: a fall below depth 100 counts for LESS_100, 1000 or
                         // more for OVER_1000, otherwise for plain FAIL. Only the first match
                         // counts per entry.
-                        if (num < 100 && achivementsList[i].TARGET_ID.Equals("LESS_100"))
+                        if (depth < 100 && achivementsList[i].TARGET_ID.Equals("LESS_100"))
                         {
                             ZGPlayerData.AddQuestCnt(achivementsList[i]);
                         }
                         else
                         {
-                            if (num >= 1000 && achivementsList[i].TARGET_ID.Equals("OVER_1000"))
+                            if (depth >= 1000 && achivementsList[i].TARGET_ID.Equals("OVER_1000"))
                             {
                                 ZGPlayerData.AddQuestCnt(achivementsList[i]);
                             }
@@ -854,27 +854,27 @@ public class ZGPlayer : ZGCharacter
     public void Revive()
     {
         // A drop death looks for the safe block one unit back from where the hero fell.
-        float num = ZGPlayer.player.cachedTransform.position.z;
+        float depth = ZGPlayer.player.cachedTransform.position.z;
         if (this._charaterType == CHARACTER_STATE_TYPE.DROP_DIE)
         {
-            num -= 1f;
+            depth -= 1f;
         }
         // If no block is found (the town's pattern alone) the hero revives where he stands.
-        ZGBlock zGBlock = ZGBlockManager.FindBlock(num);
-        if (zGBlock != null)
+        ZGBlock reviveBlock = ZGBlockManager.FindBlock(depth);
+        if (reviveBlock != null)
         {
             this._blockDieWaitTIme = 0.5f;
-            ZGBlockManager.SetSafeBlock(zGBlock);
-            if (zGBlock._blockObjectType != BLOCK_OBJECT.BOSS)
+            ZGBlockManager.SetSafeBlock(reviveBlock);
+            if (reviveBlock._blockObjectType != BLOCK_OBJECT.BOSS)
             {
                 // Monsters near the revive block turn to gold, except on a boss block.
-                ZGBlockManager.ChangeMonsterToGold(zGBlock, 5);
+                ZGBlockManager.ChangeMonsterToGold(reviveBlock, 5);
             }
             this.SetState(0);
             // The hero is placed on the left side of the block when it has one, otherwise on the
             // right.
-            this._thisTRS.localPosition = (this._endPos = ((!(zGBlock._leftScript != null)) ? zGBlock._right.position : zGBlock._left.position));
-            ZGBlockManager._currentBlock = ((!(zGBlock._leftScript != null)) ? zGBlock._rightScript : zGBlock._leftScript);
+            this._thisTRS.localPosition = (this._endPos = ((!(reviveBlock._leftScript != null)) ? reviveBlock._right.position : reviveBlock._left.position));
+            ZGBlockManager._currentBlock = ((!(reviveBlock._leftScript != null)) ? reviveBlock._rightScript : reviveBlock._leftScript);
             ZGBlockManager._currentBlock.StandBlock(this._thisTRS);
         }
         else
@@ -1010,7 +1010,7 @@ public class ZGPlayer : ZGCharacter
         }
     }
 
-    private void ActionChest(float f)
+    private void ActionChest(float lerpFactor)
     {
         if (this._currentChest == null)
         {
@@ -1028,7 +1028,7 @@ public class ZGPlayer : ZGCharacter
         if (this._currentChest._isChest)
         {
             ZGSoundMgr.PlaySound("open_chest");
-            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, f);
+            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
             // A real chest is destroyed and replaced with a new coin worth 3; a mimic takes a hit
             // and sends the hero back.
             UnityEngine.Object.Destroy(this._currentChest.gameObject);
@@ -1045,7 +1045,7 @@ public class ZGPlayer : ZGCharacter
         {
             this._currentChest.Hit();
             this._endPos = ZGBlockManager.BeforeMove(this, this._isLeft);
-            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, f);
+            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
         }
     }
 
@@ -1081,8 +1081,8 @@ public class ZGPlayer : ZGCharacter
         // pref flag keeps it from running again.
         if (this._coin > 980)
         {
-            int @int = EncryptedPlayerPrefs.GetInt("COIN_TAKE_980", 0);
-            if (@int <= 0)
+            int granted = EncryptedPlayerPrefs.GetInt("COIN_TAKE_980", 0);
+            if (granted <= 0)
             {
                 ZGExcelData_Knight knightData = ZGDataContainer.GetKnightData("K007");
                 if (knightData != null && knightData.SEASON <= ZGWWW.Season)
