@@ -216,7 +216,7 @@ public class ZGPlayer : ZGCharacter
             this._coin = 0;
             // An empty knight name falls back to "ZIG" so an animator controller is still looked
             // up.
-            string knightName = (!string.IsNullOrEmpty(this._playerData.NAME)) ? this._playerData.NAME : "ZIG";
+            string knightName = !string.IsNullOrEmpty(this._playerData.NAME) ? this._playerData.NAME : "ZIG";
             string controllerName = ZGLog.Msg(new string[]
             {
                 "CTRL_",
@@ -235,26 +235,24 @@ public class ZGPlayer : ZGCharacter
             // Attack = (weapon damage + weapon level) scaled by the knight's skill, then
             // truncated. Example: DAMAGE 10, _wlevel 2 gives 12; WEAPON_15 gives 12 * 1.15 = 13.8,
             // stored as 13.
-            int num = this._playerWeaponData.DAMAGE + ZGPlayerData._wlevel;
-            float num2 = num;
+            float attack = this._playerWeaponData.DAMAGE + ZGPlayerData._wlevel;
             switch (this._playerData.SKILL)
             {
                 case KNIGHT_SKILL.WEAPON:
                     // INCREASE is a whole-number percent: 20 means +20%.
-                    num2 += num2 * (this._playerData.INCREASE * 0.01f);
+                    attack += attack * (this._playerData.INCREASE * 0.01f);
                     break;
                 case KNIGHT_SKILL.WEAPON_15:
-                    num2 += num2 * 0.15f;
+                    attack += attack * 0.15f;
                     break;
                 case KNIGHT_SKILL.WEAPON_10:
-                    num2 += num2 * 0.1f;
+                    attack += attack * 0.1f;
                     break;
                 case KNIGHT_SKILL.WEAPON_5:
-                    num2 += num2 * 0.05f;
+                    attack += attack * 0.05f;
                     break;
             }
-            num = (int)num2;
-            this._playerData.ATT = num;
+            this._playerData.ATT = (int)attack;
             string weaponSpriteName = ZGLog.Msg(new string[]
             {
                 this._playerWeaponData.NUMBER.ToString(),
@@ -579,7 +577,7 @@ public class ZGPlayer : ZGCharacter
             {
                 this._isLeft = !this._isLeft;
             }
-            base._spriteRender.transform.localRotation = ((!this._isLeft) ? ZGCharacter.RIght : ZGCharacter.Left);
+            base._spriteRender.transform.localRotation = (!this._isLeft ? ZGCharacter.RIght : ZGCharacter.Left);
             base._spriteRender.GetComponent<Rigidbody2D>().velocity = Vector3.up * this._jumpPower;
             this._thisTRS.localScale = new Vector3(1f, 0.9f, 1f);
             this._endPos = ZGBlockManager.NextMove(this, this._isLeft);
@@ -592,7 +590,7 @@ public class ZGPlayer : ZGCharacter
         }
         else
         {
-            this._saveButton = ((!this._isLeft) ? 2 : 1);
+            this._saveButton = (!this._isLeft ? 2 : 1);
         }
     }
 
@@ -682,7 +680,7 @@ public class ZGPlayer : ZGCharacter
             int depth = (int)ZGPlayer.player.cachedTransform.position.z;
             if (ZGBlockManager._saveBlock != null)
             {
-                int savedDepth = (int)((float)ObscuredFloat.Decrypt(ZGBlockManager._saveBlock._encryptZ));
+                int savedDepth = (int)ObscuredFloat.Decrypt(ZGBlockManager._saveBlock._encryptZ);
                 // If that depth is more than 5 from the save block's encrypted z, play stops: time
                 // freezes, an error popup shows, and nothing is saved.
                 if (depth < savedDepth - 5 || depth > savedDepth + 5)
@@ -873,8 +871,8 @@ public class ZGPlayer : ZGCharacter
             this.SetState(0);
             // The hero is placed on the left side of the block when it has one, otherwise on the
             // right.
-            this._thisTRS.localPosition = (this._endPos = ((!(reviveBlock._leftScript != null)) ? reviveBlock._right.position : reviveBlock._left.position));
-            ZGBlockManager._currentBlock = ((!(reviveBlock._leftScript != null)) ? reviveBlock._rightScript : reviveBlock._leftScript);
+            this._thisTRS.localPosition = (this._endPos = (reviveBlock._leftScript == null ? reviveBlock._right.position : reviveBlock._left.position));
+            ZGBlockManager._currentBlock = (reviveBlock._leftScript == null ? reviveBlock._rightScript : reviveBlock._leftScript);
             ZGBlockManager._currentBlock.StandBlock(this._thisTRS);
         }
         else
