@@ -155,7 +155,7 @@ public class ZGPlayer : ZGCharacter
     {
         if (playersData != null && weaponData != null)
         {
-            this.SetState(0);
+            this.SetState((int)CHARACTER_STATE_TYPE.LIFE);
             this._thisTRS.localScale = Vector3.one;
             this._thisTRS.localPosition = Vector3.zero;
             this._stateUpdate = null;
@@ -412,11 +412,11 @@ public class ZGPlayer : ZGCharacter
                 if (ZGBlockManager._currentBlock != null)
                 {
                     // If the current block has moved more than 0.05 units away from the jump
-                    // target, the landing is treated as a miss and the hero falls (state 101).
+                    // target, the landing is treated as a miss and the hero falls (DROP_DIE).
                     float distance = Vector2.Distance(this._endPos, ZGBlockManager._currentBlock._thisTRS.position);
                     if (distance > 0.05f)
                     {
-                        this.SetState(101);
+                        this.SetState((int)CHARACTER_STATE_TYPE.DROP_DIE);
                         return;
                     }
                     this._endPos = ZGBlockManager._currentBlock.transform.position;
@@ -432,7 +432,7 @@ public class ZGPlayer : ZGCharacter
                     }
                     else
                     {
-                        this.SetState(101);
+                        this.SetState((int)CHARACTER_STATE_TYPE.DROP_DIE);
                     }
                 }
                 else if (ZGBlockManager._currentBlock._blockType == BLOCK_TYPE.WALL)
@@ -868,7 +868,7 @@ public class ZGPlayer : ZGCharacter
                 // Monsters near the revive block turn to gold, except on a boss block.
                 ZGBlockManager.ChangeMonsterToGold(reviveBlock, 5);
             }
-            this.SetState(0);
+            this.SetState((int)CHARACTER_STATE_TYPE.LIFE);
             // The hero is placed on the left side of the block when it has one, otherwise on the
             // right.
             this._thisTRS.localPosition = (this._endPos = (reviveBlock._leftScript == null ? reviveBlock._right.position : reviveBlock._left.position));
@@ -877,7 +877,7 @@ public class ZGPlayer : ZGCharacter
         }
         else
         {
-            this.SetState(0);
+            this.SetState((int)CHARACTER_STATE_TYPE.LIFE);
             this._endPos = this._thisTRS.position;
         }
         this._saveButton = 0;
