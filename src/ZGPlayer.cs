@@ -223,7 +223,7 @@ public class ZGPlayer : ZGCharacter
                 knightName
             });
             this._animator.runtimeAnimatorController = ZGDataContainer.GetRuntimeAnimatorController(controllerName);
-            this._animator.SetInteger("Change", 0);
+            this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
             // Knight K059 starts in a special animator state (101) and has not yet played its
             // transform; JumpCheck triggers it later.
             if (this._playerData.CODE.Equals("K059"))
@@ -508,7 +508,7 @@ public class ZGPlayer : ZGCharacter
             // This dereferences the current block without a null check, so the jump target must be
             // a real block at this point.
             ZGBlockManager._currentBlock.StandBlock(this._thisTRS);
-            this._animator.SetInteger("Change", 0);
+            this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
             // K059 plays its transform once, on the first landing on a block flagged _isMake.
             if (this._playerData.CODE.Equals("K059") && ZGBlockManager._currentBlock._isMake && !this._isPlayTransformerChange)
             {
@@ -586,7 +586,7 @@ public class ZGPlayer : ZGCharacter
             {
                 ZGSoundMgr.PlaySound("Jump");
             }
-            this._animator.SetInteger("Change", 3);
+            this._animator.SetInteger("Change", (int)ANIMATION_TYPE.JUMP);
         }
         else
         {
@@ -643,7 +643,7 @@ public class ZGPlayer : ZGCharacter
             case CHARACTER_STATE_TYPE.LIFE:
                 this._thisTRS.localScale = Vector3.one;
                 this._stateUpdate = null;
-                this._animator.SetInteger("Change", 0);
+                this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
                 this._animator.speed = 1f;
                 base._spriteRender.GetComponent<Collider2D>().enabled = true;
                 base._spriteRender.transform.localPosition = Vector3.zero;
@@ -651,25 +651,25 @@ public class ZGPlayer : ZGCharacter
             case CHARACTER_STATE_TYPE.BLOCK_DIE:
                 ZGSoundMgr.PlaySound("spring");
                 this._stateUpdate = new ZGCharacter.delegateStateUpdate(this.BlockDieUpdate);
-                this._animator.SetInteger("Change", 0);
+                this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
                 this._animator.speed = 0f;
                 break;
             case CHARACTER_STATE_TYPE.DROP_DIE:
                 ZGSoundMgr.PlaySound("falling");
                 this._stateUpdate = new ZGCharacter.delegateStateUpdate(this.DropDieUpdate);
-                this._animator.SetInteger("Change", 0);
+                this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
                 this._animator.speed = 0f;
                 break;
             case CHARACTER_STATE_TYPE.FIRE_DIE:
                 ZGSoundMgr.PlaySound("falling");
                 this._stateUpdate = new ZGCharacter.delegateStateUpdate(this.DropDieUpdate);
-                this._animator.SetInteger("Change", 0);
+                this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
                 this._animator.speed = 0f;
                 break;
             case CHARACTER_STATE_TYPE.HIT_MODE_CLEAR:
                 // Hit mode clear opens the end popup after 3 seconds and freezes the animator.
                 base.Invoke("DiePopupTimeChecked", 3f);
-                this._animator.SetInteger("Change", 0);
+                this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
                 this._animator.speed = 0f;
                 ZGUIManager._instance._bossKillEffect.OnPlay();
                 break;
