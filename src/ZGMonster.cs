@@ -162,18 +162,18 @@ public class ZGMonster : ZGCharacter
                 // this coin.
                 ZGPlayer.player._currentCoin = item.GetComponent<ZGCoin>();
 
-                int num = _monsterData.COIN;
+                int coinCount = _monsterData.COIN;
 
                 if (ZGPlayer.player._playerData.SKILL == KNIGHT_SKILL.BOSS_COIN_DOUBLE)
                 {
-                    num *= 2;
+                    coinCount *= 2;
                 }
                 else if (ZGPlayer.player._playerData.SKILL == KNIGHT_SKILL.BOSS_COIN_X_3)
                 {
-                    num *= 3;
+                    coinCount *= 3;
                 }
 
-                ZGPlayer.player.ActionCoin(num);
+                ZGPlayer.player.ActionCoin(coinCount);
             }
             if (ZGGamePlay.GameMode != GAME_MODE.HITMODE)
             {
@@ -260,14 +260,14 @@ public class ZGMonster : ZGCharacter
             Transform item = GameObject.Instantiate<Transform>(coin);
             ZGPlayer.player._currentCoin = item.GetComponent<ZGCoin>();
 
-            int num = _monsterData.COIN;
+            int coinCount = _monsterData.COIN;
 
             if (ZGPlayer.player._playerData.SKILL == KNIGHT_SKILL.HIT_COIN_DOUBLE)
             {
-                num *= 2;
+                coinCount *= 2;
             }
 
-            ZGPlayer.player.ActionCoin(num);
+            ZGPlayer.player.ActionCoin(coinCount);
 
             #region 시간 부여
             if (_monsterData.INTERVAL_SEC > 0f)
