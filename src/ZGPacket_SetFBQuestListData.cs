@@ -57,21 +57,21 @@ public class ZGPacket_SetFBQuestListData : ZGPacket
     //퀘스트 데이터를 만들때 찾기 함수.
     private ZGFBPopupQuestData GetQuest( string Code )
     {
-        ZGFBPopupQuestData[] dFBQuest = ZGDataContainer.GetFBQuest(true);
-        for( int i = 0; i < dFBQuest.Length; i++ )
+        ZGFBPopupQuestData[] quests = ZGDataContainer.GetFBQuest(true);
+        for( int i = 0; i < quests.Length; i++ )
         {
-            if( dFBQuest [ i ].CODE.Equals( Code ) )
+            if( quests [ i ].CODE.Equals( Code ) )
             {
-                return dFBQuest [ i ];
+                return quests [ i ];
             }
         }
 
-        dFBQuest = ZGDataContainer.GetFBQuest(false);        
-        for( int i = 0; i < dFBQuest.Length; i++ )
+        quests = ZGDataContainer.GetFBQuest(false);        
+        for( int i = 0; i < quests.Length; i++ )
         {
-            if( dFBQuest [ i ].CODE.Equals( Code ) )
+            if( quests [ i ].CODE.Equals( Code ) )
             {
-                return dFBQuest [ i ];
+                return quests [ i ];
             }
         }
 
