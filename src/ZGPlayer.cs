@@ -134,15 +134,15 @@ public class ZGPlayer : ZGCharacter
         {
             ZGPlayerData._wcode = "W001";
         }
-        ZGExcelData_Knight zGExcelData_Knight = (ZGExcelData_Knight)ZGDataContainer.GetExcelData("Knight", ZGPlayerData._last_knight);
-        if (zGExcelData_Knight != null)
+        ZGExcelData_Knight knightData = (ZGExcelData_Knight)ZGDataContainer.GetExcelData("Knight", ZGPlayerData._last_knight);
+        if (knightData != null)
         {
-            zGExcelData_Knight.Copy(this._playerData);
+            knightData.Copy(this._playerData);
         }
-        ZGExcelData_Weapon zGExcelData_Weapon = (ZGExcelData_Weapon)ZGDataContainer.GetExcelData("Weapon", ZGPlayerData._wcode);
-        if (zGExcelData_Weapon != null)
+        ZGExcelData_Weapon weaponData = (ZGExcelData_Weapon)ZGDataContainer.GetExcelData("Weapon", ZGPlayerData._wcode);
+        if (weaponData != null)
         {
-            zGExcelData_Weapon.Copy(this._playerWeaponData);
+            weaponData.Copy(this._playerWeaponData);
         }
     }
 
@@ -155,7 +155,7 @@ public class ZGPlayer : ZGCharacter
     {
         if (playersData != null && weaponData != null)
         {
-            this.SetState(0);
+            this.SetState((int)CHARACTER_STATE_TYPE.LIFE);
             this._thisTRS.localScale = Vector3.one;
             this._thisTRS.localPosition = Vector3.zero;
             this._stateUpdate = null;
@@ -193,12 +193,12 @@ public class ZGPlayer : ZGCharacter
             // Slot 1 is the ONEPUNCH slot (see SetBuff); its effect sprite is chosen per knight by
             // the name plus "_fever".
             SpriteRenderer component = this._buffData[1]._effectObject.GetComponent<SpriteRenderer>();
-            string text = ZGLog.Msg(new string[]
+            string feverSpriteName = ZGLog.Msg(new string[]
             {
                 playersData.NAME,
                 "_fever"
             });
-            component.sprite = ZGDataContainer.GetSprite(text);
+            component.sprite = ZGDataContainer.GetSprite(feverSpriteName);
             // Starting hearts equal the number of heart sprites in the UI.
             this.HEART_COUNT = ZGUIManager._instance._heartUI._heart.Length;
             playersData.Copy(this._playerData);
@@ -216,14 +216,14 @@ public class ZGPlayer : ZGCharacter
             this._coin = 0;
             // An empty knight name falls back to "ZIG" so an animator controller is still looked
             // up.
-            string text2 = (!string.IsNullOrEmpty(this._playerData.NAME)) ? this._playerData.NAME : "ZIG";
-            string text3 = ZGLog.Msg(new string[]
+            string knightName = !string.IsNullOrEmpty(this._playerData.NAME) ? this._playerData.NAME : "ZIG";
+            string controllerName = ZGLog.Msg(new string[]
             {
                 "CTRL_",
-                text2
+                knightName
             });
-            this._animator.runtimeAnimatorController = ZGDataContainer.GetRuntimeAnimatorController(text3);
-            this._animator.SetInteger("Change", 0);
+            this._animator.runtimeAnimatorController = ZGDataContainer.GetRuntimeAnimatorController(controllerName);
+            this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
             // Knight K059 starts in a special animator state (101) and has not yet played its
             // transform; JumpCheck triggers it later.
             if (this._playerData.CODE.Equals("K059"))
@@ -235,33 +235,31 @@ public class ZGPlayer : ZGCharacter
             // Attack = (weapon damage + weapon level) scaled by the knight's skill, then
             // truncated. Example: DAMAGE 10, _wlevel 2 gives 12; WEAPON_15 gives 12 * 1.15 = 13.8,
             // stored as 13.
-            int num = this._playerWeaponData.DAMAGE + ZGPlayerData._wlevel;
-            float num2 = num;
+            float attack = this._playerWeaponData.DAMAGE + ZGPlayerData._wlevel;
             switch (this._playerData.SKILL)
             {
                 case KNIGHT_SKILL.WEAPON:
                     // INCREASE is a whole-number percent: 20 means +20%.
-                    num2 += num2 * (this._playerData.INCREASE * 0.01f);
+                    attack += attack * (this._playerData.INCREASE * 0.01f);
                     break;
                 case KNIGHT_SKILL.WEAPON_15:
-                    num2 += num2 * 0.15f;
+                    attack += attack * 0.15f;
                     break;
                 case KNIGHT_SKILL.WEAPON_10:
-                    num2 += num2 * 0.1f;
+                    attack += attack * 0.1f;
                     break;
                 case KNIGHT_SKILL.WEAPON_5:
-                    num2 += num2 * 0.05f;
+                    attack += attack * 0.05f;
                     break;
             }
-            num = (int)num2;
-            this._playerData.ATT = num;
-            string text4 = ZGLog.Msg(new string[]
+            this._playerData.ATT = (int)attack;
+            string weaponSpriteName = ZGLog.Msg(new string[]
             {
                 this._playerWeaponData.NUMBER.ToString(),
                 ".",
                 this._playerWeaponData.NAME
             });
-            this._weaponSpriteRenderer.sprite = ZGDataContainer.GetSprite(text4);
+            this._weaponSpriteRenderer.sprite = ZGDataContainer.GetSprite(weaponSpriteName);
             this._weaponSpriteRenderer.transform.parent.gameObject.SetActive(true);
             this._weaponSpriteRenderer.transform.parent.localRotation = Quaternion.Euler(Vector3.zero);
             ZGPlayerInfoUi.Refresh();
@@ -368,12 +366,12 @@ public class ZGPlayer : ZGCharacter
     {
         // The lerp factor rises as the sprite's upward speed falls. Example: velocity.y 1 gives 0,
         // so no move at the top; -1 gives 1, a snap to the target.
-        float d = (1f - base._spriteRender.GetComponent<Rigidbody2D>().velocity.y) * 0.5f;
+        float lerpFactor = (1f - base._spriteRender.GetComponent<Rigidbody2D>().velocity.y) * 0.5f;
         // Outside the LIFE state the hero only glides to _endPos; none of the block rules below
         // run.
         if (this._charaterType != CHARACTER_STATE_TYPE.LIFE)
         {
-            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, d);
+            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
         }
         else
         {
@@ -406,19 +404,19 @@ public class ZGPlayer : ZGCharacter
     /// </summary>
     private void JumpFixedUpdate()
     {
-        float d = (1f - base._spriteRender.GetComponent<Rigidbody2D>().velocity.y) * 0.5f;
+        float lerpFactor = (1f - base._spriteRender.GetComponent<Rigidbody2D>().velocity.y) * 0.5f;
         if (this._isJump)
         {
-            if (d > 0.2f)
+            if (lerpFactor > 0.2f)
             {
                 if (ZGBlockManager._currentBlock != null)
                 {
                     // If the current block has moved more than 0.05 units away from the jump
-                    // target, the landing is treated as a miss and the hero falls (state 101).
-                    float num = Vector2.Distance(this._endPos, ZGBlockManager._currentBlock._thisTRS.position);
-                    if (num > 0.05f)
+                    // target, the landing is treated as a miss and the hero falls (DROP_DIE).
+                    float distance = Vector2.Distance(this._endPos, ZGBlockManager._currentBlock._thisTRS.position);
+                    if (distance > 0.05f)
                     {
-                        this.SetState(101);
+                        this.SetState((int)CHARACTER_STATE_TYPE.DROP_DIE);
                         return;
                     }
                     this._endPos = ZGBlockManager._currentBlock.transform.position;
@@ -430,18 +428,18 @@ public class ZGPlayer : ZGCharacter
                     if (this.TEST_MODE)
                     {
                         this._endPos = ZGBlockManager.BeforeMove(this, this._isLeft);
-                        this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, d);
+                        this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
                     }
                     else
                     {
-                        this.SetState(101);
+                        this.SetState((int)CHARACTER_STATE_TYPE.DROP_DIE);
                     }
                 }
                 else if (ZGBlockManager._currentBlock._blockType == BLOCK_TYPE.WALL)
                 {
                     // A wall sends the hero back to the block it came from.
                     this._endPos = ZGBlockManager.BeforeMove(this, this._isLeft);
-                    this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, d);
+                    this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
                 }
                 else
                 {
@@ -456,7 +454,7 @@ public class ZGPlayer : ZGCharacter
                     {
                         if (ZGBlockManager._currentBlock._chestTRS != null)
                         {
-                            this.ActionChest(d);
+                            this.ActionChest(lerpFactor);
                         }
                         else
                         {
@@ -475,7 +473,7 @@ public class ZGPlayer : ZGCharacter
                                         ZGBlockManager._currentBlock._angelTRS.SendMessage("Stand");
                                     }
                                 }
-                                this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, d);
+                                this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
                             }
                         }
                     }
@@ -483,7 +481,7 @@ public class ZGPlayer : ZGCharacter
             }
             else
             {
-                this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, d);
+                this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
             }
         }
         // Eases back the 0.9 vertical squash set at jump start toward normal scale.
@@ -500,8 +498,8 @@ public class ZGPlayer : ZGCharacter
         {
             return;
         }
-        float num = Vector3.Distance(this._thisTRS.position, this._endPos);
-        if (num <= 0.1f && this._isJump)
+        float distance = Vector3.Distance(this._thisTRS.position, this._endPos);
+        if (distance <= 0.1f && this._isJump)
         {
             this._thisTRS.position = this._endPos;
             this._isJump = false;
@@ -510,7 +508,7 @@ public class ZGPlayer : ZGCharacter
             // This dereferences the current block without a null check, so the jump target must be
             // a real block at this point.
             ZGBlockManager._currentBlock.StandBlock(this._thisTRS);
-            this._animator.SetInteger("Change", 0);
+            this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
             // K059 plays its transform once, on the first landing on a block flagged _isMake.
             if (this._playerData.CODE.Equals("K059") && ZGBlockManager._currentBlock._isMake && !this._isPlayTransformerChange)
             {
@@ -579,7 +577,7 @@ public class ZGPlayer : ZGCharacter
             {
                 this._isLeft = !this._isLeft;
             }
-            base._spriteRender.transform.localRotation = ((!this._isLeft) ? ZGCharacter.RIght : ZGCharacter.Left);
+            base._spriteRender.transform.localRotation = (!this._isLeft ? ZGCharacter.RIght : ZGCharacter.Left);
             base._spriteRender.GetComponent<Rigidbody2D>().velocity = Vector3.up * this._jumpPower;
             this._thisTRS.localScale = new Vector3(1f, 0.9f, 1f);
             this._endPos = ZGBlockManager.NextMove(this, this._isLeft);
@@ -588,11 +586,11 @@ public class ZGPlayer : ZGCharacter
             {
                 ZGSoundMgr.PlaySound("Jump");
             }
-            this._animator.SetInteger("Change", 3);
+            this._animator.SetInteger("Change", (int)ANIMATION_TYPE.JUMP);
         }
         else
         {
-            this._saveButton = ((!this._isLeft) ? 2 : 1);
+            this._saveButton = (!this._isLeft ? 2 : 1);
         }
     }
 
@@ -614,14 +612,14 @@ public class ZGPlayer : ZGCharacter
     {
         if (target != null)
         {
-            Transform transform = UnityEngine.Object.Instantiate<Transform>(this._hitEffect);
-            if (transform != null)
+            Transform effect = UnityEngine.Object.Instantiate<Transform>(this._hitEffect);
+            if (effect != null)
             {
                 Vector3 position = target.position;
                 position.x += this._hitEffectOffset.x;
                 position.y += this._hitEffectOffset.y;
                 position.z = 0f;
-                transform.position = position;
+                effect.position = position;
             }
         }
         else
@@ -645,7 +643,7 @@ public class ZGPlayer : ZGCharacter
             case CHARACTER_STATE_TYPE.LIFE:
                 this._thisTRS.localScale = Vector3.one;
                 this._stateUpdate = null;
-                this._animator.SetInteger("Change", 0);
+                this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
                 this._animator.speed = 1f;
                 base._spriteRender.GetComponent<Collider2D>().enabled = true;
                 base._spriteRender.transform.localPosition = Vector3.zero;
@@ -653,25 +651,25 @@ public class ZGPlayer : ZGCharacter
             case CHARACTER_STATE_TYPE.BLOCK_DIE:
                 ZGSoundMgr.PlaySound("spring");
                 this._stateUpdate = new ZGCharacter.delegateStateUpdate(this.BlockDieUpdate);
-                this._animator.SetInteger("Change", 0);
+                this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
                 this._animator.speed = 0f;
                 break;
             case CHARACTER_STATE_TYPE.DROP_DIE:
                 ZGSoundMgr.PlaySound("falling");
                 this._stateUpdate = new ZGCharacter.delegateStateUpdate(this.DropDieUpdate);
-                this._animator.SetInteger("Change", 0);
+                this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
                 this._animator.speed = 0f;
                 break;
             case CHARACTER_STATE_TYPE.FIRE_DIE:
                 ZGSoundMgr.PlaySound("falling");
                 this._stateUpdate = new ZGCharacter.delegateStateUpdate(this.DropDieUpdate);
-                this._animator.SetInteger("Change", 0);
+                this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
                 this._animator.speed = 0f;
                 break;
             case CHARACTER_STATE_TYPE.HIT_MODE_CLEAR:
                 // Hit mode clear opens the end popup after 3 seconds and freezes the animator.
                 base.Invoke("DiePopupTimeChecked", 3f);
-                this._animator.SetInteger("Change", 0);
+                this._animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
                 this._animator.speed = 0f;
                 ZGUIManager._instance._bossKillEffect.OnPlay();
                 break;
@@ -679,13 +677,13 @@ public class ZGPlayer : ZGCharacter
         if (this._charaterType == CHARACTER_STATE_TYPE.BLOCK_DIE || this._charaterType == CHARACTER_STATE_TYPE.DROP_DIE)
         {
             // The run's depth is the truncated z position of the hero.
-            int num = (int)ZGPlayer.player.cachedTransform.position.z;
+            int depth = (int)ZGPlayer.player.cachedTransform.position.z;
             if (ZGBlockManager._saveBlock != null)
             {
-                int num2 = (int)((float)ObscuredFloat.Decrypt(ZGBlockManager._saveBlock._encryptZ));
+                int savedDepth = (int)ObscuredFloat.Decrypt(ZGBlockManager._saveBlock._encryptZ);
                 // If that depth is more than 5 from the save block's encrypted z, play stops: time
                 // freezes, an error popup shows, and nothing is saved.
-                if (num < num2 - 5 || num > num2 + 5)
+                if (depth < savedDepth - 5 || depth > savedDepth + 5)
                 {
                     ZGUIManager.OpenErrorPopup("ID_HACK_SENSOR", new Action(ZGBlockManager._saveBlock.HackSensor));
                     Time.timeScale = 0f;
@@ -697,31 +695,31 @@ public class ZGPlayer : ZGCharacter
             // The run's coins go to the saved total once, then the run counter is cleared at the
             // end.
             ZGPlayerData._coin += this._coin;
-            if (ZGPlayerData._best < num)
+            if (ZGPlayerData._best < depth)
             {
-                ZGPlayerData._best = num;
+                ZGPlayerData._best = depth;
             }
-            ZGExcelLoader_DailyQuest.QuestPlay(DALILYQUEST_TYPE.ARRIVE, num);
+            ZGExcelLoader_DailyQuest.QuestPlay(DALILYQUEST_TYPE.ARRIVE, depth);
             ZGExcelData_Achivement[] achivementsList = ZGDataContainer.GetAchivementsList();
             for (int i = 0; i < achivementsList.Length; i++)
             {
                 if (achivementsList[i].TYPE == ACHIVEMENT_TYPE.ARRIVAL)
                 {
-                    bool flag = false;
+                    bool hasRecord = false;
                     for (int j = 0; j < ZGPlayerData._achivementData.Count; j++)
                     {
                         if (ZGPlayerData._achivementData[j].KEY.Equals(achivementsList[i].CODE))
                         {
-                            flag = true;
-                            if (ZGPlayerData._achivementData[j].QUEST_COUNT < num)
+                            hasRecord = true;
+                            if (ZGPlayerData._achivementData[j].QUEST_COUNT < depth)
                             {
-                                ZGPlayerData.SetQuestCnt(achivementsList[i], num);
+                                ZGPlayerData.SetQuestCnt(achivementsList[i], depth);
                             }
                         }
                     }
-                    if (!flag)
+                    if (!hasRecord)
                     {
-                        ZGPlayerData.SetQuestCnt(achivementsList[i], num);
+                        ZGPlayerData.SetQuestCnt(achivementsList[i], depth);
                     }
                 }
                 else
@@ -731,13 +729,13 @@ public class ZGPlayer : ZGCharacter
                         // Fail achievements: a fall below depth 100 counts for LESS_100, 1000 or
                         // more for OVER_1000, otherwise for plain FAIL. Only the first match
                         // counts per entry.
-                        if (num < 100 && achivementsList[i].TARGET_ID.Equals("LESS_100"))
+                        if (depth < 100 && achivementsList[i].TARGET_ID.Equals("LESS_100"))
                         {
                             ZGPlayerData.AddQuestCnt(achivementsList[i]);
                         }
                         else
                         {
-                            if (num >= 1000 && achivementsList[i].TARGET_ID.Equals("OVER_1000"))
+                            if (depth >= 1000 && achivementsList[i].TARGET_ID.Equals("OVER_1000"))
                             {
                                 ZGPlayerData.AddQuestCnt(achivementsList[i]);
                             }
@@ -854,32 +852,32 @@ public class ZGPlayer : ZGCharacter
     public void Revive()
     {
         // A drop death looks for the safe block one unit back from where the hero fell.
-        float num = ZGPlayer.player.cachedTransform.position.z;
+        float depth = ZGPlayer.player.cachedTransform.position.z;
         if (this._charaterType == CHARACTER_STATE_TYPE.DROP_DIE)
         {
-            num -= 1f;
+            depth -= 1f;
         }
         // If no block is found (the town's pattern alone) the hero revives where he stands.
-        ZGBlock zGBlock = ZGBlockManager.FindBlock(num);
-        if (zGBlock != null)
+        ZGBlock reviveBlock = ZGBlockManager.FindBlock(depth);
+        if (reviveBlock != null)
         {
             this._blockDieWaitTIme = 0.5f;
-            ZGBlockManager.SetSafeBlock(zGBlock);
-            if (zGBlock._blockObjectType != BLOCK_OBJECT.BOSS)
+            ZGBlockManager.SetSafeBlock(reviveBlock);
+            if (reviveBlock._blockObjectType != BLOCK_OBJECT.BOSS)
             {
                 // Monsters near the revive block turn to gold, except on a boss block.
-                ZGBlockManager.ChangeMonsterToGold(zGBlock, 5);
+                ZGBlockManager.ChangeMonsterToGold(reviveBlock, 5);
             }
-            this.SetState(0);
+            this.SetState((int)CHARACTER_STATE_TYPE.LIFE);
             // The hero is placed on the left side of the block when it has one, otherwise on the
             // right.
-            this._thisTRS.localPosition = (this._endPos = ((!(zGBlock._leftScript != null)) ? zGBlock._right.position : zGBlock._left.position));
-            ZGBlockManager._currentBlock = ((!(zGBlock._leftScript != null)) ? zGBlock._rightScript : zGBlock._leftScript);
+            this._thisTRS.localPosition = (this._endPos = (reviveBlock._leftScript == null ? reviveBlock._right.position : reviveBlock._left.position));
+            ZGBlockManager._currentBlock = (reviveBlock._leftScript == null ? reviveBlock._rightScript : reviveBlock._leftScript);
             ZGBlockManager._currentBlock.StandBlock(this._thisTRS);
         }
         else
         {
-            this.SetState(0);
+            this.SetState((int)CHARACTER_STATE_TYPE.LIFE);
             this._endPos = this._thisTRS.position;
         }
         this._saveButton = 0;
@@ -1010,7 +1008,7 @@ public class ZGPlayer : ZGCharacter
         }
     }
 
-    private void ActionChest(float f)
+    private void ActionChest(float lerpFactor)
     {
         if (this._currentChest == null)
         {
@@ -1028,7 +1026,7 @@ public class ZGPlayer : ZGCharacter
         if (this._currentChest._isChest)
         {
             ZGSoundMgr.PlaySound("open_chest");
-            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, f);
+            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
             // A real chest is destroyed and replaced with a new coin worth 3; a mimic takes a hit
             // and sends the hero back.
             UnityEngine.Object.Destroy(this._currentChest.gameObject);
@@ -1045,7 +1043,7 @@ public class ZGPlayer : ZGCharacter
         {
             this._currentChest.Hit();
             this._endPos = ZGBlockManager.BeforeMove(this, this._isLeft);
-            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, f);
+            this._thisTRS.position = Vector3.Lerp(this._thisTRS.position, this._endPos, lerpFactor);
         }
     }
 
@@ -1081,8 +1079,8 @@ public class ZGPlayer : ZGCharacter
         // pref flag keeps it from running again.
         if (this._coin > 980)
         {
-            int @int = EncryptedPlayerPrefs.GetInt("COIN_TAKE_980", 0);
-            if (@int <= 0)
+            int granted = EncryptedPlayerPrefs.GetInt("COIN_TAKE_980", 0);
+            if (granted <= 0)
             {
                 ZGExcelData_Knight knightData = ZGDataContainer.GetKnightData("K007");
                 if (knightData != null && knightData.SEASON <= ZGWWW.Season)
