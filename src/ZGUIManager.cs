@@ -246,19 +246,19 @@ public class ZGUIManager : MonoBehaviour
 		yield return W;
 		if (string.IsNullOrEmpty(W.error))
 		{
-			JSONArray arrary = JSONArray.Parse(W.text);
-			if (arrary != null && arrary.Length > 0)
+			JSONArray notices = JSONArray.Parse(W.text);
+			if (notices != null && notices.Length > 0)
 			{
-				this._1758notifyItem = new ZG1758EventNotifyData[arrary.Length];
+				this._1758notifyItem = new ZG1758EventNotifyData[notices.Length];
 				// Each entry is read into a new data object by field name; the four fields are
 				// passed to the notify UI in server order.
-				for (int i = 0; i < arrary.Length; i++)
+				for (int i = 0; i < notices.Length; i++)
 				{
 					this._1758notifyItem[i] = new ZG1758EventNotifyData();
-					this._1758notifyItem[i].AnnImg = arrary[i].Obj.GetString("AnnImg");
-					this._1758notifyItem[i].AnnUrl = arrary[i].Obj.GetString("AnnUrl");
-					this._1758notifyItem[i].webSiteUrl = arrary[i].Obj.GetString("webSiteUrl");
-					this._1758notifyItem[i].AnnSubject = arrary[i].Obj.GetString("AnnSubject");
+					this._1758notifyItem[i].AnnImg = notices[i].Obj.GetString("AnnImg");
+					this._1758notifyItem[i].AnnUrl = notices[i].Obj.GetString("AnnUrl");
+					this._1758notifyItem[i].webSiteUrl = notices[i].Obj.GetString("webSiteUrl");
+					this._1758notifyItem[i].AnnSubject = notices[i].Obj.GetString("AnnSubject");
 				}
 				this._eventNotify.Make(this._1758notifyItem);
 			}
@@ -532,10 +532,10 @@ public class ZGUIManager : MonoBehaviour
 	{
 		// The saved block's z position is stored encrypted and truncated to int before being sent
 		// as the leaderboard score.
-		int num = (int)ObscuredFloat.Decrypt(ZGBlockManager._saveBlock._encryptZ);
+		int score = (int)ObscuredFloat.Decrypt(ZGBlockManager._saveBlock._encryptZ);
 		if (FuncManager.OnLeaderBoard != null)
 		{
-			FuncManager.OnLeaderBoard(ZGGamePlay.GameMode, num);
+			FuncManager.OnLeaderBoard(ZGGamePlay.GameMode, score);
 		}
 		if (ZGUIManager._instance != null)
 		{
@@ -660,16 +660,16 @@ public class ZGUIManager : MonoBehaviour
 		FuncManager.Analystic();
 		if (AnalysticInfo.category == AnalysticInfo.Category.InApp && AnalysticInfo.action != AnalysticInfo.Action.None)
 		{
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			dictionary.Add("af_quantity", "1");
-			AppsFlyer.trackRichEvent(AnalysticInfo.action.ToString(), dictionary);
+			Dictionary<string, string> eventValues = new Dictionary<string, string>();
+			eventValues.Add("af_quantity", "1");
+			AppsFlyer.trackRichEvent(AnalysticInfo.action.ToString(), eventValues);
 		}
 		if (string.IsNullOrEmpty(ZGAppsflyer.instance.afEvent2))
 		{
 			ZGAppsflyer.instance.afEvent2 = "Y";
-			Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
-			dictionary2.Add("af_quantity", "1");
-			AppsFlyer.trackRichEvent("The First Payment", dictionary2);
+			Dictionary<string, string> firstPaymentValues = new Dictionary<string, string>();
+			firstPaymentValues.Add("af_quantity", "1");
+			AppsFlyer.trackRichEvent("The First Payment", firstPaymentValues);
 			PlayerPrefs.SetString("AppsFlyerEvent2", "Y");
 		}
 	}
@@ -771,12 +771,12 @@ public class ZGUIManager : MonoBehaviour
 
 	public static void BuyCharacter()
 	{
-		ZGMenuProc_Change menuProc_Change = ZGUIManager._instance._changeProc;
-		if (menuProc_Change != null)
+		ZGMenuProc_Change changeProc = ZGUIManager._instance._changeProc;
+		if (changeProc != null)
 		{
-			menuProc_Change._clickSlot.BuyCharacter();
+			changeProc._clickSlot.BuyCharacter();
 			ZGSoundMgr.PlaySound("click_2");
-			ZGPincers.Play(menuProc_Change._clickSlot._box.cachedTransform, new ZGPincers.delegateVoidFunc(menuProc_Change.ItemBuyRefresh));
+			ZGPincers.Play(changeProc._clickSlot._box.cachedTransform, new ZGPincers.delegateVoidFunc(changeProc.ItemBuyRefresh));
 		}
 	}
 
@@ -985,8 +985,8 @@ public class ZGUIManager : MonoBehaviour
 
 	public void Clk_DieBTN_Rank()
 	{
-		string @string = EncryptedPlayerPrefs.GetString("LOGIN_ID");
-		if (string.IsNullOrEmpty(@string))
+		string loginID = EncryptedPlayerPrefs.GetString("LOGIN_ID");
+		if (string.IsNullOrEmpty(loginID))
 		{
 			FuncManager.SocialLogin();
 			return;
