@@ -12,6 +12,5 @@ public class ZGWWWFriendSprite : MonoBehaviour
 	{
 		yield return null;
 		this._spriteRenderer.sprite = ZGDataContainer.GetFriendSprite(this.URL);
-		yield break;
 	}
 }

@@ -36,7 +36,6 @@ public class ZGWWWImage : MonoBehaviour
 		}
 		this._texture.width = this._width;
 		this._texture.height = this._height;
-		yield break;
 	}
 
 	public void Clk_Body()
