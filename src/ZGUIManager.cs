@@ -397,7 +397,6 @@ public class ZGUIManager : MonoBehaviour
 		}
 		time = 0f;
 		this._loadingObject.SetActive(true);
-		yield break;
 	}
 
 	/// <summary>
@@ -409,7 +408,6 @@ public class ZGUIManager : MonoBehaviour
 		this._serverUpload._packetType = SERVER_PACKET.SET_USER_INFO;
 		yield return null;
 		this.Init();
-		yield break;
 	}
 
 	private void Init()
@@ -1014,8 +1012,7 @@ public class ZGUIManager : MonoBehaviour
 
 	public void CoinDraw(int coin)
 	{
-		Transform cachedTransform = this._rePlay._firestBtnLabel._item.Label.cachedTransform;
-		ZGMenuProc_RePlay.GetCoinLabelDraw(cachedTransform, coin);
+		ZGMenuProc_RePlay.GetCoinLabelDraw(this._rePlay._firestBtnLabel._item.Label.cachedTransform, coin);
 	}
 
 	/// <summary>
