@@ -876,7 +876,7 @@ public class ZGUIManager : MonoBehaviour
 		ZGSoundMgr.PlaySound("click_2");
 		this._optionProc._creditObject.SetActive(true);
 		this._optionProc._optionCloseObject.SetActive(false);
-		ZGUIManager.SetEscapeObject(new Action(this.Clk_CloseCredit));
+		ZGUIManager.SetEscapeObject(this.Clk_CloseCredit);
 	}
 
 	/// <summary>
@@ -885,7 +885,7 @@ public class ZGUIManager : MonoBehaviour
 	/// </summary>
 	public void Clk_CloseCredit()
 	{
-		ZGUIManager.PopEscapeObject(new Action(this.Clk_CloseCredit));
+		ZGUIManager.PopEscapeObject(this.Clk_CloseCredit);
 		ZGSoundMgr.PlaySound("click_2");
 		this._optionProc._creditObject.SetActive(false);
 		this._optionProc._optionCloseObject.SetActive(true);
@@ -896,12 +896,12 @@ public class ZGUIManager : MonoBehaviour
 		ZGSoundMgr.PlaySound("click_2");
 		this._optionProc._helpObject.SetActive(true);
 		this._optionProc._optionCloseObject.SetActive(false);
-		ZGUIManager.SetEscapeObject(new Action(this.Clk_CloseHelp));
+		ZGUIManager.SetEscapeObject(this.Clk_CloseHelp);
 	}
 
 	public void Clk_CloseHelp()
 	{
-		ZGUIManager.PopEscapeObject(new Action(this.Clk_CloseHelp));
+		ZGUIManager.PopEscapeObject(this.Clk_CloseHelp);
 		ZGSoundMgr.PlaySound("click_2");
 		this._optionProc._helpObject.SetActive(false);
 		this._optionProc._optionCloseObject.SetActive(true);
@@ -929,7 +929,7 @@ public class ZGUIManager : MonoBehaviour
 	{
 		this._optionProc.OpenInGameOption();
 		ZGSoundMgr.PlaySound("click_2");
-		ZGUIManager.SetEscapeObject(new Action(this._optionProc.CloseInGameOption));
+		ZGUIManager.SetEscapeObject(this._optionProc.CloseInGameOption);
 	}
 
 	public void Clk_ClosePauseOption()
@@ -947,7 +947,7 @@ public class ZGUIManager : MonoBehaviour
 	{
 		this._optionProc.OpenDiePopupOption();
 		ZGSoundMgr.PlaySound("click_2");
-		ZGUIManager.SetEscapeObject(new Action(this._optionProc.CloseDiepopupOption));
+		ZGUIManager.SetEscapeObject(this._optionProc.CloseDiepopupOption);
 	}
 
 	public void Clk_ReStart()
@@ -962,7 +962,7 @@ public class ZGUIManager : MonoBehaviour
 
 	public void Clk_Gamble()
 	{
-		ZGUIManager.SetEscapeObject(new Action(this._rePlay._gambleUI.Clk_Close));
+		ZGUIManager.SetEscapeObject(this._rePlay._gambleUI.Clk_Close);
 		this._rePlay.Gamble();
 	}
 
@@ -1000,12 +1000,12 @@ public class ZGUIManager : MonoBehaviour
 	{
 		if (this._rankProc._openType == OPTION_IN_TYPE.MAINMENU)
 		{
-			ZGUIManager.PopEscapeObject(new Action(this._rankProc.Close));
+			ZGUIManager.PopEscapeObject(this._rankProc.Close);
 			this._rankProc.Close();
 		}
 		else if (this._rankProc._openType == OPTION_IN_TYPE.DIEPOPUP)
 		{
-			ZGUIManager.PopEscapeObject(new Action(this._rankProc.CloseDiepopupRank));
+			ZGUIManager.PopEscapeObject(this._rankProc.CloseDiepopupRank);
 			this._rankProc.CloseDiepopupRank();
 		}
 	}
@@ -1095,13 +1095,13 @@ public class ZGUIManager : MonoBehaviour
 		if (ZGUIManager._instance != null)
 		{
 			ZGUIManager._instance._buffShopUI.OnOpen();
-			ZGUIManager.SetEscapeObject(new Action(ZGUIManager._instance.Clk_CloseBuffShop));
+			ZGUIManager.SetEscapeObject(ZGUIManager._instance.Clk_CloseBuffShop);
 		}
 	}
 
 	public void Clk_CloseBuffShop()
 	{
-		ZGUIManager.PopEscapeObject(new Action(this.Clk_CloseBuffShop));
+		ZGUIManager.PopEscapeObject(this.Clk_CloseBuffShop);
 		this._buffShopUI.CloseAction();
 	}
 
