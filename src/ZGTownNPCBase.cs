@@ -178,7 +178,7 @@ public class ZGTownNPCBase_PRESENT : ZGTownNPCBase
         ZGUIManager._instance._giftCoinNPCLabel._label.Set(ZGUIManager._instance._rePlay.GetFreeCoinText);
     }
 
-    private void ZGServerReceive(JSONObject json)
+    private void TakeTimeCoinReceive(JSONObject json)
     {
         int coin = (int)json.GetNumber("take_coin");
 
@@ -219,7 +219,7 @@ public class ZGTownNPCBase_PRESENT : ZGTownNPCBase
             date = date.AddHours(2);
             date = date.AddMinutes(5);
 
-            ZGWWW._takeTimeCoin._serverReceive = new ZGServerReceive(ZGServerReceive);
+            ZGWWW._takeTimeCoin._serverReceive = new ZGServerReceive(TakeTimeCoinReceive);
             ZGWWW.Connect(ZGWWW._takeTimeCoin);
 
             string title = ZGLocalize.Text("Freecoin");
