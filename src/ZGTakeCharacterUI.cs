@@ -13,21 +13,21 @@ public class ZGTakeCharacterUI : MonoBehaviour
 	{
 		ZGSoundMgr.PlaySound("box_open2");
 		
-		ZGExcelData_Knight _excelData = ZGDataContainer.GetKnightData(CharacerCode);
+		ZGExcelData_Knight knightData = ZGDataContainer.GetKnightData(CharacerCode);
 		
-		if(_excelData != null)
+		if(knightData != null)
 		{
-			_knight.spriteName = _excelData.NAME;
+			_knight.spriteName = knightData.NAME;
 			
-			_name.text = ZGLocalize.Text(_excelData.UI_NAME);
+			_name.text = ZGLocalize.Text(knightData.UI_NAME);
 			
 			for(int i=0; i < _grade.Length; i++)
 			{
-				_grade[i].SetActive(i < _excelData.GRADE);
+				_grade[i].SetActive(i < knightData.GRADE);
 			}
 			
-			float _gradeGridOffset = ((_excelData.GRADE-1) * 75.0f) * 0.5f + 50.0f;
-			_gradeGridTRS.localPosition = new Vector3(-_gradeGridOffset, -350,0);
+			float gradeGridOffset = ((knightData.GRADE-1) * 75.0f) * 0.5f + 50.0f;
+			_gradeGridTRS.localPosition = new Vector3(-gradeGridOffset, -350,0);
 			
 		}
 		
