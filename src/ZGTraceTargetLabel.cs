@@ -28,8 +28,8 @@ public class ZGTraceTargetLabel : MonoBehaviour
 	{
 		if( _target != null )
 		{
-			Vector3 worldViewPoint = _playerCamera.WorldToScreenPoint(_target.position);
-			Vector3 UIWorldPoint = _UiCamera.ScreenToWorldPoint(worldViewPoint);
+			Vector3 screenPoint = _playerCamera.WorldToScreenPoint(_target.position);
+			Vector3 UIWorldPoint = _UiCamera.ScreenToWorldPoint(screenPoint);
 
 			UIWorldPoint.x += _xOffset;
 			UIWorldPoint.y += _yOffset;
