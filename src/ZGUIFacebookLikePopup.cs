@@ -32,9 +32,9 @@ public class ZGUIFacebookLikePopup : MonoBehaviour
 		
 		_panel.alpha = 0;
 		
-		TweenAlpha _ta = TweenAlpha.Begin(_panel.gameObject, 1.0f, 1);
-		_ta.eventReceiver = null;
-		_ta.callWhenFinished = string.Empty;
+		TweenAlpha tween = TweenAlpha.Begin(_panel.gameObject, 1.0f, 1);
+		tween.eventReceiver = null;
+		tween.callWhenFinished = string.Empty;
 		gameObject.SetActive(true);
 
 		if(ZGPacket_FACEBOOK_COIN.FACE_BOOK_SEET_KNIGHT == false)
@@ -62,9 +62,9 @@ public class ZGUIFacebookLikePopup : MonoBehaviour
 		_close = true;
 		_panel.alpha = 1; 
 		
-		TweenAlpha _ta = TweenAlpha.Begin(_panel.gameObject, 0.2f, 0);
-		_ta.eventReceiver = gameObject;
-		_ta.callWhenFinished = "Close";
+		TweenAlpha tween = TweenAlpha.Begin(_panel.gameObject, 0.2f, 0);
+		tween.eventReceiver = gameObject;
+		tween.callWhenFinished = "Close";
 
 		ZGUIManager.PopEscapeObject(Clk_NO);
 	}	
