@@ -369,12 +369,12 @@ public static class ZGPlayerData
 	public static void BuyCharacter(ZGExcelData_Knight buyCharacter)
 	{
 		// Only the first achievement of type TAKE is counted for a purchase.
-		ZGExcelData_Achivement[] temp = ZGDataContainer.GetAchivementsList();
-		for(int ii = 0; ii < temp.Length; ++ii)
+		ZGExcelData_Achivement[] achivements = ZGDataContainer.GetAchivementsList();
+		for(int ii = 0; ii < achivements.Length; ++ii)
 		{
-			if(temp[ii].TYPE == ACHIVEMENT_TYPE.TAKE)
+			if(achivements[ii].TYPE == ACHIVEMENT_TYPE.TAKE)
 			{
-				AddQuestCnt(temp[ii]);
+				AddQuestCnt(achivements[ii]);
 				break;
 			}
 		}
