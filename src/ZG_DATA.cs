@@ -523,7 +523,7 @@ public static class ZGOPTION
                 dataString = "Y";
             }
 
-            return dataString.Equals("Y") ? true : false;
+            return dataString.Equals("Y");
         }
     }
     public static string COUNTRY
