@@ -30,7 +30,7 @@ public class ZGScarecrow : ZGMonster
 
         ZGScarecrowTalkUI.SetScarecrow(this);
 
-        _animator.SetInteger("Change", 0);
+        _animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
     }
 
     public override void PlaySound_DAMAGE()
@@ -47,14 +47,14 @@ public class ZGScarecrow : ZGMonster
         {
             if (_isDIe == false)
             {
-                _animator.SetInteger("Change", 1);
+                _animator.SetInteger("Change", (int)ANIMATION_TYPE.DAMAGE);
 
                 Die();
             }
         }
         else
         {
-            _animator.SetInteger("Change", 1);
+            _animator.SetInteger("Change", (int)ANIMATION_TYPE.DAMAGE);
         }
     }
 
@@ -62,7 +62,7 @@ public class ZGScarecrow : ZGMonster
     {
         _isDIe = true;
 
-        _animator.SetInteger("Change", 2);
+        _animator.SetInteger("Change", (int)ANIMATION_TYPE.DIE);
 
         ZGBlockManager.MakeHitModePattern(_thisTRS.parent.GetComponent<ZGBlock>(), 81);
 
@@ -78,7 +78,7 @@ public class ZGScarecrow : ZGMonster
         }
         else
         {
-            _animator.SetInteger("Change", 0);
+            _animator.SetInteger("Change", (int)ANIMATION_TYPE.IDLE);
         }
     }
 
