@@ -246,19 +246,19 @@ public class ZGUIManager : MonoBehaviour
 		yield return W;
 		if (string.IsNullOrEmpty(W.error))
 		{
-			JSONArray arrary = JSONArray.Parse(W.text);
-			if (arrary != null && arrary.Length > 0)
+			JSONArray notices = JSONArray.Parse(W.text);
+			if (notices != null && notices.Length > 0)
 			{
-				this._1758notifyItem = new ZG1758EventNotifyData[arrary.Length];
+				this._1758notifyItem = new ZG1758EventNotifyData[notices.Length];
 				// Each entry is read into a new data object by field name; the four fields are
 				// passed to the notify UI in server order.
-				for (int i = 0; i < arrary.Length; i++)
+				for (int i = 0; i < notices.Length; i++)
 				{
 					this._1758notifyItem[i] = new ZG1758EventNotifyData();
-					this._1758notifyItem[i].AnnImg = arrary[i].Obj.GetString("AnnImg");
-					this._1758notifyItem[i].AnnUrl = arrary[i].Obj.GetString("AnnUrl");
-					this._1758notifyItem[i].webSiteUrl = arrary[i].Obj.GetString("webSiteUrl");
-					this._1758notifyItem[i].AnnSubject = arrary[i].Obj.GetString("AnnSubject");
+					this._1758notifyItem[i].AnnImg = notices[i].Obj.GetString("AnnImg");
+					this._1758notifyItem[i].AnnUrl = notices[i].Obj.GetString("AnnUrl");
+					this._1758notifyItem[i].webSiteUrl = notices[i].Obj.GetString("webSiteUrl");
+					this._1758notifyItem[i].AnnSubject = notices[i].Obj.GetString("AnnSubject");
 				}
 				this._eventNotify.Make(this._1758notifyItem);
 			}
@@ -397,7 +397,6 @@ public class ZGUIManager : MonoBehaviour
 		}
 		time = 0f;
 		this._loadingObject.SetActive(true);
-		yield break;
 	}
 
 	/// <summary>
@@ -409,7 +408,6 @@ public class ZGUIManager : MonoBehaviour
 		this._serverUpload._packetType = SERVER_PACKET.SET_USER_INFO;
 		yield return null;
 		this.Init();
-		yield break;
 	}
 
 	private void Init()
@@ -532,10 +530,10 @@ public class ZGUIManager : MonoBehaviour
 	{
 		// The saved block's z position is stored encrypted and truncated to int before being sent
 		// as the leaderboard score.
-		int num = (int)ObscuredFloat.Decrypt(ZGBlockManager._saveBlock._encryptZ);
+		int score = (int)ObscuredFloat.Decrypt(ZGBlockManager._saveBlock._encryptZ);
 		if (FuncManager.OnLeaderBoard != null)
 		{
-			FuncManager.OnLeaderBoard(ZGGamePlay.GameMode, num);
+			FuncManager.OnLeaderBoard(ZGGamePlay.GameMode, score);
 		}
 		if (ZGUIManager._instance != null)
 		{
@@ -660,16 +658,16 @@ public class ZGUIManager : MonoBehaviour
 		FuncManager.Analystic();
 		if (AnalysticInfo.category == AnalysticInfo.Category.InApp && AnalysticInfo.action != AnalysticInfo.Action.None)
 		{
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			dictionary.Add("af_quantity", "1");
-			AppsFlyer.trackRichEvent(AnalysticInfo.action.ToString(), dictionary);
+			Dictionary<string, string> eventValues = new Dictionary<string, string>();
+			eventValues.Add("af_quantity", "1");
+			AppsFlyer.trackRichEvent(AnalysticInfo.action.ToString(), eventValues);
 		}
 		if (string.IsNullOrEmpty(ZGAppsflyer.instance.afEvent2))
 		{
 			ZGAppsflyer.instance.afEvent2 = "Y";
-			Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
-			dictionary2.Add("af_quantity", "1");
-			AppsFlyer.trackRichEvent("The First Payment", dictionary2);
+			Dictionary<string, string> firstPaymentValues = new Dictionary<string, string>();
+			firstPaymentValues.Add("af_quantity", "1");
+			AppsFlyer.trackRichEvent("The First Payment", firstPaymentValues);
 			PlayerPrefs.SetString("AppsFlyerEvent2", "Y");
 		}
 	}
@@ -771,12 +769,12 @@ public class ZGUIManager : MonoBehaviour
 
 	public static void BuyCharacter()
 	{
-		ZGMenuProc_Change menuProc_Change = ZGUIManager._instance._changeProc;
-		if (menuProc_Change != null)
+		ZGMenuProc_Change changeProc = ZGUIManager._instance._changeProc;
+		if (changeProc != null)
 		{
-			menuProc_Change._clickSlot.BuyCharacter();
+			changeProc._clickSlot.BuyCharacter();
 			ZGSoundMgr.PlaySound("click_2");
-			ZGPincers.Play(menuProc_Change._clickSlot._box.cachedTransform, new ZGPincers.delegateVoidFunc(menuProc_Change.ItemBuyRefresh));
+			ZGPincers.Play(changeProc._clickSlot._box.cachedTransform, new ZGPincers.delegateVoidFunc(changeProc.ItemBuyRefresh));
 		}
 	}
 
@@ -878,7 +876,7 @@ public class ZGUIManager : MonoBehaviour
 		ZGSoundMgr.PlaySound("click_2");
 		this._optionProc._creditObject.SetActive(true);
 		this._optionProc._optionCloseObject.SetActive(false);
-		ZGUIManager.SetEscapeObject(new Action(this.Clk_CloseCredit));
+		ZGUIManager.SetEscapeObject(this.Clk_CloseCredit);
 	}
 
 	/// <summary>
@@ -887,7 +885,7 @@ public class ZGUIManager : MonoBehaviour
 	/// </summary>
 	public void Clk_CloseCredit()
 	{
-		ZGUIManager.PopEscapeObject(new Action(this.Clk_CloseCredit));
+		ZGUIManager.PopEscapeObject(this.Clk_CloseCredit);
 		ZGSoundMgr.PlaySound("click_2");
 		this._optionProc._creditObject.SetActive(false);
 		this._optionProc._optionCloseObject.SetActive(true);
@@ -898,12 +896,12 @@ public class ZGUIManager : MonoBehaviour
 		ZGSoundMgr.PlaySound("click_2");
 		this._optionProc._helpObject.SetActive(true);
 		this._optionProc._optionCloseObject.SetActive(false);
-		ZGUIManager.SetEscapeObject(new Action(this.Clk_CloseHelp));
+		ZGUIManager.SetEscapeObject(this.Clk_CloseHelp);
 	}
 
 	public void Clk_CloseHelp()
 	{
-		ZGUIManager.PopEscapeObject(new Action(this.Clk_CloseHelp));
+		ZGUIManager.PopEscapeObject(this.Clk_CloseHelp);
 		ZGSoundMgr.PlaySound("click_2");
 		this._optionProc._helpObject.SetActive(false);
 		this._optionProc._optionCloseObject.SetActive(true);
@@ -931,7 +929,7 @@ public class ZGUIManager : MonoBehaviour
 	{
 		this._optionProc.OpenInGameOption();
 		ZGSoundMgr.PlaySound("click_2");
-		ZGUIManager.SetEscapeObject(new Action(this._optionProc.CloseInGameOption));
+		ZGUIManager.SetEscapeObject(this._optionProc.CloseInGameOption);
 	}
 
 	public void Clk_ClosePauseOption()
@@ -949,7 +947,7 @@ public class ZGUIManager : MonoBehaviour
 	{
 		this._optionProc.OpenDiePopupOption();
 		ZGSoundMgr.PlaySound("click_2");
-		ZGUIManager.SetEscapeObject(new Action(this._optionProc.CloseDiepopupOption));
+		ZGUIManager.SetEscapeObject(this._optionProc.CloseDiepopupOption);
 	}
 
 	public void Clk_ReStart()
@@ -964,7 +962,7 @@ public class ZGUIManager : MonoBehaviour
 
 	public void Clk_Gamble()
 	{
-		ZGUIManager.SetEscapeObject(new Action(this._rePlay._gambleUI.Clk_Close));
+		ZGUIManager.SetEscapeObject(this._rePlay._gambleUI.Clk_Close);
 		this._rePlay.Gamble();
 	}
 
@@ -985,8 +983,8 @@ public class ZGUIManager : MonoBehaviour
 
 	public void Clk_DieBTN_Rank()
 	{
-		string @string = EncryptedPlayerPrefs.GetString("LOGIN_ID");
-		if (string.IsNullOrEmpty(@string))
+		string loginID = EncryptedPlayerPrefs.GetString("LOGIN_ID");
+		if (string.IsNullOrEmpty(loginID))
 		{
 			FuncManager.SocialLogin();
 			return;
@@ -1002,20 +1000,19 @@ public class ZGUIManager : MonoBehaviour
 	{
 		if (this._rankProc._openType == OPTION_IN_TYPE.MAINMENU)
 		{
-			ZGUIManager.PopEscapeObject(new Action(this._rankProc.Close));
+			ZGUIManager.PopEscapeObject(this._rankProc.Close);
 			this._rankProc.Close();
 		}
 		else if (this._rankProc._openType == OPTION_IN_TYPE.DIEPOPUP)
 		{
-			ZGUIManager.PopEscapeObject(new Action(this._rankProc.CloseDiepopupRank));
+			ZGUIManager.PopEscapeObject(this._rankProc.CloseDiepopupRank);
 			this._rankProc.CloseDiepopupRank();
 		}
 	}
 
 	public void CoinDraw(int coin)
 	{
-		Transform cachedTransform = this._rePlay._firestBtnLabel._item.Label.cachedTransform;
-		ZGMenuProc_RePlay.GetCoinLabelDraw(cachedTransform, coin);
+		ZGMenuProc_RePlay.GetCoinLabelDraw(this._rePlay._firestBtnLabel._item.Label.cachedTransform, coin);
 	}
 
 	/// <summary>
@@ -1098,13 +1095,13 @@ public class ZGUIManager : MonoBehaviour
 		if (ZGUIManager._instance != null)
 		{
 			ZGUIManager._instance._buffShopUI.OnOpen();
-			ZGUIManager.SetEscapeObject(new Action(ZGUIManager._instance.Clk_CloseBuffShop));
+			ZGUIManager.SetEscapeObject(ZGUIManager._instance.Clk_CloseBuffShop);
 		}
 	}
 
 	public void Clk_CloseBuffShop()
 	{
-		ZGUIManager.PopEscapeObject(new Action(this.Clk_CloseBuffShop));
+		ZGUIManager.PopEscapeObject(this.Clk_CloseBuffShop);
 		this._buffShopUI.CloseAction();
 	}
 
