@@ -36,7 +36,7 @@ public class ZGAngel : ZGCharacter
 		// Steps to the next angel buff and wraps at 4. For example, 3 becomes 4, which resets to
 		// ONEPUNCH.
 		_angelBuff = (PLAYER_BUFF)((int)_angelBuff + 1);
-		if ((int)_angelBuff >= 4)
+		if (_angelBuff >= PLAYER_BUFF.ANGEL_MAX)
 		{
 			_angelBuff = PLAYER_BUFF.ONEPUNCH;
 		}
@@ -51,7 +51,7 @@ public class ZGAngel : ZGCharacter
 		// Steps to the next devil buff and wraps at 8. For example, 7 becomes 8, which resets to
 		// REVERSE.
 		_divelBuff = (PLAYER_BUFF)((int)_divelBuff + 1);
-		if ((int)_divelBuff >= 8)
+		if (_divelBuff >= PLAYER_BUFF.DEVIL_MAX)
 		{
 			_divelBuff = PLAYER_BUFF.REVERSE;
 		}
@@ -75,7 +75,7 @@ public class ZGAngel : ZGCharacter
 			_currentBuff = _divelBuff = (PLAYER_BUFF)UnityEngine.Random.Range(5, 8);
 		}
 		// The setter advances the picked buff by one step, so a pick of 2 shows and grants 3.
-		_isAngel		= (int)_currentBuff < 4;
+		_isAngel		= _currentBuff < PLAYER_BUFF.ANGEL_MAX;
 
 		_time = _buffChangeTime;
 	}
@@ -97,7 +97,7 @@ public class ZGAngel : ZGCharacter
 	{
 		// Values of 5 and up are devil buffs. The counter rises only while K025's SEASON is not
 		// above ZGWWW.Season. Once it reaches 30, each devil pickup calls TakeHideCharacter.
-		if ((int)_currentBuff >= 5)
+		if (_currentBuff >= PLAYER_BUFF.REVERSE)
 		{
 			int count	= EncryptedPlayerPrefs.GetInt("DEVEL_COUNT", 0);
 			if (count < 30)
@@ -123,7 +123,7 @@ public class ZGAngel : ZGCharacter
 		{
 			ZGPlayer.player.SetBuff(_currentBuff);
 		}
-		else if ((int)_currentBuff < 5)
+		else if (_currentBuff < PLAYER_BUFF.REVERSE)
 		{
 			ZGPlayer.player.SetBuff(_currentBuff);
 		}
