@@ -495,18 +495,18 @@ public class ZGBlockManager : MonoBehaviour {
             }
         }
 
-        ZGBlock left = null;
+        ZGBlock next = null;
         if (block._left != null)
         {
-            left = block._left.GetComponent<ZGBlock>();
-            ChangeMonsterToGold(left);
-            ChangeMonsterToGold(left, count + 1);
+            next = block._left.GetComponent<ZGBlock>();
+            ChangeMonsterToGold(next);
+            ChangeMonsterToGold(next, count + 1);
         }
         if (block._right != null)
         {
-            left = block._right.GetComponent<ZGBlock>();
-            ChangeMonsterToGold(left);
-            ChangeMonsterToGold(left, count + 1);
+            next = block._right.GetComponent<ZGBlock>();
+            ChangeMonsterToGold(next);
+            ChangeMonsterToGold(next, count + 1);
         }
     }
 
@@ -555,18 +555,18 @@ public class ZGBlockManager : MonoBehaviour {
             return;
         }
 
-        ZGBlock left = null;
+        ZGBlock next = null;
         if (block._left != null)
         {
-            left = block._left.GetComponent<ZGBlock>();
-            ChangeNormalBlockToWeakBlock(left);
-            ChangeNormalBlockToWeakBlock(left, count + 1);
+            next = block._left.GetComponent<ZGBlock>();
+            ChangeNormalBlockToWeakBlock(next);
+            ChangeNormalBlockToWeakBlock(next, count + 1);
         }
         if (block._right != null)
         {
-            left = block._right.GetComponent<ZGBlock>();
-            ChangeNormalBlockToWeakBlock(left);
-            ChangeNormalBlockToWeakBlock(left, count + 1);
+            next = block._right.GetComponent<ZGBlock>();
+            ChangeNormalBlockToWeakBlock(next);
+            ChangeNormalBlockToWeakBlock(next, count + 1);
         }
     }
 
@@ -600,22 +600,22 @@ public class ZGBlockManager : MonoBehaviour {
                     }
                     else
                     {
-                        ZGBlock left;
+                        ZGBlock nextBlock;
                         if (block._left != null)
                         {
-                            left = block._leftScript;
+                            nextBlock = block._leftScript;
                         }
                         else
                         {
-                            left = block._rightScript;
+                            nextBlock = block._rightScript;
                         }
 
-                        if (left != null)
+                        if (nextBlock != null)
                         {
-                            left._blockObjectType = BLOCK_OBJECT.BOSS;
-                            left._monsterTRS = block._monsterTRS;
-                            left._monsterTRS.parent = left._thisTRS;
-                            left._monsterTRS.localPosition = Vector3.zero;
+                            nextBlock._blockObjectType = BLOCK_OBJECT.BOSS;
+                            nextBlock._monsterTRS = block._monsterTRS;
+                            nextBlock._monsterTRS.parent = nextBlock._thisTRS;
+                            nextBlock._monsterTRS.localPosition = Vector3.zero;
                         }
                     }
                     block._monsterTRS = null;
