@@ -214,10 +214,10 @@ public class ZGBlockManager : MonoBehaviour {
             return;
         }
 
-        GameObject trs = _pattern.FindNewBlock(level);
-        if (trs != null)
+        GameObject newTown = _pattern.FindNewBlock(level);
+        if (newTown != null)
         {
-            ZGTraceTownCamera.NewTown(trs);
+            ZGTraceTownCamera.NewTown(newTown);
         }
     }
 
@@ -677,14 +677,14 @@ public class ZGBlockManager : MonoBehaviour {
             Transform parentTRS = _instance.transform;
             for (int i = 0; i < parentTRS.childCount; i++)
             {
-                Transform tempTRS = parentTRS.GetChild(i);
-                if (z < tempTRS.position.z)
+                Transform patternTRS = parentTRS.GetChild(i);
+                if (z < patternTRS.position.z)
                 {
-                    Transform tempParentTRS = parentTRS.GetChild(i - 1);
+                    Transform prevPatternTRS = parentTRS.GetChild(i - 1);
 
-                    for (int j = 0; j < tempParentTRS.childCount; j++)
+                    for (int j = 0; j < prevPatternTRS.childCount; j++)
                     {
-                        Transform block = tempParentTRS.GetChild(j);
+                        Transform block = prevPatternTRS.GetChild(j);
                         if (z <= block.position.z)
                         {
                             return block.GetComponent<ZGBlock>();
