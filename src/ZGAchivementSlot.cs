@@ -44,14 +44,14 @@ public class ZGAchivementSlot : MonoBehaviour {
 			_reward.text = rewordVal.ToString();
 
 			int wasQuestCount = ZGPlayerData.GetQuestCNT( _achivementData.CODE );
-			int refresh = 0;
+			int trophyCount = 0;
 			for( int i = 0; i < _achivementData.COUNT.Count; i++ ) {
 				if( wasQuestCount >= _achivementData.COUNT[i] ) {
-					refresh++;
+					trophyCount++;
 				}
 			}
 
-			for( int i = 0; i < refresh; i++ ) {
+			for( int i = 0; i < trophyCount; i++ ) {
 				_tropi[i].gameObject.SetActive( true );
 			}
 
