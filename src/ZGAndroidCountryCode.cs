@@ -4,10 +4,10 @@ public class ZGAndroidCountryCode : MonoBehaviour
 {
 	private void Awake()
 	{
-		AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.solrinia.JarTest.Main");
-		if (cls_UnityPlayer != null)
+		AndroidJavaClass mainClass = new AndroidJavaClass("com.solrinia.JarTest.Main");
+		if (mainClass != null)
 		{
-			FuncManager.countryCode = cls_UnityPlayer.CallStatic<string>("GetTest", new object[0]);
+			FuncManager.countryCode = mainClass.CallStatic<string>("GetTest", new object[0]);
 		}
 	}
 }
