@@ -18,14 +18,14 @@ public class ZGAutoArrowScript : MonoBehaviour
     public float _tipOffsetY = 0.4f;
     public float _warfOffsetY = 0.4f;
 
-    private int TYPE;
+    private int _progress;
 
     void Awake()
     {
-        TYPE = PlayerPrefs.GetInt("ZGAutoArrowScript", 0);
+        _progress = PlayerPrefs.GetInt("ZGAutoArrowScript", 0);
 
         // Once the stored value reaches 2, the arrow no longer appears.
-        if (TYPE < 2)
+        if (_progress < 2)
         {
             _instance = this;
             _thisTRS = transform;
@@ -43,7 +43,7 @@ public class ZGAutoArrowScript : MonoBehaviour
         {
             _instance._TipTRS = target;
 
-            if (_instance.TYPE == 0)
+            if (_instance._progress == 0)
             {
                 _instance._target = target;
             }
@@ -57,7 +57,7 @@ public class ZGAutoArrowScript : MonoBehaviour
         {
             _instance._warpTRS = target;
 
-            if (_instance.TYPE == 1)
+            if (_instance._progress == 1)
             {
                 _instance._target = target;
             }
