@@ -57,15 +57,15 @@ public class ZGBUFFFUpdate_ONEFUNCH
     /// <summary>
     /// The effect toggles on and off every 0.2 seconds for as long as the buff lasts.
     /// </summary>
-    const float SPD = 0.2f;
-    float _spd = SPD;
+    const float BLINK_TIME = 0.2f;
+    float _blinkTime = BLINK_TIME;
     public void Update(ZGBUFFData data)
     {
-        _spd -= Time.deltaTime;
-        if (_spd <= 0)
+        _blinkTime -= Time.deltaTime;
+        if (_blinkTime <= 0)
         {
             data._effectObject.SetActive(!data._effectObject.activeSelf);
-            _spd = SPD;
+            _blinkTime = BLINK_TIME;
         }
 
 		data.TIME -= Time.deltaTime;
