@@ -87,7 +87,7 @@ public class ZGBUFFFUpdate_REVERSE
 {
     Color _color = new Color(1, 1, 1, 1);
     SpriteRenderer _image;
-    bool _isFlag;
+    bool _isRising;
     float _spd = 3;
     public void Update(ZGBUFFData data)
     {
@@ -97,16 +97,16 @@ public class ZGBUFFFUpdate_REVERSE
         }
         // The green channel eases toward 1 or 0 at rate _spd. The direction flips above 0.8 and
         // below 0.3, which makes the sprite pulse.
-        _color.g = _isFlag ? Mathf.Lerp(_color.g, 1, Time.deltaTime * _spd) : Mathf.Lerp(_color.g, 0, Time.deltaTime * _spd);
+        _color.g = _isRising ? Mathf.Lerp(_color.g, 1, Time.deltaTime * _spd) : Mathf.Lerp(_color.g, 0, Time.deltaTime * _spd);
 
-        if (_isFlag){
+        if (_isRising){
             if (_color.g > 0.8f)
             {
-                _isFlag = false;
+                _isRising = false;
             }
 		} else if (_color.g < 0.3f)
         {
-            _isFlag = true;
+            _isRising = true;
         }
         _image.color = _color;
 
