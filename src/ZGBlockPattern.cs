@@ -54,12 +54,12 @@ public class ZGBlockPattern : MonoBehaviour
         // entry is skipped, but a null _object array inside an entry throws.
         if (_levelInfo != null) {
 
-            for (int levelCount = 0; levelCount < _levelInfo.Length; levelCount++) {
+            for (int levelIndex = 0; levelIndex < _levelInfo.Length; levelIndex++) {
 
-                if (_levelInfo[levelCount] != null) {
-                    for (int i = 0; i < _levelInfo[levelCount]._object.Length; i++) {
+                if (_levelInfo[levelIndex] != null) {
+                    for (int i = 0; i < _levelInfo[levelIndex]._object.Length; i++) {
 
-                        _levelInfo[levelCount]._object[i].SetActive(ZGPlayerData._townLevel >= levelCount + 1);
+                        _levelInfo[levelIndex]._object[i].SetActive(ZGPlayerData._townLevel >= levelIndex + 1);
                     }
                 }
                 
