@@ -40,8 +40,7 @@ public class ZGAngel : ZGCharacter
 		{
 			_angelBuff = PLAYER_BUFF.ONEPUNCH;
 		}
-		int idx = (int)_angelBuff;
-		_buffIcon.SetInteger("Change", idx);
+		_buffIcon.SetInteger("Change", (int)_angelBuff);
 		_characterCtrl.runtimeAnimatorController = ZGDataContainer.GetRuntimeAnimatorController("CTRL_Angel");
 
 		_currentBuff = _angelBuff;
@@ -55,8 +54,7 @@ public class ZGAngel : ZGCharacter
 		{
 			_divelBuff = PLAYER_BUFF.REVERSE;
 		}
-		int idx = (int)_divelBuff;
-		_buffIcon.SetInteger("Change", idx);
+		_buffIcon.SetInteger("Change", (int)_divelBuff);
 		_characterCtrl.runtimeAnimatorController = ZGDataContainer.GetRuntimeAnimatorController("CTRL_Devil");
 
 		_currentBuff = _divelBuff;

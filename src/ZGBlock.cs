@@ -1011,8 +1011,7 @@ public class ZGBlock : MonoBehaviour
     {
         stage = ZGGamePlay.Get10StageOver(stage);
         // Weak sprites are named from stage and crack level; stage 3 at power 2 gives "b3-2".
-        string spriteName = ZGLog.Msg("b", stage.ToString(), "-", power.ToString());
-        return spriteName;
+        return ZGLog.Msg("b", stage.ToString(), "-", power.ToString());
     }
 
     void WeakBlockChange(int stage, int power)

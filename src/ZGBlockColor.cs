@@ -34,7 +34,6 @@ public class ZGBlockColor : MonoBehaviour {
 
     IEnumerator ColorChange_ON()
     {
-        Color color = _renderer.color;
         while (true)
         {
             if (_renderer.color.a < 1)
