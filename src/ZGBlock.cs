@@ -118,7 +118,7 @@ public class ZGBlock : MonoBehaviour
                 if (goImabeTRS != null)
                 {
                     goImabeTRS.parent = _spriteRenderer.transform;
-                    goImabeTRS.localPosition = new Vector3(0.07f, 0.06f, 0.0f - 0.1f);
+                    goImabeTRS.localPosition = new Vector3(0.07f, 0.06f, -0.1f);
                     goImabeTRS.localScale = Vector3.one;
                 }
             }

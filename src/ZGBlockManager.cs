@@ -339,7 +339,7 @@ public class ZGBlockManager : MonoBehaviour {
             newPattern.SetBlockSprite(stage);
             if (lastBlock != null)
             {
-                bool isLeft = (Random.Range(0, 2) == 0) ? true : false;
+                bool isLeft = Random.Range(0, 2) == 0;
                 // Setting the world position overrides the zeroed localPosition set above.
                 newPatternTRS.position = NextPos(lastBlock.transform.position, isLeft);
                 if (newPattern != null)
