@@ -34,8 +34,8 @@ public class GPGService : MonoBehaviour
     {
         // A failed sign-in stores CancelSocial = "Y", and every later launch then skips the
         // automatic attempt.
-        string str = PlayerPrefs.GetString("CancelSocial");
-        if (string.IsNullOrEmpty(str))
+        string cancelSocial = PlayerPrefs.GetString("CancelSocial");
+        if (string.IsNullOrEmpty(cancelSocial))
         {
             Social.localUser.Authenticate((bool success) =>
             {
