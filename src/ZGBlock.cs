@@ -118,7 +118,7 @@ public class ZGBlock : MonoBehaviour
                 if (goImabeTRS != null)
                 {
                     goImabeTRS.parent = _spriteRenderer.transform;
-                    goImabeTRS.localPosition = new Vector3(0.07f, 0.06f, 0.0f - 0.1f);
+                    goImabeTRS.localPosition = new Vector3(0.07f, 0.06f, -0.1f);
                     goImabeTRS.localScale = Vector3.one;
                 }
             }
@@ -1011,8 +1011,7 @@ public class ZGBlock : MonoBehaviour
     {
         stage = ZGGamePlay.Get10StageOver(stage);
         // Weak sprites are named from stage and crack level; stage 3 at power 2 gives "b3-2".
-        string spriteName = ZGLog.Msg("b", stage.ToString(), "-", power.ToString());
-        return spriteName;
+        return ZGLog.Msg("b", stage.ToString(), "-", power.ToString());
     }
 
     void WeakBlockChange(int stage, int power)

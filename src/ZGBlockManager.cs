@@ -214,10 +214,10 @@ public class ZGBlockManager : MonoBehaviour {
             return;
         }
 
-        GameObject trs = _pattern.FindNewBlock(level);
-        if (trs != null)
+        GameObject newTown = _pattern.FindNewBlock(level);
+        if (newTown != null)
         {
-            ZGTraceTownCamera.NewTown(trs);
+            ZGTraceTownCamera.NewTown(newTown);
         }
     }
 
@@ -339,7 +339,7 @@ public class ZGBlockManager : MonoBehaviour {
             newPattern.SetBlockSprite(stage);
             if (lastBlock != null)
             {
-                bool isLeft = (Random.Range(0, 2) == 0) ? true : false;
+                bool isLeft = Random.Range(0, 2) == 0;
                 // Setting the world position overrides the zeroed localPosition set above.
                 newPatternTRS.position = NextPos(lastBlock.transform.position, isLeft);
                 if (newPattern != null)
@@ -495,18 +495,18 @@ public class ZGBlockManager : MonoBehaviour {
             }
         }
 
-        ZGBlock left = null;
+        ZGBlock next = null;
         if (block._left != null)
         {
-            left = block._left.GetComponent<ZGBlock>();
-            ChangeMonsterToGold(left);
-            ChangeMonsterToGold(left, count + 1);
+            next = block._left.GetComponent<ZGBlock>();
+            ChangeMonsterToGold(next);
+            ChangeMonsterToGold(next, count + 1);
         }
         if (block._right != null)
         {
-            left = block._right.GetComponent<ZGBlock>();
-            ChangeMonsterToGold(left);
-            ChangeMonsterToGold(left, count + 1);
+            next = block._right.GetComponent<ZGBlock>();
+            ChangeMonsterToGold(next);
+            ChangeMonsterToGold(next, count + 1);
         }
     }
 
@@ -555,18 +555,18 @@ public class ZGBlockManager : MonoBehaviour {
             return;
         }
 
-        ZGBlock left = null;
+        ZGBlock next = null;
         if (block._left != null)
         {
-            left = block._left.GetComponent<ZGBlock>();
-            ChangeNormalBlockToWeakBlock(left);
-            ChangeNormalBlockToWeakBlock(left, count + 1);
+            next = block._left.GetComponent<ZGBlock>();
+            ChangeNormalBlockToWeakBlock(next);
+            ChangeNormalBlockToWeakBlock(next, count + 1);
         }
         if (block._right != null)
         {
-            left = block._right.GetComponent<ZGBlock>();
-            ChangeNormalBlockToWeakBlock(left);
-            ChangeNormalBlockToWeakBlock(left, count + 1);
+            next = block._right.GetComponent<ZGBlock>();
+            ChangeNormalBlockToWeakBlock(next);
+            ChangeNormalBlockToWeakBlock(next, count + 1);
         }
     }
 
@@ -600,22 +600,22 @@ public class ZGBlockManager : MonoBehaviour {
                     }
                     else
                     {
-                        ZGBlock left;
+                        ZGBlock nextBlock;
                         if (block._left != null)
                         {
-                            left = block._leftScript;
+                            nextBlock = block._leftScript;
                         }
                         else
                         {
-                            left = block._rightScript;
+                            nextBlock = block._rightScript;
                         }
 
-                        if (left != null)
+                        if (nextBlock != null)
                         {
-                            left._blockObjectType = BLOCK_OBJECT.BOSS;
-                            left._monsterTRS = block._monsterTRS;
-                            left._monsterTRS.parent = left._thisTRS;
-                            left._monsterTRS.localPosition = Vector3.zero;
+                            nextBlock._blockObjectType = BLOCK_OBJECT.BOSS;
+                            nextBlock._monsterTRS = block._monsterTRS;
+                            nextBlock._monsterTRS.parent = nextBlock._thisTRS;
+                            nextBlock._monsterTRS.localPosition = Vector3.zero;
                         }
                     }
                     block._monsterTRS = null;
@@ -677,14 +677,14 @@ public class ZGBlockManager : MonoBehaviour {
             Transform parentTRS = _instance.transform;
             for (int i = 0; i < parentTRS.childCount; i++)
             {
-                Transform tempTRS = parentTRS.GetChild(i);
-                if (z < tempTRS.position.z)
+                Transform patternTRS = parentTRS.GetChild(i);
+                if (z < patternTRS.position.z)
                 {
-                    Transform tempParentTRS = parentTRS.GetChild(i - 1);
+                    Transform prevPatternTRS = parentTRS.GetChild(i - 1);
 
-                    for (int j = 0; j < tempParentTRS.childCount; j++)
+                    for (int j = 0; j < prevPatternTRS.childCount; j++)
                     {
-                        Transform block = tempParentTRS.GetChild(j);
+                        Transform block = prevPatternTRS.GetChild(j);
                         if (z <= block.position.z)
                         {
                             return block.GetComponent<ZGBlock>();
