@@ -29,46 +29,46 @@ public class ZGFBPopupFriend : ZGFBPopupBase
 
 	private void FriendListServerReceive(Boomlagoon.JSON.JSONObject json)
 	{
-		Transform transform = _grid.transform;
-		for (int i = 0; i < transform.childCount; i++)
+		Transform gridTRS = _grid.transform;
+		for (int i = 0; i < gridTRS.childCount; i++)
 		{
-			UnityEngine.Object.Destroy(transform.GetChild(i).gameObject);
+			UnityEngine.Object.Destroy(gridTRS.GetChild(i).gameObject);
 		}
 		_slotDataList.Clear();
 		_slotList.Clear();
-		bool flag = false;
+		bool myRowAdded = false;
 		for (int j = 0; j < ZGLogin._fBData.Count; j++)
 		{
-			int num = j + 1;
-			if (ZGPlayerData._best > ZGLogin._fBData[j].SCORE && !flag)
+			int rank = j + 1;
+			if (ZGPlayerData._best > ZGLogin._fBData[j].SCORE && !myRowAdded)
 			{
-				MyMake(num, ZGPlayerData._best);
-				flag = true;
+				MyMake(rank, ZGPlayerData._best);
+				myRowAdded = true;
 			}
-			Transform transform2 = MakeSlot();
-			if (!(transform2 != null))
+			Transform slotTRS = MakeSlot();
+			if (slotTRS == null)
 			{
 				continue;
 			}
-			ZGFBPopupSlot component = transform2.GetComponent<ZGFBPopupSlot>();
+			ZGFBPopupSlot component = slotTRS.GetComponent<ZGFBPopupSlot>();
 			if (component != null)
 			{
-				ZGFBPopupSlotData zGFBPopupSlotData = new ZGFBPopupSlotData();
-				zGFBPopupSlotData.Number = (flag ? (num + 1) : num);
-				zGFBPopupSlotData.Score = ZGLogin._fBData[j].SCORE;
-				zGFBPopupSlotData.Name = ZGLogin._fBData[j].NAME;
-				zGFBPopupSlotData.URL = ZGLogin._fBData[j].URL;
-				zGFBPopupSlotData.IsCOIN = ZGLogin._fBData[j].IsCOIN;
-				zGFBPopupSlotData.LOGIN_ID = ZGLogin._fBData[j].LOGIN_ID;
-				_slotDataList.Add(zGFBPopupSlotData);
-				component.SetUI(zGFBPopupSlotData);
+				ZGFBPopupSlotData slotData = new ZGFBPopupSlotData();
+				slotData.Number = myRowAdded ? rank + 1 : rank;
+				slotData.Score = ZGLogin._fBData[j].SCORE;
+				slotData.Name = ZGLogin._fBData[j].NAME;
+				slotData.URL = ZGLogin._fBData[j].URL;
+				slotData.IsCOIN = ZGLogin._fBData[j].IsCOIN;
+				slotData.LOGIN_ID = ZGLogin._fBData[j].LOGIN_ID;
+				_slotDataList.Add(slotData);
+				component.SetUI(slotData);
 				_slotList.Add(component);
 			}
 		}
-		if (!flag)
+		if (!myRowAdded)
 		{
 			MyMake(ZGLogin._fBData.Count + 1, ZGPlayerData._best);
-			flag = true;
+			myRowAdded = true;
 		}
 		_grid.enabled = true;
 		_grid.Reposition();
@@ -76,10 +76,10 @@ public class ZGFBPopupFriend : ZGFBPopupBase
 
 	private void MyMake(int rank, int scroe)
 	{
-		Transform transform = MakeSlot();
-		if (transform != null)
+		Transform slotTRS = MakeSlot();
+		if (slotTRS != null)
 		{
-			ZGFBPopupSlot component = transform.GetComponent<ZGFBPopupSlot>();
+			ZGFBPopupSlot component = slotTRS.GetComponent<ZGFBPopupSlot>();
 			if (component != null)
 			{
 				component.SetMyUI(rank, scroe);
