@@ -30,14 +30,14 @@ public class ZGFBPopupBase : ZGFBPopupInterface
 			Transform prefab = ZGDataContainer.GetPrefab(_prefabName);
 			if (prefab != null)
 			{
-				Transform transform = UnityEngine.Object.Instantiate(prefab);
-				if (transform != null)
+				Transform slotTRS = UnityEngine.Object.Instantiate(prefab);
+				if (slotTRS != null)
 				{
-					transform.parent = _grid.transform;
-					transform.localScale = Vector3.one;
-					transform.localPosition = Vector3.zero;
+					slotTRS.parent = _grid.transform;
+					slotTRS.localScale = Vector3.one;
+					slotTRS.localPosition = Vector3.zero;
 				}
-				return transform;
+				return slotTRS;
 			}
 			Debug.LogError("Fail Load prefab");
 		}
