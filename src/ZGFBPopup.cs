@@ -242,24 +242,24 @@ public class ZGFBPopup : MonoBehaviour
 		{
 			if (!string.IsNullOrEmpty(result.RawResult))
 			{
-				Dictionary<string, object> dictionary = MiniJSON.Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-				Debug.Log(dictionary);
-				if (dictionary != null)
+				Dictionary<string, object> response = MiniJSON.Json.Deserialize(result.RawResult) as Dictionary<string, object>;
+				Debug.Log(response);
+				if (response != null)
 				{
-					if (dictionary.ContainsKey("likes"))
+					if (response.ContainsKey("likes"))
 					{
-						Dictionary<string, object> dictionary2 = dictionary["likes"] as Dictionary<string, object>;
-						if (dictionary2 != null)
+						Dictionary<string, object> likes = response["likes"] as Dictionary<string, object>;
+						if (likes != null)
 						{
-							if (dictionary2.ContainsKey("data"))
+							if (likes.ContainsKey("data"))
 							{
-								List<object> list = (List<object>)dictionary2["data"];
+								List<object> list = (List<object>)likes["data"];
 								for (int i = 0; i < list.Count; i++)
 								{
-									Dictionary<string, object> dictionary3 = (Dictionary<string, object>)list[i];
-									if (dictionary3 != null)
+									Dictionary<string, object> page = (Dictionary<string, object>)list[i];
+									if (page != null)
 									{
-										if (dictionary3.ContainsKey("id") && dictionary3["id"].ToString().Equals("YOUR_FB_PAGE_ID"))
+										if (page.ContainsKey("id") && page["id"].ToString().Equals("YOUR_FB_PAGE_ID"))
 										{
 											ZGPacket_GetFBQuestListData.FBQuestPlay("Like", false);
 											_likeButton.SetActive(false);
@@ -405,17 +405,17 @@ public class ZGFBPopup : MonoBehaviour
 
 	public static void ActionTakeEffect(Transform traget, int cnt)
 	{
-		Transform transform = UnityEngine.Object.Instantiate(_instance._questActionCoinTRS);
-		if (transform != null)
+		Transform coinTRS = UnityEngine.Object.Instantiate(_instance._questActionCoinTRS);
+		if (coinTRS != null)
 		{
-			transform.transform.parent = _instance._questActionCoinTRS.parent;
-			transform.transform.localScale = Vector3.one;
-			transform.transform.position = traget.position;
-			transform.transform.gameObject.SetActive(true);
-			UILabel componentInChildren = transform.GetComponentInChildren<UILabel>();
-			if (componentInChildren != null)
+			coinTRS.parent = _instance._questActionCoinTRS.parent;
+			coinTRS.localScale = Vector3.one;
+			coinTRS.position = traget.position;
+			coinTRS.gameObject.SetActive(true);
+			UILabel label = coinTRS.GetComponentInChildren<UILabel>();
+			if (label != null)
 			{
-				componentInChildren.text = string.Format("+{0}", cnt.ToString());
+				label.text = string.Format("+{0}", cnt.ToString());
 			}
 		}
 	}
