@@ -58,16 +58,16 @@ public class ZGDiscountPopupUI : MonoBehaviour
 		_randomCode.Clear();
 		for (int i = 0; i < _saleList.Count; i++)
 		{
-			bool flag = false;
+			bool owned = false;
 			for (int j = 0; j < ZGPlayerData._characterCode.Count; j++)
 			{
 				if (ZGPlayerData._characterCode[j].Equals(_saleList[i].CODE))
 				{
-					flag = true;
+					owned = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!owned)
 			{
 				_randomCode.Add(_saleList[i].CODE);
 			}
@@ -76,27 +76,27 @@ public class ZGDiscountPopupUI : MonoBehaviour
 		{
 			return;
 		}
-		int[] array = new int[_randomCode.Count];
-		for (int k = 0; k < array.Length; k++)
+		int[] order = new int[_randomCode.Count];
+		for (int k = 0; k < order.Length; k++)
 		{
-			array[k] = k;
+			order[k] = k;
 		}
 		for (int l = 0; l < 100; l++)
 		{
-			SwapIndex(ref array[UnityEngine.Random.Range(0, array.Length)], ref array[UnityEngine.Random.Range(0, array.Length)]);
+			SwapIndex(ref order[UnityEngine.Random.Range(0, order.Length)], ref order[UnityEngine.Random.Range(0, order.Length)]);
 		}
-		for (int m = 0; m < array.Length; m++)
+		for (int m = 0; m < order.Length; m++)
 		{
 			switch (m)
 			{
 			case 0:
-				_leftKnightdata = ZGDataContainer.GetKnightData(_randomCode[array[0]]);
+				_leftKnightdata = ZGDataContainer.GetKnightData(_randomCode[order[0]]);
 				break;
 			case 1:
-				_rightKnightdata = ZGDataContainer.GetKnightData(_randomCode[array[1]]);
+				_rightKnightdata = ZGDataContainer.GetKnightData(_randomCode[order[1]]);
 				break;
 			case 2:
-				_centerKnightdata = ZGDataContainer.GetKnightData(_randomCode[array[2]]);
+				_centerKnightdata = ZGDataContainer.GetKnightData(_randomCode[order[2]]);
 				break;
 			}
 		}
@@ -104,9 +104,9 @@ public class ZGDiscountPopupUI : MonoBehaviour
 
 	private void SwapIndex(ref int a, ref int b)
 	{
-		int num = a;
+		int temp = a;
 		a = b;
-		b = num;
+		b = temp;
 	}
 
 	public void Open()
