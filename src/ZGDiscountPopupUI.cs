@@ -122,7 +122,7 @@ public class ZGDiscountPopupUI : MonoBehaviour
 			{
 				_characterSprite[0].spriteName = _leftKnightdata.NAME;
 				_characterNameLabel[0].text = ZGLocalize.Text(_leftKnightdata.UI_NAME);
-				if (_leftKnightdata.ATTRIBUTE != 0)
+				if (_leftKnightdata.ATTRIBUTE != KNIGHT_ATTRIBUTE.NONE)
 				{
 					_characterOptionLabel[0].text = string.Format("{0}\n{1}", ZGLocalize.Text(_leftKnightdata.OPTION_1), ZGLocalize.Text(_leftKnightdata.OPTION_2));
 				}
@@ -136,7 +136,7 @@ public class ZGDiscountPopupUI : MonoBehaviour
 			{
 				_characterSprite[1].spriteName = _centerKnightdata.NAME;
 				_characterNameLabel[1].text = ZGLocalize.Text(_centerKnightdata.UI_NAME);
-				if (_centerKnightdata.ATTRIBUTE != 0)
+				if (_centerKnightdata.ATTRIBUTE != KNIGHT_ATTRIBUTE.NONE)
 				{
 					_characterOptionLabel[1].text = string.Format("{0}\n{1}", ZGLocalize.Text(_centerKnightdata.OPTION_1), ZGLocalize.Text(_centerKnightdata.OPTION_2));
 				}
@@ -150,7 +150,7 @@ public class ZGDiscountPopupUI : MonoBehaviour
 			{
 				_characterSprite[2].spriteName = _rightKnightdata.NAME;
 				_characterNameLabel[2].text = ZGLocalize.Text(_rightKnightdata.UI_NAME);
-				if (_rightKnightdata.ATTRIBUTE != 0)
+				if (_rightKnightdata.ATTRIBUTE != KNIGHT_ATTRIBUTE.NONE)
 				{
 					_characterOptionLabel[2].text = string.Format("{0}\n{1}", ZGLocalize.Text(_rightKnightdata.OPTION_1), ZGLocalize.Text(_rightKnightdata.OPTION_2));
 				}
