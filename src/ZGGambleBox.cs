@@ -257,16 +257,16 @@ public class ZGGambleBox : MonoBehaviour
 			}
 		}
 
-		bool ret = false;
+		bool wonCharacter = false;
 
 		if (UnityEngine.Random.Range(0, 100) < 10)
 		{
-			ret = true;
+			wonCharacter = true;
 		}
 
 		ZGPlayer.player._playerData.Copy(_retData.knight);
 
-		if(ret)
+		if(wonCharacter)
 		{
 			ZGExcelData_Knight data = _gambleList[UnityEngine.Random.Range(0, _gambleList.Count)];
 
@@ -280,56 +280,56 @@ public class ZGGambleBox : MonoBehaviour
 		}
 		else
 		{
-			int num = UnityEngine.Random.Range(0, 100);
-			int reT = 0;
-			string str = string.Empty;
-			if (num <= 0)
+			int roll = UnityEngine.Random.Range(0, 100);
+			int reward = 0;
+			string coinSprite = string.Empty;
+			if (roll <= 0)
 			{
-				reT = UnityEngine.Random.Range(900, 1001);
-				str = "gamble_coin4";
+				reward = UnityEngine.Random.Range(900, 1001);
+				coinSprite = "gamble_coin4";
 			}
-			else if (num < 3)
+			else if (roll < 3)
 			{
-				reT = UnityEngine.Random.Range(500, 900);
-				str = "gamble_coin4";
+				reward = UnityEngine.Random.Range(500, 900);
+				coinSprite = "gamble_coin4";
 			}
-			else if (num >= 3 && num < 6)
+			else if (roll >= 3 && roll < 6)
 			{
-				reT = UnityEngine.Random.Range(200, 500);
-				str = "gamble_coin3";
+				reward = UnityEngine.Random.Range(200, 500);
+				coinSprite = "gamble_coin3";
 			}
-			else if (num >= 6 && num < 16)
+			else if (roll >= 6 && roll < 16)
 			{
-				reT = UnityEngine.Random.Range(100, 200);
-				str = "gamble_coin3";
+				reward = UnityEngine.Random.Range(100, 200);
+				coinSprite = "gamble_coin3";
 			}
-			else if (num >= 16 && num < 56)
+			else if (roll >= 16 && roll < 56)
 			{
-				reT = UnityEngine.Random.Range(20, 50);
-				str = "gamble_coin2";
+				reward = UnityEngine.Random.Range(20, 50);
+				coinSprite = "gamble_coin2";
 			}
 			else
 			{
-				reT = UnityEngine.Random.Range(1, 20);
-				str = "gamble_coin1";
+				reward = UnityEngine.Random.Range(1, 20);
+				coinSprite = "gamble_coin1";
 			}
 
 			if (isFirstGamble())
 			{
-				reT = UnityEngine.Random.Range(150, 301);
-				str = "gamble_coin3";
+				reward = UnityEngine.Random.Range(150, 301);
+				coinSprite = "gamble_coin3";
 			}
 			 
-			_nameLabel._item.Label.text = ZGLog.Msg(new string[]{reT.ToString(), " ", ZGLocalize.Text("ID_COIN")});
-			_charSprite.spriteName = str;
-			ZGPlayerData._coin += reT;
+			_nameLabel._item.Label.text = ZGLog.Msg(new string[]{reward.ToString(), " ", ZGLocalize.Text("ID_COIN")});
+			_charSprite.spriteName = coinSprite;
+			ZGPlayerData._coin += reward;
 
 			ZGExcelData_Achivement[] dataAchi = ZGDataContainer.GetAchivementsList();
 			for(int i = 0; i < dataAchi.Length; i++)
 			{
 				if (dataAchi[i].TYPE == ACHIVEMENT_TYPE.GAMBLE)
 				{
-					if (reT <= 100)
+					if (reward <= 100)
 					{
 						if (dataAchi[i].TARGET_ID.Equals("Less100"))
 						{
