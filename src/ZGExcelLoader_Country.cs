@@ -22,7 +22,7 @@ public class ZGExcelLoader_Country : ZKCSVReader
 			}
 			if (!string.IsNullOrEmpty(hash["Open"].ToString()))
 			{
-				d._open = ((int.Parse(hash["Open"].ToString()) != 1) ? false : true);
+				d._open = int.Parse(hash["Open"].ToString()) == 1;
 			}
 			d.CODE = hash["Code"].ToString();
 			d.NAME = hash["Name"].ToString();

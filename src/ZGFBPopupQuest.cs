@@ -101,7 +101,7 @@ public class ZGFBPopupQuest : ZGFBPopupBase, ZGFBPopupInterface
 		if(type == this._currentQuestType)
 			return;
 
-		ZGFBPopupQuestData[] data = ZGDataContainer.GetFBQuest((type == QUEST_TYPE.DAY) ? true : false);
+		ZGFBPopupQuestData[] data = ZGDataContainer.GetFBQuest(type == QUEST_TYPE.DAY);
 		if(data == null)
 			return;
 
