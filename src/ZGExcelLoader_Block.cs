@@ -13,14 +13,14 @@ public class ZGExcelLoader_Block : ZKCSVReader
 			string strTemp = hash["No"].ToString();
 			if (!string.IsNullOrEmpty(strTemp))
 			{
-				string strTemp2 = hash["stage"].ToString();
-				if (!string.IsNullOrEmpty(strTemp2))
+				string strStage = hash["stage"].ToString();
+				if (!string.IsNullOrEmpty(strStage))
 				{
 					ZGExcelData_Block d = new ZGExcelData_Block();
 					d.NAME = hash["Name"].ToString();
 					d.NUMBER = int.Parse(strTemp);
 					d.CODE = hash["Code"].ToString();
-					d.STAGE = int.Parse(strTemp2);
+					d.STAGE = int.Parse(strStage);
 					if (!string.IsNullOrEmpty(d.CODE))
 					{
 						this._DataList.Add(d);
