@@ -16,10 +16,10 @@ public class ZGCoin : ZGCharacter
 	/// </summary>
 	public void Take(Transform parent, Vector3 pos, int takeCnt)
 	{
-		Transform newClone = ZGDataContainer.GetPrefab("Coin");
-		if (newClone != null)
+		Transform coinPrefab = ZGDataContainer.GetPrefab("Coin");
+		if (coinPrefab != null)
 		{
-			Transform coinTRS = GameObject.Instantiate(newClone);
+			Transform coinTRS = GameObject.Instantiate(coinPrefab);
 
 			if (coinTRS != null)
 			{
