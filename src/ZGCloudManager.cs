@@ -67,11 +67,11 @@ public class ZGCloudManager : MonoBehaviour {
                 Vector3 dir = _directions[Random.Range(0, _directions.Length)];
                 float spd = _moveSpd[Random.Range(0, _moveSpd.Length)];
 
-                Vector3 screenMin = new Vector3(Random.Range(min.x,max.x),
+                Vector3 viewPos = new Vector3(Random.Range(min.x,max.x),
                     Random.Range(min.y,max.y),
                     0);
 
-                Vector3 pos = Camera.main.ViewportToWorldPoint(screenMin);
+                Vector3 pos = Camera.main.ViewportToWorldPoint(viewPos);
                 // z is zeroed because ViewportToWorldPoint with z 0 returns the camera's own
                 // depth.
                 pos.z = 0;
