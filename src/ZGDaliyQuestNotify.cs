@@ -27,15 +27,13 @@ public class ZGDaliyQuestNotify
 		
 		//태그데이터를 찾는다.
 
-		string findQuestCode = code;
-
 		// The quest list is picked by the player's ATT value, and the code is matched against that
 		// list.
 		tagDaliyQuestData[] quests = ZGDataContainer.GetQuest(ZGPlayer.player._playerData.ATT);
 
 		for(int i = 0; i < quests.Length; i++)
 		{
-			if(quests[i].Code.Equals(findQuestCode))
+			if(quests[i].Code.Equals(code))
 			{
 				// If nothing matches, the quest from an earlier call stays in _quest.
 				_quest = quests[i];

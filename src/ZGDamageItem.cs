@@ -26,7 +26,7 @@ public class ZGDamageItem : MonoBehaviour {
 			
 			if( isCri ) {
 				_thisTrs.localScale = Vector3.one * 3.0f;
-				TweenScale tw = TweenScale.Begin(this.gameObject, 0.2f, Vector3.one);
+				TweenScale.Begin(this.gameObject, 0.2f, Vector3.one);
 			}
 		}
 		
