@@ -53,7 +53,7 @@ public class ZGExcelLoader_Monster : ZKCSVReader
 			//5. 체력
 			string hp = dict ["Health"].ToString ();
 			if (!string.IsNullOrEmpty (hp))
-				unit.HP = (int)((float.Parse (hp)));
+				unit.HP = (int)float.Parse (hp);
 
 			//6. 언제등장하나
 			string appear = dict ["Appear"].ToString ();
@@ -83,7 +83,7 @@ public class ZGExcelLoader_Monster : ZKCSVReader
 			//12. 금액
 			string coin = dict ["Gold"].ToString ();
 			if (!string.IsNullOrEmpty (coin))
-				unit.COIN = (int)(float.Parse (coin));
+				unit.COIN = (int)float.Parse (coin);
 
 			//13. 몬스터형
 			switch (dict ["Type"].ToString ()) {

@@ -22,7 +22,7 @@ public class ZGExcelLoader_Sound : ZKCSVReader
 			//1. 이름
 			unit.NAME = dict ["Name"].ToString ();
 			//2. 타겟
-			unit.TARGET = (dict ["Target"].ToString ());
+			unit.TARGET = dict ["Target"].ToString ();
             //3.  출력
             unit.TYPE = dict["Type"].Equals("BGM") ? SOUND_TYPE.BGM : SOUND_TYPE.EFFECT;
             //4. 오디오명
