@@ -304,22 +304,19 @@ public class ZGExcelData_Achivement : ZGExcelDataBase
         dest.COUNT.Clear();
         for (int i = 0; i < COUNT.Count; ++i)
         {
-            int j = COUNT[i];
-            dest.COUNT.Add(j);
+            dest.COUNT.Add(COUNT[i]);
         }
 
         dest.REWARD.Clear();
         for (int i = 0; i < REWARD.Count; ++i)
         {
-            int j = REWARD[i];
-            dest.REWARD.Add(j);
+            dest.REWARD.Add(REWARD[i]);
         }
 
         dest.TEXT.Clear();
         for (int i = 0; i < TEXT.Count; ++i)
         {
-            string j = TEXT[i];
-            dest.TEXT.Add(j);
+            dest.TEXT.Add(TEXT[i]);
         }
     }
 }
