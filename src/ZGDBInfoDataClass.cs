@@ -35,13 +35,13 @@ public static class ZGDBInfoDataClass
         {
             _privateIpList.Clear();
 
-            JSONArray _ipArray = obj.GetArray( "manager_ip" );
+            JSONArray ipArray = obj.GetArray( "manager_ip" );
 
-            if( _ipArray != null )
+            if( ipArray != null )
             {
-                for( int i = 0; i < _ipArray.Length; ++i )
+                for( int i = 0; i < ipArray.Length; ++i )
                 {
-                    _privateIpList.Add( _ipArray[ i ].Obj.GetString( "ip" ) );
+                    _privateIpList.Add( ipArray[ i ].Obj.GetString( "ip" ) );
                 }
             }
         }
