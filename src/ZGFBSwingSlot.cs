@@ -48,13 +48,13 @@ public class ZGFBSwingSlot : MonoBehaviour
         }
     }
     
-    private void SetNextFriend(int friendScore)
+    private void SetNextFriend(int score)
     {
         _fbData = null;
 
         for (int i = ZGLogin._fBData.Count - 1; i >= 0; i--)
         {
-            if (friendScore < ZGLogin._fBData[i].SCORE && ZGLogin._fBData[i].SCORE > 30)
+            if (score < ZGLogin._fBData[i].SCORE && ZGLogin._fBData[i].SCORE > 30)
             {
                 _fbData = ZGLogin._fBData[i];
                 
