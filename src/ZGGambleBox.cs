@@ -100,7 +100,7 @@ public class ZGGambleBox : MonoBehaviour
 		
 		shake = 1;
 		_stopTIme = 1.0f;
-		update = Snake;
+		update = ShakeBox;
 	}
 
 	void Update()
@@ -128,7 +128,7 @@ public class ZGGambleBox : MonoBehaviour
 		}
 	}
 
-	void Snake()
+	void ShakeBox()
 	{
 		if(_stopTIme <= 0)
 		{
