@@ -69,9 +69,9 @@ public class ZGCoin : ZGCharacter
 		ZGSoundMgr.PlaySound("coin");
 	}
 
-	public void ChangeAnimation(int dieType)
+	public void ChangeAnimation(int state)
 	{
-		ANIMATION_TYPE STATE_TYPE = (ANIMATION_TYPE)dieType;
+		ANIMATION_TYPE STATE_TYPE = (ANIMATION_TYPE)state;
 		// Only DIE has an effect: it destroys the coin.
 		switch (STATE_TYPE)
 		{
