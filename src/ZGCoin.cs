@@ -16,10 +16,10 @@ public class ZGCoin : ZGCharacter
 	/// </summary>
 	public void Take(Transform parent, Vector3 pos, int takeCnt)
 	{
-		Transform newClone = ZGDataContainer.GetPrefab("Coin");
-		if (newClone != null)
+		Transform coinPrefab = ZGDataContainer.GetPrefab("Coin");
+		if (coinPrefab != null)
 		{
-			Transform coinTRS = GameObject.Instantiate(newClone);
+			Transform coinTRS = GameObject.Instantiate(coinPrefab);
 
 			if (coinTRS != null)
 			{
@@ -69,9 +69,9 @@ public class ZGCoin : ZGCharacter
 		ZGSoundMgr.PlaySound("coin");
 	}
 
-	public void ChangeAnimation(int dieType)
+	public void ChangeAnimation(int state)
 	{
-		ANIMATION_TYPE STATE_TYPE = (ANIMATION_TYPE)dieType;
+		ANIMATION_TYPE STATE_TYPE = (ANIMATION_TYPE)state;
 		// Only DIE has an effect: it destroys the coin.
 		switch (STATE_TYPE)
 		{

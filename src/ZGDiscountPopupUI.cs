@@ -58,16 +58,16 @@ public class ZGDiscountPopupUI : MonoBehaviour
 		_randomCode.Clear();
 		for (int i = 0; i < _saleList.Count; i++)
 		{
-			bool flag = false;
+			bool owned = false;
 			for (int j = 0; j < ZGPlayerData._characterCode.Count; j++)
 			{
 				if (ZGPlayerData._characterCode[j].Equals(_saleList[i].CODE))
 				{
-					flag = true;
+					owned = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!owned)
 			{
 				_randomCode.Add(_saleList[i].CODE);
 			}
@@ -76,27 +76,27 @@ public class ZGDiscountPopupUI : MonoBehaviour
 		{
 			return;
 		}
-		int[] array = new int[_randomCode.Count];
-		for (int k = 0; k < array.Length; k++)
+		int[] order = new int[_randomCode.Count];
+		for (int k = 0; k < order.Length; k++)
 		{
-			array[k] = k;
+			order[k] = k;
 		}
 		for (int l = 0; l < 100; l++)
 		{
-			SwapIndex(ref array[UnityEngine.Random.Range(0, array.Length)], ref array[UnityEngine.Random.Range(0, array.Length)]);
+			SwapIndex(ref order[UnityEngine.Random.Range(0, order.Length)], ref order[UnityEngine.Random.Range(0, order.Length)]);
 		}
-		for (int m = 0; m < array.Length; m++)
+		for (int m = 0; m < order.Length; m++)
 		{
 			switch (m)
 			{
 			case 0:
-				_leftKnightdata = ZGDataContainer.GetKnightData(_randomCode[array[0]]);
+				_leftKnightdata = ZGDataContainer.GetKnightData(_randomCode[order[0]]);
 				break;
 			case 1:
-				_rightKnightdata = ZGDataContainer.GetKnightData(_randomCode[array[1]]);
+				_rightKnightdata = ZGDataContainer.GetKnightData(_randomCode[order[1]]);
 				break;
 			case 2:
-				_centerKnightdata = ZGDataContainer.GetKnightData(_randomCode[array[2]]);
+				_centerKnightdata = ZGDataContainer.GetKnightData(_randomCode[order[2]]);
 				break;
 			}
 		}
@@ -104,9 +104,9 @@ public class ZGDiscountPopupUI : MonoBehaviour
 
 	private void SwapIndex(ref int a, ref int b)
 	{
-		int num = a;
+		int temp = a;
 		a = b;
-		b = num;
+		b = temp;
 	}
 
 	public void Open()
@@ -122,7 +122,7 @@ public class ZGDiscountPopupUI : MonoBehaviour
 			{
 				_characterSprite[0].spriteName = _leftKnightdata.NAME;
 				_characterNameLabel[0].text = ZGLocalize.Text(_leftKnightdata.UI_NAME);
-				if (_leftKnightdata.ATTRIBUTE != 0)
+				if (_leftKnightdata.ATTRIBUTE != KNIGHT_ATTRIBUTE.NONE)
 				{
 					_characterOptionLabel[0].text = string.Format("{0}\n{1}", ZGLocalize.Text(_leftKnightdata.OPTION_1), ZGLocalize.Text(_leftKnightdata.OPTION_2));
 				}
@@ -136,7 +136,7 @@ public class ZGDiscountPopupUI : MonoBehaviour
 			{
 				_characterSprite[1].spriteName = _centerKnightdata.NAME;
 				_characterNameLabel[1].text = ZGLocalize.Text(_centerKnightdata.UI_NAME);
-				if (_centerKnightdata.ATTRIBUTE != 0)
+				if (_centerKnightdata.ATTRIBUTE != KNIGHT_ATTRIBUTE.NONE)
 				{
 					_characterOptionLabel[1].text = string.Format("{0}\n{1}", ZGLocalize.Text(_centerKnightdata.OPTION_1), ZGLocalize.Text(_centerKnightdata.OPTION_2));
 				}
@@ -150,7 +150,7 @@ public class ZGDiscountPopupUI : MonoBehaviour
 			{
 				_characterSprite[2].spriteName = _rightKnightdata.NAME;
 				_characterNameLabel[2].text = ZGLocalize.Text(_rightKnightdata.UI_NAME);
-				if (_rightKnightdata.ATTRIBUTE != 0)
+				if (_rightKnightdata.ATTRIBUTE != KNIGHT_ATTRIBUTE.NONE)
 				{
 					_characterOptionLabel[2].text = string.Format("{0}\n{1}", ZGLocalize.Text(_rightKnightdata.OPTION_1), ZGLocalize.Text(_rightKnightdata.OPTION_2));
 				}
