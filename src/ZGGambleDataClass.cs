@@ -9,7 +9,7 @@ public class ZGGambleDataClass
 {
 	private class ZGGambleServerData_Grade
 	{
-		public List<ZGGambleDataClass.ZGGambleServerData_CHAR> _characterList = new List<ZGGambleDataClass.ZGGambleServerData_CHAR>();
+		public List<ZGGambleServerData_CHAR> _characterList = new List<ZGGambleServerData_CHAR>();
 
 		private int _rate;
 
@@ -55,9 +55,9 @@ public class ZGGambleDataClass
 
 	public static bool _isLoadServerData;
 
-	private Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> NormalData = new Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade>();
+	private Dictionary<string, ZGGambleServerData_Grade> NormalData = new Dictionary<string, ZGGambleServerData_Grade>();
 
-	private Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> PremiumData = new Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade>();
+	private Dictionary<string, ZGGambleServerData_Grade> PremiumData = new Dictionary<string, ZGGambleServerData_Grade>();
 
 	private List<string> _normalGradeKeyList = new List<string>();
 
@@ -76,7 +76,7 @@ public class ZGGambleDataClass
 		yield return w;
 		if (string.IsNullOrEmpty(w.error))
 		{
-			ZGGambleDataClass._isLoadServerData = true;
+			_isLoadServerData = true;
 			JSONObject jsonObj = JSONObject.Parse(w.text);
 			if (jsonObj != null)
 			{
@@ -86,7 +86,7 @@ public class ZGGambleDataClass
 		}
 		else
 		{
-			ZGGambleDataClass._isLoadServerData = false;
+			_isLoadServerData = false;
 			Debug.LogError(w.error);
 		}
 		yield break;
@@ -115,7 +115,7 @@ public class ZGGambleDataClass
 		yield break;
 	}
 
-	private void SetData(ref Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> target, ref List<string> keyList, JSONArray GRADE, JSONArray CHAR)
+	private void SetData(ref Dictionary<string, ZGGambleServerData_Grade> target, ref List<string> keyList, JSONArray GRADE, JSONArray CHAR)
 	{
 		for (int i = 0; i < GRADE.Length; i++)
 		{
@@ -127,7 +127,7 @@ public class ZGGambleDataClass
 				string param_2 = CHAR_DATA.GetString("grade");
 				if (param_1.Equals(param_2))
 				{
-					ZGGambleDataClass.ZGGambleServerData_CHAR CHAR_INFO = new ZGGambleDataClass.ZGGambleServerData_CHAR();
+					ZGGambleServerData_CHAR CHAR_INFO = new ZGGambleServerData_CHAR();
 					CHAR_INFO.CODE = CHAR_DATA.GetString("character_id");
 					CHAR_INFO.RATE = (int)CHAR_DATA.GetNumber("rate");
 					if (target.ContainsKey(param_1))
@@ -136,7 +136,7 @@ public class ZGGambleDataClass
 					}
 					else
 					{
-						ZGGambleDataClass.ZGGambleServerData_Grade GRADE_INFO = new ZGGambleDataClass.ZGGambleServerData_Grade();
+						ZGGambleServerData_Grade GRADE_INFO = new ZGGambleServerData_Grade();
 						GRADE_INFO._characterList.Add(CHAR_INFO);
 						GRADE_INFO.RATE = (int)GRADE_DATA.GetNumber("rate");
 						target.Add(param_1, GRADE_INFO);
@@ -157,10 +157,10 @@ public class ZGGambleDataClass
 		return this.SelectCharacter(this.PremiumData, this._premiumGradeKeyList);
 	}
 
-	private string SelectCharacter(Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> target, List<string> gradeList)
+	private string SelectCharacter(Dictionary<string, ZGGambleServerData_Grade> target, List<string> gradeList)
 	{
 		int maxRate = 0;
-		ZGGambleDataClass.ZGGambleServerData_Grade info = null;
+		ZGGambleServerData_Grade info = null;
 		for (int i = 0; i < gradeList.Count; i++)
 		{
 			string key = gradeList[i];
@@ -171,7 +171,7 @@ public class ZGGambleDataClass
 		}
 		int randomNumber = UnityEngine.Random.Range(0, maxRate);
 		int separator = 0;
-		List<ZGGambleDataClass.ZGGambleServerData_CHAR> characterList = null;
+		List<ZGGambleServerData_CHAR> characterList = null;
 		for (int j = 0; j < gradeList.Count; j++)
 		{
 			string key2 = gradeList[j];
