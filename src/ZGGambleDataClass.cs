@@ -69,10 +69,10 @@ public class ZGGambleDataClass
 		this.PremiumData.Clear();
 		this._normalGradeKeyList.Clear();
 		this._premiumGradeKeyList.Clear();
-		WWWForm WF = new WWWForm();
+		WWWForm form = new WWWForm();
 		string php = "Gamble/GetGambleData.php";
 		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), php);
-		WWW w = new WWW(url, WF);
+		WWW w = new WWW(url, form);
 		yield return w;
 		if (string.IsNullOrEmpty(w.error))
 		{
@@ -94,11 +94,11 @@ public class ZGGambleDataClass
 
 	public IEnumerator FeedBackCoin(string type, Action<int> next)
 	{
-		WWWForm WF = new WWWForm();
-		WF.AddField("type", type);
+		WWWForm form = new WWWForm();
+		form.AddField("type", type);
 		string php = "Gamble/FeedBackCoin.php";
 		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), php);
-		WWW w = new WWW(url, WF);
+		WWW w = new WWW(url, form);
 		yield return w;
 		if (string.IsNullOrEmpty(w.error))
 		{
@@ -123,24 +123,24 @@ public class ZGGambleDataClass
 			for (int j = 0; j < CHAR.Length; j++)
 			{
 				JSONObject CHAR_DATA = CHAR[j].Obj;
-				string param_1 = GRADE_DATA.GetString("grade");
-				string param_2 = CHAR_DATA.GetString("grade");
-				if (param_1.Equals(param_2))
+				string grade = GRADE_DATA.GetString("grade");
+				string charGrade = CHAR_DATA.GetString("grade");
+				if (grade.Equals(charGrade))
 				{
 					ZGGambleServerData_CHAR CHAR_INFO = new ZGGambleServerData_CHAR();
 					CHAR_INFO.CODE = CHAR_DATA.GetString("character_id");
 					CHAR_INFO.RATE = (int)CHAR_DATA.GetNumber("rate");
-					if (target.ContainsKey(param_1))
+					if (target.ContainsKey(grade))
 					{
-						target[param_1]._characterList.Add(CHAR_INFO);
+						target[grade]._characterList.Add(CHAR_INFO);
 					}
 					else
 					{
 						ZGGambleServerData_Grade GRADE_INFO = new ZGGambleServerData_Grade();
 						GRADE_INFO._characterList.Add(CHAR_INFO);
 						GRADE_INFO.RATE = (int)GRADE_DATA.GetNumber("rate");
-						target.Add(param_1, GRADE_INFO);
-						keyList.Add(param_1);
+						target.Add(grade, GRADE_INFO);
+						keyList.Add(grade);
 					}
 				}
 			}
@@ -172,10 +172,10 @@ public class ZGGambleDataClass
 		int randomNumber = UnityEngine.Random.Range(0, maxRate);
 		int separator = 0;
 		List<ZGGambleServerData_CHAR> characterList = null;
-		for (int j = 0; j < gradeList.Count; j++)
+		for (int i = 0; i < gradeList.Count; i++)
 		{
-			string key2 = gradeList[j];
-			if (target.TryGetValue(key2, out info))
+			string key = gradeList[i];
+			if (target.TryGetValue(key, out info))
 			{
 				separator += info.RATE;
 				if (separator > randomNumber)
@@ -188,18 +188,18 @@ public class ZGGambleDataClass
 		if (characterList != null)
 		{
 			maxRate = 0;
-			for (int l = 0; l < characterList.Count; l++)
+			for (int i = 0; i < characterList.Count; i++)
 			{
-				maxRate += characterList[l].RATE;
+				maxRate += characterList[i].RATE;
 			}
 			randomNumber = UnityEngine.Random.Range(0, maxRate);
 			separator = 0;
-			for (int m = 0; m < characterList.Count; m++)
+			for (int i = 0; i < characterList.Count; i++)
 			{
-				separator += characterList[m].RATE;
+				separator += characterList[i].RATE;
 				if (separator > randomNumber)
 				{
-					return characterList[m].CODE;
+					return characterList[i].CODE;
 				}
 			}
 		}
