@@ -89,7 +89,6 @@ public class ZGGambleDataClass
 			_isLoadServerData = false;
 			Debug.LogError(w.error);
 		}
-		yield break;
 	}
 
 	public IEnumerator FeedBackCoin(string type, Action<int> next)
@@ -112,7 +111,6 @@ public class ZGGambleDataClass
 		{
 			Debug.LogError(w.error);
 		}
-		yield break;
 	}
 
 	private void SetData(ref Dictionary<string, ZGGambleServerData_Grade> target, ref List<string> keyList, JSONArray GRADE, JSONArray CHAR)
