@@ -83,7 +83,7 @@ public class ZGGamePlay : MonoBehaviour
             HeartBuyCount = 0;
             // Settling the weather resets the heart purchase count, so each stage change starts at
             // zero purchases.
-            int md = Get10StageOver(value);
+            int stageSlot = Get10StageOver(value);
             // Every stage effect is switched off first, so only the one chosen below stays on.
             _instance._cloudManager.Stop();
             _instance._snowWeather.SetActive(false);
@@ -92,7 +92,7 @@ public class ZGGamePlay : MonoBehaviour
             
             // Stages 1, 2 and any unlisted value (including 9) play clouds, 3 to 6 show no effect,
             // 7 is snow, 8 is waves and 10 is lava.
-            switch (md)
+            switch (stageSlot)
             {
                 case 1:
                 case 2:
@@ -159,8 +159,8 @@ public class ZGGamePlay : MonoBehaviour
         _blockManager.Init();
         // The knight record is looked up by the player's CODE. The player is then initialised with
         // that record and the current weapon data.
-        ZGExcelData_Knight plExcel = (ZGExcelData_Knight)ZGDataContainer.GetExcelData("Knight", _player._playerData.CODE);
-        _player.Init(plExcel, _player._playerWeaponData);
+        ZGExcelData_Knight knightData = (ZGExcelData_Knight)ZGDataContainer.GetExcelData("Knight", _player._playerData.CODE);
+        _player.Init(knightData, _player._playerWeaponData);
         // The fires of the last run go and the spawn loop waits again for the knight to leave z 0.
         _missileManager.Init();
         ZGBackGroundMap.Init();
@@ -176,11 +176,11 @@ public class ZGGamePlay : MonoBehaviour
     /// </summary>
     public static void LoginComplete(JSONObject obj)
     {
-        ZGExcelData_Achivement[] aArr = ZGDataContainer.GetAchivementsList();
-        for (int i = 0; i < aArr.Length; ++i)
+        ZGExcelData_Achivement[] achievements = ZGDataContainer.GetAchivementsList();
+        for (int i = 0; i < achievements.Length; ++i)
         {
-            if (aArr[i].TYPE == ACHIVEMENT_TYPE.LOGIN)
-                ZGPlayerData.AddQuestCnt(aArr[i]);
+            if (achievements[i].TYPE == ACHIVEMENT_TYPE.LOGIN)
+                ZGPlayerData.AddQuestCnt(achievements[i]);
         }
 
         // The login is complete: FuncManager's hook sends its analytics events.
