@@ -187,8 +187,8 @@ public class ZGGambleUI : MonoBehaviour
 		// owned knight counts as a duplicate.
 		if(ZGPlayerData.IsinCharacter(code))
 		{
-            string iseCheck = (_isPremium) ? "Premium" : "Normal";
-            StartCoroutine(ZGWWW._gambleData.FeedBackCoin(iseCheck, FeedbackCoinPopup));
+            string gambleType = (_isPremium) ? "Premium" : "Normal";
+            StartCoroutine(ZGWWW._gambleData.FeedBackCoin(gambleType, FeedbackCoinPopup));
 		}
 
 		SetCharacter(dbKnight);
@@ -245,7 +245,7 @@ public class ZGGambleUI : MonoBehaviour
 
 	void GambleAchivement(int grade)
 	{
-		string[] KnightCode = 
+		string[] achievementCodes = 
 		{
 			"A028",
 			"A029",
@@ -256,14 +256,14 @@ public class ZGGambleUI : MonoBehaviour
 
 		// Accepts grade 1 to 5, which maps to indices 0 to 4. Grade 0 is ignored, so a GRADE 1
 		// knight never counts toward an achievement.
-		if(grade > KnightCode.Length || grade <= 0)
+		if(grade > achievementCodes.Length || grade <= 0)
 			return;
 
 		var achList = ZGDataContainer.GetAchivementsList();
 
 		for(int i=0; i<achList.Length; i++)
 		{
-			if(achList[i].TYPE == ACHIVEMENT_TYPE.GAMBLE && achList[i].CODE.Equals(KnightCode[grade-1]))
+			if(achList[i].TYPE == ACHIVEMENT_TYPE.GAMBLE && achList[i].CODE.Equals(achievementCodes[grade-1]))
 			{
 				ZGPlayerData.AddQuestCnt(achList[i]);
 			}
