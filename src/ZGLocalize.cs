@@ -114,26 +114,26 @@ public class ZGLocalize : MonoBehaviour
         if (_talkData == null)
             _talkData = _instance._talkDataPrefab.GetComponents<ZGExcelLoader_DaliyQuestTalk>();
 
-        ZGExcelLoader_DaliyQuestTalk _localItem = null;
+        ZGExcelLoader_DaliyQuestTalk languageTalk = null;
         if (_talkData != null)
         {
             for (int i = 0; i < _talkData.Length; i++)
             {
                 if (MyLanguge == _talkData[i]._systemLanguage)
                 {
-                    _localItem = _talkData[i];
+                    languageTalk = _talkData[i];
                     break;
                 }
             }
         }
 
-        if (_localItem == null)
+        if (languageTalk == null)
         {
             Debug.LogError("Not Found talk : ExcelLoader");
             return false;
         }
 
-        return _localItem.IsInTalk(NPCID);
+        return languageTalk.IsInTalk(NPCID);
     }
 
     public static string NPCTalk(string NPCID, tagDaliyQuestTalk.TALK_TYPE talkType = 0)
@@ -141,25 +141,25 @@ public class ZGLocalize : MonoBehaviour
         if (_talkData == null)
             _talkData = _instance._talkDataPrefab.GetComponents<ZGExcelLoader_DaliyQuestTalk>();
 
-        ZGExcelLoader_DaliyQuestTalk _localItem = null;
+        ZGExcelLoader_DaliyQuestTalk languageTalk = null;
         if (_talkData != null)
         {
             for (int i = 0; i < _talkData.Length; i++)
             {
                 if (MyLanguge == _talkData[i]._systemLanguage)
                 {
-                    _localItem = _talkData[i];
+                    languageTalk = _talkData[i];
                     break;
                 }
             }
         }
 
-        if (_localItem == null)
+        if (languageTalk == null)
         {
             Debug.LogError("Not Found talk : ExcelLoader");
             return string.Empty;
         }
 
-        return _localItem.Find(NPCID, talkType);
+        return languageTalk.Find(NPCID, talkType);
     }
 }
