@@ -133,12 +133,12 @@ public class ZGMailBox : MonoBehaviour
             _menuSprite[i].spriteName = "UI_mail_bt2";
         }
         
-        List<Transform> childDic = _grid.GetChildList();
+        List<Transform> children = _grid.GetChildList();
 
-        for (int i = 0; i < childDic.Count; ++i)
+        for (int i = 0; i < children.Count; ++i)
         {
-            Destroy(childDic[i].gameObject);
-            childDic[i] = null;
+            Destroy(children[i].gameObject);
+            children[i] = null;
         }
 
         _grid.Reposition();
