@@ -395,10 +395,10 @@ public class ZGMenuProc_Change : ZGMenuProc
 
     public void ItemBuyRefresh()
     {
-        Transform _gridTransform = this._grid.transform;
-        for (int i = 0; i < _gridTransform.childCount; i++)
+        Transform gridTransform = this._grid.transform;
+        for (int i = 0; i < gridTransform.childCount; i++)
         {
-            Transform child = _gridTransform.GetChild(i);
+            Transform child = gridTransform.GetChild(i);
             ZGCharacterSlot slot = child.GetComponent<ZGCharacterSlot>();
 
             if (slot != null)
@@ -530,10 +530,10 @@ public class ZGMenuProc_Change : ZGMenuProc
     private void DeleteSlot()
     {
 
-        Transform _gridTransform = this._grid.transform;
-        for (int i = 0; i < _gridTransform.childCount; i++)
+        Transform gridTransform = this._grid.transform;
+        for (int i = 0; i < gridTransform.childCount; i++)
         {
-            Transform child = _gridTransform.GetChild(i);
+            Transform child = gridTransform.GetChild(i);
             if (child != null)
             {
                 // Destroy is deferred to the end of the frame, so the children stay in the
