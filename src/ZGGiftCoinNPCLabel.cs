@@ -18,12 +18,12 @@ public class ZGGiftCoinNPCLabel : MonoBehaviour
 		{
 			// Uses Camera.main, so the result depends on which camera is tagged main; the offset
 			// is in UI world units.
-			var _point = Camera.main.WorldToViewportPoint(_target.position);
-			var _pos = _uiCamera.ViewportToWorldPoint(_point);
-			_pos.x += _offset.x;
-			_pos.y += _offset.y;
-			_pos.z = 0;
-			_thisTRS.position = _pos;
+			var viewportPoint = Camera.main.WorldToViewportPoint(_target.position);
+			var uiPos = _uiCamera.ViewportToWorldPoint(viewportPoint);
+			uiPos.x += _offset.x;
+			uiPos.y += _offset.y;
+			uiPos.z = 0;
+			_thisTRS.position = uiPos;
 		}
 	}
 }
