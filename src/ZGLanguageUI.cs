@@ -32,17 +32,17 @@ public class ZGLanguageUI : MonoBehaviour
 	{
 		for(int i = 0 ; i < _languageList.Length ; ++ i)
 		{
-			Transform pattern = Instantiate(_slotPrefab);
+			Transform slotTransform = Instantiate(_slotPrefab);
 			
-			if(pattern == null)
+			if(slotTransform == null)
 			{
 				continue;
 			}
 			
-			pattern.parent = _grid.transform;
-			pattern.localScale = Vector3.one;
+			slotTransform.parent = _grid.transform;
+			slotTransform.localScale = Vector3.one;
 			
-			ZGLanguageSlot slot = pattern.GetComponent<ZGLanguageSlot>();
+			ZGLanguageSlot slot = slotTransform.GetComponent<ZGLanguageSlot>();
 			
 			if(slot != null)
 			{
@@ -56,8 +56,8 @@ public class ZGLanguageUI : MonoBehaviour
         Transform grid = _grid.transform;
         for (int i = 0; i < grid.childCount; ++i)
         {
-            Transform pattern = grid.GetChild(i);
-            ZGLanguageSlot slot = pattern.GetComponent<ZGLanguageSlot>();
+            Transform slotTransform = grid.GetChild(i);
+            ZGLanguageSlot slot = slotTransform.GetComponent<ZGLanguageSlot>();
             if (slot != null)
             {
                 slot.Release();
