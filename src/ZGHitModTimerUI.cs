@@ -56,8 +56,8 @@ public class ZGHitModTimerUI : MonoBehaviour
 		{
 			_time -= Time.deltaTime;
 			// Shows hundredths as the second field. For example, 12.345 reads "12:34".
-			float ms = (_time - (int)_time)*100;
-			_timerLabel.text = string.Format("{0}:{1}",((int)_time).ToString("D2"),((int)ms).ToString("D2"));
+			float hundredths = (_time - (int)_time)*100;
+			_timerLabel.text = string.Format("{0}:{1}",((int)_time).ToString("D2"),((int)hundredths).ToString("D2"));
 			if(_addAction==false)
 			{
 				// Under 10 s the pulse runs every 0.5 s, and at 4 s or less every 0.2 s.
