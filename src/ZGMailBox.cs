@@ -233,24 +233,24 @@ public class ZGMailBox : MonoBehaviour
 
             if (mailCount > 0)
             {
-                JSONArray array = obj.GetArray("mail");
+                JSONArray mails = obj.GetArray("mail");
 
-                if (array != null)
+                if (mails != null)
                 {
-                    for (int i = 0; i < array.Length; i++)
+                    for (int i = 0; i < mails.Length; i++)
                     {
                         ZGMailItemData item = new ZGMailItemData();
-                        item.idx = array[i].Obj.GetString("idx");
-                        item.category = array[i].Obj.GetString("category");
-                        item.type = array[i].Obj.GetString("type");
-                        item.code = array[i].Obj.GetString("code");
-                        item.cnt = (int)array[i].Obj.GetNumber("cnt");
-                        item.from = array[i].Obj.GetString("from_name");
+                        item.idx = mails[i].Obj.GetString("idx");
+                        item.category = mails[i].Obj.GetString("category");
+                        item.type = mails[i].Obj.GetString("type");
+                        item.code = mails[i].Obj.GetString("code");
+                        item.cnt = (int)mails[i].Obj.GetNumber("cnt");
+                        item.from = mails[i].Obj.GetString("from_name");
 
                         _mailDataList.Add(item);
                     }
 
-                    ZGWWW.newMailCnt = array.Length;
+                    ZGWWW.newMailCnt = mails.Length;
                     PlayerPrefs.SetInt("MAIL_COUNT_quadarex", ZGWWW.newMailCnt);
                     ZGUIManager._instance._newMailBoxOBJ.SetActive(false);
                 }
