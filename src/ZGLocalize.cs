@@ -136,7 +136,7 @@ public class ZGLocalize : MonoBehaviour
         return languageTalk.IsInTalk(NPCID);
     }
 
-    public static string NPCTalk(string NPCID, tagDaliyQuestTalk.TALK_TYPE talkType = 0)
+    public static string NPCTalk(string NPCID, tagDaliyQuestTalk.TALK_TYPE talkType = tagDaliyQuestTalk.TALK_TYPE.TALK)
     {
         if (_talkData == null)
             _talkData = _instance._talkDataPrefab.GetComponents<ZGExcelLoader_DaliyQuestTalk>();
