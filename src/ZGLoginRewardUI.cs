@@ -9,7 +9,7 @@ public class ZGLoginRewardUI : MonoBehaviour
 
 	public	GameObject	_iconObject;
 
-    private bool    _isPlay;
+    private bool    _isClaimed;
 
     private bool _isButtonOpen;
 
@@ -35,7 +35,7 @@ public class ZGLoginRewardUI : MonoBehaviour
 			// The icon shows while COIN_DAY is below 7, the number of WEEK_TYPE days.
 			_iconObject.SetActive(ZGWWW.LoginReward.COIN_DAY < 7);
 		}
-        if (_isPlay)
+        if (_isClaimed)
         {
             ZGUIManager.SetEscapeObject(ForceClose);
         }
@@ -71,7 +71,7 @@ public class ZGLoginRewardUI : MonoBehaviour
         }
 
         // Claims the slot whose day equals COIN_DAY. If no slot matches, the click does nothing.
-        if (_isPlay == false)
+        if (_isClaimed == false)
         {
             for (int i = 0; i < _slot.Length; i++)
             {
@@ -110,10 +110,10 @@ public class ZGLoginRewardUI : MonoBehaviour
     }
     IEnumerator CloseCoroutine()
     {
-        // _isPlay is set only after this one-second wait, and from then on Click just closes the
+        // _isClaimed is set only after this one-second wait, and from then on Click just closes the
         // panel.
         yield return new WaitForSeconds(1);
         this.gameObject.SetActive(false);
-        _isPlay = true;
+        _isClaimed = true;
     }
 }
