@@ -9,7 +9,7 @@ public class ZGGambleDataClass
 {
 	private class ZGGambleServerData_Grade
 	{
-		public List<ZGGambleDataClass.ZGGambleServerData_CHAR> _characterList = new List<ZGGambleDataClass.ZGGambleServerData_CHAR>();
+		public List<ZGGambleServerData_CHAR> _characterList = new List<ZGGambleServerData_CHAR>();
 
 		private int _rate;
 
@@ -55,9 +55,9 @@ public class ZGGambleDataClass
 
 	public static bool _isLoadServerData;
 
-	private Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> NormalData = new Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade>();
+	private Dictionary<string, ZGGambleServerData_Grade> NormalData = new Dictionary<string, ZGGambleServerData_Grade>();
 
-	private Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> PremiumData = new Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade>();
+	private Dictionary<string, ZGGambleServerData_Grade> PremiumData = new Dictionary<string, ZGGambleServerData_Grade>();
 
 	private List<string> _normalGradeKeyList = new List<string>();
 
@@ -69,14 +69,14 @@ public class ZGGambleDataClass
 		this.PremiumData.Clear();
 		this._normalGradeKeyList.Clear();
 		this._premiumGradeKeyList.Clear();
-		WWWForm WF = new WWWForm();
+		WWWForm form = new WWWForm();
 		string php = "Gamble/GetGambleData.php";
 		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), php);
-		WWW w = new WWW(url, WF);
+		WWW w = new WWW(url, form);
 		yield return w;
 		if (string.IsNullOrEmpty(w.error))
 		{
-			ZGGambleDataClass._isLoadServerData = true;
+			_isLoadServerData = true;
 			JSONObject jsonObj = JSONObject.Parse(w.text);
 			if (jsonObj != null)
 			{
@@ -86,19 +86,18 @@ public class ZGGambleDataClass
 		}
 		else
 		{
-			ZGGambleDataClass._isLoadServerData = false;
+			_isLoadServerData = false;
 			Debug.LogError(w.error);
 		}
-		yield break;
 	}
 
 	public IEnumerator FeedBackCoin(string type, Action<int> next)
 	{
-		WWWForm WF = new WWWForm();
-		WF.AddField("type", type);
+		WWWForm form = new WWWForm();
+		form.AddField("type", type);
 		string php = "Gamble/FeedBackCoin.php";
 		string url = ZGWWW.GAME_SERVER(ZGDBInfoDataClass.GetData("php_path"), php);
-		WWW w = new WWW(url, WF);
+		WWW w = new WWW(url, form);
 		yield return w;
 		if (string.IsNullOrEmpty(w.error))
 		{
@@ -112,10 +111,9 @@ public class ZGGambleDataClass
 		{
 			Debug.LogError(w.error);
 		}
-		yield break;
 	}
 
-	private void SetData(ref Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> target, ref List<string> keyList, JSONArray GRADE, JSONArray CHAR)
+	private void SetData(ref Dictionary<string, ZGGambleServerData_Grade> target, ref List<string> keyList, JSONArray GRADE, JSONArray CHAR)
 	{
 		for (int i = 0; i < GRADE.Length; i++)
 		{
@@ -123,24 +121,24 @@ public class ZGGambleDataClass
 			for (int j = 0; j < CHAR.Length; j++)
 			{
 				JSONObject CHAR_DATA = CHAR[j].Obj;
-				string param_1 = GRADE_DATA.GetString("grade");
-				string param_2 = CHAR_DATA.GetString("grade");
-				if (param_1.Equals(param_2))
+				string grade = GRADE_DATA.GetString("grade");
+				string charGrade = CHAR_DATA.GetString("grade");
+				if (grade.Equals(charGrade))
 				{
-					ZGGambleDataClass.ZGGambleServerData_CHAR CHAR_INFO = new ZGGambleDataClass.ZGGambleServerData_CHAR();
+					ZGGambleServerData_CHAR CHAR_INFO = new ZGGambleServerData_CHAR();
 					CHAR_INFO.CODE = CHAR_DATA.GetString("character_id");
 					CHAR_INFO.RATE = (int)CHAR_DATA.GetNumber("rate");
-					if (target.ContainsKey(param_1))
+					if (target.ContainsKey(grade))
 					{
-						target[param_1]._characterList.Add(CHAR_INFO);
+						target[grade]._characterList.Add(CHAR_INFO);
 					}
 					else
 					{
-						ZGGambleDataClass.ZGGambleServerData_Grade GRADE_INFO = new ZGGambleDataClass.ZGGambleServerData_Grade();
+						ZGGambleServerData_Grade GRADE_INFO = new ZGGambleServerData_Grade();
 						GRADE_INFO._characterList.Add(CHAR_INFO);
 						GRADE_INFO.RATE = (int)GRADE_DATA.GetNumber("rate");
-						target.Add(param_1, GRADE_INFO);
-						keyList.Add(param_1);
+						target.Add(grade, GRADE_INFO);
+						keyList.Add(grade);
 					}
 				}
 			}
@@ -157,10 +155,10 @@ public class ZGGambleDataClass
 		return this.SelectCharacter(this.PremiumData, this._premiumGradeKeyList);
 	}
 
-	private string SelectCharacter(Dictionary<string, ZGGambleDataClass.ZGGambleServerData_Grade> target, List<string> gradeList)
+	private string SelectCharacter(Dictionary<string, ZGGambleServerData_Grade> target, List<string> gradeList)
 	{
 		int maxRate = 0;
-		ZGGambleDataClass.ZGGambleServerData_Grade info = null;
+		ZGGambleServerData_Grade info = null;
 		for (int i = 0; i < gradeList.Count; i++)
 		{
 			string key = gradeList[i];
@@ -171,11 +169,11 @@ public class ZGGambleDataClass
 		}
 		int randomNumber = UnityEngine.Random.Range(0, maxRate);
 		int separator = 0;
-		List<ZGGambleDataClass.ZGGambleServerData_CHAR> characterList = null;
-		for (int j = 0; j < gradeList.Count; j++)
+		List<ZGGambleServerData_CHAR> characterList = null;
+		for (int i = 0; i < gradeList.Count; i++)
 		{
-			string key2 = gradeList[j];
-			if (target.TryGetValue(key2, out info))
+			string key = gradeList[i];
+			if (target.TryGetValue(key, out info))
 			{
 				separator += info.RATE;
 				if (separator > randomNumber)
@@ -188,18 +186,18 @@ public class ZGGambleDataClass
 		if (characterList != null)
 		{
 			maxRate = 0;
-			for (int l = 0; l < characterList.Count; l++)
+			for (int i = 0; i < characterList.Count; i++)
 			{
-				maxRate += characterList[l].RATE;
+				maxRate += characterList[i].RATE;
 			}
 			randomNumber = UnityEngine.Random.Range(0, maxRate);
 			separator = 0;
-			for (int m = 0; m < characterList.Count; m++)
+			for (int i = 0; i < characterList.Count; i++)
 			{
-				separator += characterList[m].RATE;
+				separator += characterList[i].RATE;
 				if (separator > randomNumber)
 				{
-					return characterList[m].CODE;
+					return characterList[i].CODE;
 				}
 			}
 		}
