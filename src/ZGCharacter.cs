@@ -52,7 +52,7 @@ public class ZGCharacter : MonoBehaviour
 		// Nothing
 	}
 
-	virtual public void SetState(int dieType)
+	virtual public void SetState(int state)
 	{
 	}
 }

@@ -632,9 +632,9 @@ public class ZGPlayer : ZGCharacter
     /// The int is cast straight to CHARACTER_STATE_TYPE; unmatched values only clear the state
     /// update. Block and drop deaths also end the run: checks, rewards, quests and server sync.
     /// </summary>
-    public override void SetState(int dieType)
+    public override void SetState(int state)
     {
-        this._charaterType = (CHARACTER_STATE_TYPE)dieType;
+        this._charaterType = (CHARACTER_STATE_TYPE)state;
         switch (this._charaterType)
         {
             default:
