@@ -682,7 +682,7 @@ public class ZGLogin : MonoBehaviour
                     ZGWWW._getServerData._serverReceive = FuncManager.InitCountry;
                     ZGWWW._getServerData._serverReceive += ZGGamePlay.LoginComplete;
                     ZGWWW._getServerData._serverReceive += ZGGamePlay.GetHitModeTime;
-                    ZGWWW._getServerData._serverReceive += ZGServerReceive;
+                    ZGWWW._getServerData._serverReceive += ServerDataReceive;
 
                     ZGWWW.Connect(ZGWWW._getServerData);
                 }
@@ -690,7 +690,7 @@ public class ZGLogin : MonoBehaviour
         }
     }
 
-    void ZGServerReceive(JSONObject json)
+    void ServerDataReceive(JSONObject json)
     {
         OnCloseUI();
 
