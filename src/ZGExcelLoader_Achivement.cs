@@ -1,7 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 public class ZGExcelLoader_Achivement : ZKCSVReader
 {

@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class ZGLoginReward
